@@ -1,0 +1,6 @@
+namespace LEDDisplayManagement
+{
+	public partial class App
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace LEDDisplayManagement.Calibration
+{
+    public enum CorrectionMethod
+    {
+        Gen_7_Color_Correction = 5,
+    }
+}

@@ -1,0 +1,11 @@
+namespace LEDDisplayManagement.Calibration
+{
+    public enum SerialDecodeState
+    {
+        WaitingForSignature,
+        WaitingForCommand,
+        WaitingForLength,
+        WaitingForData,
+        WaitingForChecksum,
+    }
+}

@@ -1,0 +1,4 @@
+namespace LEDDisplayManagement.Controls
+{
+    public delegate void ClassChangedEventHandler(object sender);
+}

@@ -1,0 +1,11 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum FirmwareUpdateState
+    {
+        Idle,
+        Transferring,
+        Updating,
+        Success,
+        Fail
+    }
+}

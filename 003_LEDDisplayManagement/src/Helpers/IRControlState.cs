@@ -1,0 +1,8 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum IRControlState
+    {
+        Inactive = 0,
+        Active = 1
+    }
+}

@@ -1,0 +1,11 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum LoggingType
+    {
+        Info,
+        Warn,
+        Error,
+        Fatal,
+        LoggingDisabled
+    }
+}

@@ -1,0 +1,12 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum MainWindowTabs
+    {
+        SignInTab,
+        SignUpTab,
+        NewConnectionTab,
+        HomeTab,
+        DeviceTab,
+        SupportTab
+    }
+}

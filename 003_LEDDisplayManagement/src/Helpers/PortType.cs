@@ -1,0 +1,8 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum PortType
+    {
+        Front = 0,
+        Back = 1,
+    }
+}
