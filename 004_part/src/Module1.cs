@@ -107,12 +107,12 @@ internal unsafe partial class Module1
     /// so Marshal.GetLastWin32Error reports it even if managed code runs in between. Cdecl means
     /// the caller pops the arguments.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "ReportMessage", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void ReportMessage(sbyte* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "_invoke_watson", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _invoke_watson(char* p0, char* p1, char* p2, uint p3, uint p4);
@@ -121,22 +121,22 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* @new(uint p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCP140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__ExceptionPtrCopy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __ExceptionPtrCopy(void* p0, void* p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("MSVCP140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__ExceptionPtrDestroy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __ExceptionPtrDestroy(void* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__std_exception_destroy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __std_exception_destroy(__std_exception_data* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__std_exception_copy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __std_exception_copy(__std_exception_data* p0, __std_exception_data* p1);
@@ -145,37 +145,37 @@ internal unsafe partial class Module1
     /// StdCall is the Win32 API convention: the callee pops its own arguments, so the declared
     /// parameter list must match the native one exactly or the stack is left unbalanced.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "GetProcessHeap", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* GetProcessHeap();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "HeapSize", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern uint HeapSize(void* p0, uint p1, void* p2);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "HeapReAlloc", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* HeapReAlloc(void* p0, uint p1, void* p2, uint p3);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "HeapFree", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int HeapFree(void* p0, uint p1, void* p2);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "HeapAlloc", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* HeapAlloc(void* p0, uint p1, uint p2);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "HeapDestroy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int HeapDestroy(void* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("USER32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "UnregisterClassW", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int UnregisterClassW(char* p0, HINSTANCE__* p1);
@@ -192,7 +192,7 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void delete(void* p0, uint p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("OLEAUT32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "VariantCopy", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int VariantCopy(tagVARIANT* p0, tagVARIANT* p1);
@@ -201,12 +201,12 @@ internal unsafe partial class Module1
     /// The returned string is sized in bytes, not characters, which is why SysStringByteLen is its
     /// counterpart rather than a character count.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("OLEAUT32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "SysAllocStringByteLen", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern char* SysAllocStringByteLen(sbyte* p0, uint p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("OLEAUT32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "SysStringByteLen", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern uint SysStringByteLen(char* p0);
@@ -215,32 +215,32 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern HINSTANCE__* GetModuleInstance(ATL.CAtlBaseModule* p0, int p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "FindResourceExW", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern HRSRC__* FindResourceExW(HINSTANCE__* p0, char* p1, char* p2, ushort p3);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "FindResourceW", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern HRSRC__* FindResourceW(HINSTANCE__* p0, char* p1, char* p2);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "SizeofResource", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern uint SizeofResource(HINSTANCE__* p0, HRSRC__* p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "LockResource", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* LockResource(void* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "LoadResource", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* LoadResource(HINSTANCE__* p0, HRSRC__* p1);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "DeleteCriticalSection", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void DeleteCriticalSection(_RTL_CRITICAL_SECTION* p0);
@@ -248,7 +248,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// The sizes here count wide characters, not bytes, unlike the byte sizes CopyMemorySafe takes.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "wmemcpy_s", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int wmemcpy_s(
@@ -258,12 +258,12 @@ internal unsafe partial class Module1
         uint p3
     );
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "GetLastError", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern uint GetLastError();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "_CxxThrowException", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _CxxThrowException(void* p0, _s__ThrowInfo* p1);
@@ -272,7 +272,7 @@ internal unsafe partial class Module1
     /// Returns the number of bytes written, or 0 on failure, in which case GetLastError gives the
     /// reason. Passing -1 as p3 makes it read up to and including the terminating null.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "WideCharToMultiByte", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int WideCharToMultiByte(
@@ -286,7 +286,7 @@ internal unsafe partial class Module1
         int* p7
     );
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "free", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void free(void* p0);
@@ -295,7 +295,7 @@ internal unsafe partial class Module1
     /// memmove copies correctly even when the two ranges overlap, which is why CopyMemorySafe
     /// relies on it.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "memmove", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* memmove(
@@ -304,17 +304,17 @@ internal unsafe partial class Module1
         uint p2
     );
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "_invalid_parameter_noinfo", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _invalid_parameter_noinfo();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "_errno", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int* _errno();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "DeleteLEDWorkflow", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void DeleteLEDWorkflow();
@@ -323,7 +323,7 @@ internal unsafe partial class Module1
     /// Hands back a raw interface pointer with no managed lifetime tracking, so the caller has to
     /// keep it paired with a release on the native side.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "GetLEDWorkflow", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern ILEDWorkflow* GetLEDWorkflow();
@@ -332,22 +332,22 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _com_issue_error(int p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("OLEAUT32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "VariantInit", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void VariantInit(tagVARIANT* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "LocalFree", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* LocalFree(void* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "ReleaseText", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void ReleaseText(sbyte* p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "ReleaseEventManager", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void ReleaseEventManager();
@@ -356,7 +356,7 @@ internal unsafe partial class Module1
     /// Also returns a raw interface pointer; ReleaseEventManager takes no argument, so the pointer
     /// obtained here is not what a caller hands to it.
     /// </summary>
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("LEDWorkflow.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "GetEventManager", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern IDMSEventManager* GetEventManager();
@@ -383,17 +383,17 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void* _getFiberPtrId();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "_cexit", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _cexit();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "", SetLastError = true)]
+    [DllImport("KERNEL32.dll", ExactSpelling = false, CallingConvention = CallingConvention.StdCall, EntryPoint = "Sleep", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void Sleep(uint p0);
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "abort", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void abort();
@@ -402,7 +402,7 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void __security_init_cookie();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__FrameUnwindFilter", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
@@ -423,17 +423,17 @@ internal unsafe partial class Module1
     [SuppressUnmanagedCodeSecurity]
     internal static extern void _Init_thread_lock();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__current_exception_context", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void** __current_exception_context();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("ucrtbase.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "terminate", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void terminate();
 
-    [DllImport("", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
+    [DllImport("VCRUNTIME140.dll", ExactSpelling = false, CallingConvention = CallingConvention.Cdecl, EntryPoint = "__current_exception", SetLastError = true)]
     [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     internal static extern void** __current_exception();

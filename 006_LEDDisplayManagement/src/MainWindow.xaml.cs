@@ -62,7 +62,7 @@ namespace LEDDisplayManagement
                     TimeStamp = string.Empty,
                     DeviceAddress = string.Empty,
                     Message = msg,
-                    MessageColor = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 69, 69, 69))
+                    MessageColor = color
                 };
 
                 ApplicationVM.Instance.LogItemCollection.Add(logItem);
@@ -73,10 +73,9 @@ namespace LEDDisplayManagement
 
         public void ComUpdateEventHandler(byte[] recievedBuffer)
         {
-            if (recievedBuffer.Length > 4)
+            if (recievedBuffer.Length > 6)
             {
-                // Byte 5 holds the command code, yet the guard only proves five bytes are present,
-                // so a five-byte reply would throw here.
+                // Byte 5 holds the command code and byte 6 the sub-command.
                 byte cmd = recievedBuffer[5];
                 int subCmd = -1;
                 switch (cmd)

@@ -72,9 +72,6 @@ namespace LEDDisplayManagement
                         // Send the user's data that's currently being typed in the message box.
                         comPort.Write(newMsg, 0, newMsg.Length);
 
-                        //Update the monitor beads when the comport sends the data.
-                        ComPortUpdateEvent(newMsg);
-
                         // Show the user the hex that's about to be sent
                         AddTextLog(LogType.MDCCommands, ConversionHelper.ByteToHex(newMsg).ToString(), Brushes.Green);
                     }
@@ -163,6 +160,8 @@ namespace LEDDisplayManagement
                         outString = ConversionHelper.ByteToHex(RecievedBuffer.Take(packetLength).ToArray()).ToString().Trim();
                         AddTextLog(LogType.MDCCommands, outString, Brushes.Blue);
                         ComPortUpdateEvent(RecievedBuffer);
+                        // A delivered reply is not delivered again; later chunks start a new one.
+                        packetLength = 0;
                     }
                     break;
                 default:
@@ -240,9 +239,8 @@ namespace LEDDisplayManagement
         }
 
         /// <summary>
-        /// Checks the fixed buffer, not the bytes received so far, so a partly joined packet can
-        /// pass or fail on leftover zeros. The checksum sits at index paramLen + 4 and covers
-        /// indexes 1 to paramLen + 3.
+        /// A packet is valid only once its checksum byte, at index paramLen + 4, has arrived and
+        /// matches the sum of indexes 1 to paramLen + 3.
         /// </summary>
         private bool ValidateCommand()
         {
@@ -254,7 +252,7 @@ namespace LEDDisplayManagement
                 if (RecievedBuffer[0] == 0xAA)
                 {
                     int paramLen = RecievedBuffer[3];
-                    if ((paramLen + 4) <= 250)
+                    if ((paramLen + 4) < packetLength)
                     {
                         byte checksum = RecievedBuffer[paramLen + 4];
                         if (CalculateCheckSum(RecievedBuffer, (paramLen + 4)) != checksum)
