@@ -54,6 +54,7 @@ namespace LEDDisplayManagement
               string.Format(CultureInfo.InvariantCulture, "LED Signage Manager start [{0}].",
               ApplicationVM.Instance.SupportVM.CurrentVersion), true, false);
 
+      this.EVBENORMain = new Main();
       if (this.evbenorMain != null)
       {
         this.evbenorMain.StartServerHTTP();

@@ -288,3 +288,16 @@ public enum ManagedFileSettingCommand
 {
     ManagedCmdSetDeleteFile
 }
+
+namespace LEDWorkflowCLIWrapper
+{
+    /// <summary>
+    /// Outcome of a calibration import.
+    /// </summary>
+    public enum Action
+    {
+        OkCalibrationImportedOk,
+        OkCalibrationImportedFailed,
+        KoCalibrationImportedFailed
+    }
+}

@@ -37,6 +37,14 @@ namespace LEDDisplayManagement.Dialogs
             }
         }
 
+        // A PasswordBox cannot be bound, so the typed passwords are handed to the view-model here.
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ApplicationVM.Instance.CurrentPassword = passwordBoxCurrent.Password;
+            ApplicationVM.Instance.SetPassword = passwordBoxSet.Password;
+            ApplicationVM.Instance.ConfirmPassword = passwordBoxConfirm.Password;
+        }
+
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
             var db = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();

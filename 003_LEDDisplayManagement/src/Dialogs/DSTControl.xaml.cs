@@ -5,6 +5,7 @@ using LEDDisplayManagement.ViewModel;
 using System;
 using System.ComponentModel;
 using System.Globalization;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -24,7 +25,12 @@ namespace LEDDisplayManagement.Dialogs
 
         private void DST_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-
+            if (cbDSTOnOff.SelectedItem != null)
+            {
+                int dst = (ApplicationVM.Instance.DSTControlVM.TunerModel ? UIHelpers.DSTDictionaryTuner : UIHelpers.DSTDictionaryTunerLess)[cbDSTOnOff.SelectedItem.ToString()];
+                ApplicationVM.Instance.DSTControlVM["DST"] = dst;
+                gridManual.IsEnabled = dst == 2; // the start/end fields apply to "Manual Setup" only
+            }
         }
 
         private int progressBarCount;
@@ -65,6 +71,8 @@ namespace LEDDisplayManagement.Dialogs
                         cbDSTOnOff.ItemsSource = UIHelpers.DSTOptionsTuner;
                     else
                         cbDSTOnOff.ItemsSource = UIHelpers.DSTOptionsTunerLess;
+                    cbDSTOnOff.SelectedItem = (ApplicationVM.Instance.DSTControlVM.TunerModel ? UIHelpers.DSTDictionaryTuner : UIHelpers.DSTDictionaryTunerLess)
+                        .FirstOrDefault(x => x.Value == Convert.ToInt32(ApplicationVM.Instance.DSTControlVM["DST"], CultureInfo.InvariantCulture)).Key;
                 }));
             }
             catch (Exception ex)

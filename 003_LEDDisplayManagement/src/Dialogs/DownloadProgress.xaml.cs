@@ -69,7 +69,6 @@ namespace LEDDisplayManagement.Dialogs
         {
             if (OnCancelling != null)
                 OnCancelling();
-            Close();
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)

@@ -87,7 +87,7 @@ namespace LEDDisplayManagement.Dialogs
                     // gives "Cabinet Group 3".
                     if (deviceInfoSBox.ModelType == ModelType.WithCabinetIP8K || deviceInfoSBox.ModelType == ModelType.WithCabinetIP4KPILLAR)
                     {
-                        deviceInfoCabinetGroup = new DeviceInfo() { IsDefault = true, IPAddressParent = deviceInfoSBox.IPAddress, IPAddress = defaultGatewayZeroIP, Name = "Cabinet Group " + ((i / 2) + 1), PortIndex = i, PortType = ((i % 2 == 1) ? PortType.ePortOut : PortType.ePortIn) };
+                        deviceInfoCabinetGroup = new DeviceInfo() { IsDefault = true, IPAddressParent = deviceInfoSBox.IPAddress, IPAddress = defaultGatewayZeroIP, Name = "Cabinet Group " + ((i / 2) + 1), PortIndex = i, PortType = ((i % 2 == 1) ? PortType.Back : PortType.Front) };
                     }
                     else
                     {
@@ -378,7 +378,7 @@ namespace LEDDisplayManagement.Dialogs
                     if (cabinetGroup.IPAddress != cabinetGroup.IPAddressHelper.DefaultGatewayZeroIP && cabinetGroup.IGIPAddress != cabinetGroup.IGIPAddressHelper.DefaultGatewayZeroIP)
                     {
                         DataBackUp cgBackUp = cabinetGroupdataBackUp.FirstOrDefault<DataBackUp>(x => x.IPAddress == cabinetGroup.IPAddress || x.IPAddress == cabinetGroup.IGIPAddress);
-                        if (cgBackUp != null && (cabinetGroup.IGIPAddress == cgBackUp.IPAddress || cabinetGroup.IPAddress == cgBackUp.IGIPAddress))
+                        if (cgBackUp.IPAddress != null && (cabinetGroup.IGIPAddress == cgBackUp.IPAddress || cabinetGroup.IPAddress == cgBackUp.IGIPAddress))
                         {
                             cabinetGroup.IGIPAddress = cgBackUp.IGIPAddress;
                             LEDMessageBox.Show("Cannot set previous IG IP as new Cabinet Group IP or vice versa");

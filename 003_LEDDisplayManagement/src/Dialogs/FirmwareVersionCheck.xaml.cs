@@ -20,6 +20,7 @@ namespace LEDDisplayManagement.Dialogs
         {
             InitializeComponent();
             DataContext = firmwareVersionCheckVM;
+            firmwareVersionCheckVM.LoadFirmwareVersionCheckData();
         }
     }
 }

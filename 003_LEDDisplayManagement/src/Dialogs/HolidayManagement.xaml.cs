@@ -1,7 +1,6 @@
 namespace LEDDisplayManagement.Dialogs
 {
     using LEDDisplayManagement.Helpers;
-    using LEDDisplayManagement.LEDManagement;
     using LEDDisplayManagement.MessageBox;
     using LEDDisplayManagement.ViewModel;
     using LEDWorkflowCLIWrapper;

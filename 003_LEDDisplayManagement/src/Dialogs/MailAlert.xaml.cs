@@ -3,6 +3,7 @@ using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.MessageBox;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -38,11 +39,20 @@ namespace LEDDisplayManagement.Dialogs
       InitializeComponent();
       DataContext = ApplicationVM.Instance.MailAlertVM;
       UpdateFields();
+      pbAuthPassword.Password = ApplicationVM.Instance.MailAlertVM.AuthPassword;
     }
 
     #endregion
 
     #region Events
+
+    /// <summary>
+    /// A PasswordBox cannot be bound, so its text is handed to the view-model here.
+    /// </summary>
+    private void AuthPassword_PasswordChanged(object sender, RoutedEventArgs e)
+    {
+      ApplicationVM.Instance.MailAlertVM.AuthPassword = pbAuthPassword.Password;
+    }
 
     /// <summary>
     /// Server PortNumber LostFocus.

@@ -1,6 +1,5 @@
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.MessageBox;
-using LEDDisplayManagement.Resources;
 using LEDDisplayManagement.ViewModel;
 using System;
 using System.ComponentModel;

@@ -34,6 +34,23 @@ namespace LEDDisplayManagement.Dialogs
 
         private void chkBxSelectAll_CheckedUnchecked(object sender, RoutedEventArgs e)
         {
+            if (!handleEvent)
+            {
+                return;
+            }
+            handleEvent = false;
+            // Unchecking clears the pillars only when they were all selected, not when a single
+            // pillar's uncheck clears this box.
+            bool selectAll = chkBxSelectAll.IsChecked == true;
+            if (selectAll || ApplicationVM.Instance.PillarSelectionVM.Pillars.All(x => x.IsPillarSelected))
+            {
+                foreach (var pillar in ApplicationVM.Instance.PillarSelectionVM.Pillars)
+                {
+                    pillar.IsPillarSelected = selectAll;
+                }
+                btnExecute.IsEnabled = selectAll;
+            }
+            handleEvent = true;
         }
 
         private static bool handleEvent = true;

@@ -1,6 +1,7 @@
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using System;
 using System.Threading;
 using System.Windows;
@@ -15,8 +16,10 @@ namespace LEDDisplayManagement.Dialogs
     public partial class ProgressBar : Window
     {
         private Thread th;
+        private volatile bool stopAnimation;
 
-        public ProgressBar(string progressMessage, bool showCancelButton, ProgressBarVM.CancelCallback cancelCallback = null, bool bSetOwner = true)
+        public ProgressBar(string progressMessage, bool showCancelButton = false, ProgressBarVM.CancelCallback cancelCallback = null, bool bSetOwner = true,
+            bool Canceled = false, bool syncStatus = false, Action updateProgressAction = null, bool enableCancelButton = false)
         {
             InitializeComponent();
             this.Loaded += (s, e) =>
@@ -24,9 +27,9 @@ namespace LEDDisplayManagement.Dialogs
                 var decoder = new GifBitmapDecoder(new Uri(@"pack://application:,,,/Images/i_img_loading.gif"), BitmapCreateOptions.PreservePixelFormat, BitmapCacheOption.Default);
                 int frameCount = decoder.Frames.Count;
                 th = new Thread(new ThreadStart(() => {
-                    while (true)
+                    while (!stopAnimation)
                     {
-                        for (int i = 0; i < frameCount; i++)
+                        for (int i = 0; i < frameCount && !stopAnimation; i++)
                         {
                             this.Dispatcher.Invoke(new Action(() =>
                             {
@@ -53,7 +56,7 @@ namespace LEDDisplayManagement.Dialogs
                 }
             }
 
-            ButtonClose.Visibility = showCancelButton ? Visibility.Visible : Visibility.Collapsed;
+            ButtonClose.Visibility = showCancelButton || Canceled || enableCancelButton ? Visibility.Visible : Visibility.Collapsed;
 
             ApplicationVM.Instance.ProgressBarVM.HCancelCallback = cancelCallback;
             ApplicationVM.Instance.ProgressBarVM.CancelTask = false;
@@ -95,10 +98,7 @@ namespace LEDDisplayManagement.Dialogs
         public void CloseProgress()
         {
             CommonHelper.SetDefaultCursor();
-            if (th != null)
-            {
-                th.Abort();
-            }
+            stopAnimation = true;
             Close();
         }
         #endregion

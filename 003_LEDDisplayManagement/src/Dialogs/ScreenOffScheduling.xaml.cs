@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using LEDDisplayManagement.ViewModel;
 using LEDDisplayManagement.Helpers;
 

@@ -27,7 +27,7 @@ namespace LEDDisplayManagement.Dialogs
 
         private void UsePassword_Closing(object sender, CancelEventArgs e)
         {
-            if( isCancelled && Title.Equals(LanguageHelper.GetString(1865)) )
+            if( isCancelled && Title.Equals(LanguageHelper.GetString("STR_SUPPORTTAB_UP_POPUP_TITLE")) )
             {
                 ApplicationVM.Instance.SupportVM.UsePasswordChk = false;
             }
@@ -59,6 +59,13 @@ namespace LEDDisplayManagement.Dialogs
             }
         }
 
+        // A PasswordBox cannot be bound, so the typed passwords are handed to the view-model here.
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ApplicationVM.Instance.SetPassword = passwordBoxSet.Password;
+            ApplicationVM.Instance.ConfirmPassword = passwordBoxConfirm.Password;
+        }
+
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
             if (!string.IsNullOrEmpty(ApplicationVM.Instance.SetPassword) && !string.IsNullOrEmpty(ApplicationVM.Instance.ConfirmPassword))
@@ -69,7 +76,7 @@ namespace LEDDisplayManagement.Dialogs
                     if (ApplicationVM.Instance.SetPassword.Equals(ApplicationVM.Instance.ConfirmPassword))
                     {
                         var db = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
-                        if (Title.Equals(LanguageHelper.GetString(1865)))
+                        if (Title.Equals(LanguageHelper.GetString("STR_SUPPORTTAB_UP_POPUP_TITLE")))
                         {
                             db.UpdateAppSettingData("Password", ApplicationVM.Instance.SetPassword);
                             db.UpdateAppSettingData("UsePassword", "True");

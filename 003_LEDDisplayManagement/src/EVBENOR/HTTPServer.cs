@@ -1,4 +1,3 @@
-using LEDDisplayManagement.Communication;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
 using System;

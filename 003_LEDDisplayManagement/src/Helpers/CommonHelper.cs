@@ -39,7 +39,7 @@ namespace LEDDisplayManagement.Helpers
         /// </summary>
         /// <param name="strMACAddress">The input formatted mac address</param>
         /// <returns>The output mac address in the correct format</returns>
-        public static string FormatStringForMACAddress(string strMACAddress)
+        public static string FormatStringForMACAddress(this string strMACAddress)
         {
             // 01:2C:33:FF:FF:01
             if (new Regex("(([0-9A-F]{2}[:-]?){6})").IsMatch(strMACAddress))
@@ -195,7 +195,7 @@ namespace LEDDisplayManagement.Helpers
         /// <typeparam name="T">Object type</typeparam>
         /// <param name="obj">Framework element</param>
         /// <returns>Framework element</returns>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject obj) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject obj) where T : DependencyObject
         {
             for (int count = 0; count < VisualTreeHelper.GetChildrenCount(obj); count++)
             {
@@ -256,7 +256,7 @@ namespace LEDDisplayManagement.Helpers
         /// <typeparam name="T">Object type</typeparam>
         /// <param name="visual">Visual control</param>
         /// <returns>returns a child control</returns>
-        public static T GetFirstChildOfType<T>(DependencyObject visual) where T : DependencyObject
+        public static T GetFirstChildOfType<T>(this DependencyObject visual) where T : DependencyObject
         {
             int count = VisualTreeHelper.GetChildrenCount(visual);
             if (count < 1)
@@ -293,7 +293,7 @@ namespace LEDDisplayManagement.Helpers
         /// <typeparam name="T">Object type</typeparam>
         /// <param name="current">Framework element</param>
         /// <returns>returns a parent control</returns>
-        public static T FindAncestor<T>(DependencyObject current) where T : DependencyObject
+        public static T FindAncestor<T>(this DependencyObject current) where T : DependencyObject
         {
             do
             {
@@ -572,7 +572,7 @@ namespace LEDDisplayManagement.Helpers
         /// </summary>
         /// <param name="ipAddress">IpAddress string</param>
         /// <returns>IP type</returns>
-        public static AddressFamily GetIPType(string ipAddress)
+        public static AddressFamily GetIPType(this string ipAddress)
         {
             AddressFamily ipType = AddressFamily.Unknown;
             ipAddress = ipAddress.Trim();

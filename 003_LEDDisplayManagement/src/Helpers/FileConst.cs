@@ -1,4 +1,3 @@
-using LEDDisplayManagement.Operation_Class;
 using System;
 
 namespace LEDDisplayManagement.Helpers

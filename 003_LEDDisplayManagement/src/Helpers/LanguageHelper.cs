@@ -5,7 +5,7 @@
  * that one before adding the new one. The parameterless overload always loads en-US and also tells
  * the support view model the display name of that language. The other overload maps a display name
  * to a culture code through UIHelpers.LanguageOptionsDictionary. GetString then reads strings by
- * numeric id from whatever dictionary is merged.
+ * numeric id or by string key from whatever dictionary is merged.
  */
 using System;
 using System.Globalization;
@@ -137,6 +137,41 @@ namespace LEDDisplayManagement.Helpers
                 Logger.Log(e);
             }
             return retVal;
+        }
+
+        public static string GetString(string key)
+        {
+            string retVal = string.Empty;
+            try
+            {
+                retVal = (string)Application.Current.TryFindResource(key) ?? string.Empty;
+            }
+            catch (Exception e)
+            {
+                Logger.Log(e);
+            }
+            return retVal;
+        }
+
+        // Keys of the language dictionary, each equal to its own name.
+        public const string KEY_DEVICE_INFO_VIEW_DONE_MIGRATING = "KEY_DEVICE_INFO_VIEW_DONE_MIGRATING";
+        public const string KEY_DEVICE_INFO_VIEW_ERROR_MSG_MIGRATE_FAILED = "KEY_DEVICE_INFO_VIEW_ERROR_MSG_MIGRATE_FAILED";
+        public const string KEY_DEVICE_INFO_VIEW_SAVING_SETTINGS = "KEY_DEVICE_INFO_VIEW_SAVING_SETTINGS";
+        public const string KEY_INFORMATION_VIEW_MIGRATE_HSM_DATA = "KEY_INFORMATION_VIEW_MIGRATE_HSM_DATA";
+        public const string KEY_PICTURE_VIEW_SYNC_MULTIPLIER_INVALID_WARNING = "KEY_PICTURE_VIEW_SYNC_MULTIPLIER_INVALID_WARNING";
+
+        public static class CommonStringID
+        {
+            public const string AVOwnedKeyOn = "AVOwnedKeyOn";
+            public const string AVOwnedKeyOff = "AVOwnedKeyOff";
+        }
+
+        public static class Key
+        {
+            public const string Progress_Bar_Msg_Set_Input = "Progress_Bar_Msg_Set_Input";
+            public const string Progress_Bar_Msg_Set_Pic = "Progress_Bar_Msg_Set_Pic";
+            public const string Message_Info_Disable_AutoBrightness = "Message_Info_Disable_AutoBrightness";
+            public const string Message_Tizen_Read_Clock_Error = "Message_Tizen_Read_Clock_Error";
         }
     }
 }

@@ -22,7 +22,7 @@ namespace LEDDisplayManagement.Helpers
 
         private readonly ManagedURLDownloader urlDownloader = new ManagedURLDownloader();
         #endregion
-        public SWUpdateHelper(bool isStartUp, StartUp startUp)
+        public SWUpdateHelper(bool isStartUp, StartUp startUp = null)
         {
             isStartUpUpdate = isStartUp;
             startUpObj = startUp;

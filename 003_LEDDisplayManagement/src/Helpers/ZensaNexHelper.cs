@@ -10,7 +10,6 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using LEDDisplayManagement.ViewModel;
-using LEDDisplayManagement.Properties;
 
 namespace LEDDisplayManagement.Helpers
 {

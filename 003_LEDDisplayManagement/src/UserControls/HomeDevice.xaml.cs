@@ -9,6 +9,7 @@ using LEDDisplayManagement.Dialogs;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using ProgressBar = LEDDisplayManagement.Dialogs.ProgressBar;
 
 namespace LEDDisplayManagement.UserControls

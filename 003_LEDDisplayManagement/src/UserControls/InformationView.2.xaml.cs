@@ -4,6 +4,7 @@ using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.MessageBox;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -846,6 +847,25 @@ namespace LEDDisplayManagement.UserControls
                     bgworker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgworker_CursorOnly_WorkCompleted);
                     bgworker.RunWorkerAsync(new List<object>() { comboColorTone.SelectedItem.ToString(), deviceInfoSBox });
                 }
+            }
+        }
+
+        private void bgworker_ColorTone_DoWork(object sender, DoWorkEventArgs e)
+        {
+            List<object> argList = e.Argument as List<object>;
+            DeviceInfo deviceInfoSBox = argList[1] as DeviceInfo;
+
+            string colorToneOrg = deviceInfoSBox.ColorTone;
+            deviceInfoSBox.ColorTone = argList[0] as string;
+
+            int[] newValue = new int[1];
+            newValue[0] = deviceInfoSBox.PicModeText ? UIHelpers.ColorTonePicModeTextDictionary[deviceInfoSBox.ColorTone]
+                                                     : UIHelpers.ColorTonePicModeVideoDictionary[deviceInfoSBox.ColorTone];
+            if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetPictureSetting(ManagedPictureSettingCommand.COLOR_TONE, deviceInfoSBox.IPAddress, false, newValue))
+            {
+                // set the previous value
+                deviceInfoSBox.ColorTone = colorToneOrg;
+                ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfoSBox.IPAddress, "Failed to change Color Tone.");
             }
         }
         #endregion

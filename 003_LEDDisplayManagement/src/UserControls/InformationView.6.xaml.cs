@@ -18,7 +18,6 @@ using LEDWorkflowCLIWrapper;
 using ManagedHardwareCodes;
 using static LEDDisplayManagement.Helpers.DeviceInfoHelper;
 using static LEDDisplayManagement.ViewModel.MonitorWindowVM;
-using static Helpers.SettingsHelper;
 using static LEDDisplayManagement.Helpers.LanguageHelper;
 using ProgressBar = LEDDisplayManagement.Dialogs.ProgressBar;
 

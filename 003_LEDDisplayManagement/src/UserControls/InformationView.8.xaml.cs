@@ -14,7 +14,6 @@ using LEDDisplayManagement.Dialogs;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.MessageBox;
 using LEDDisplayManagement.ViewModel;
-using LEDDisplayManagement.Windows;
 using System.ComponentModel.Design;
 
 namespace LEDDisplayManagement.UserControls

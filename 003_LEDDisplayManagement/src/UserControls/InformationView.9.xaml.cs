@@ -2,7 +2,6 @@ using System.Windows.Controls;
 
 using Microsoft.Win32;
 
-using LEDDisplayManagement.Utility;
 using HostDiscoveryUtilityCLIWrapper;
 
 namespace LEDDisplayManagement.UserControls
@@ -13,5 +12,20 @@ namespace LEDDisplayManagement.UserControls
     public partial class InformationView : UserControl
     {
         private static bool handleEvent = true;
+
+        // Set by the combo_Preview*/MouseLeave handlers, so that only a selection made by the user
+        // sends a command.
+        private bool controlValueChangedByUser = false;
+        private Dialogs.ProgressBar progressBarResetCabinet = null;
+
+        // Drag-scroll state of scrollViewer.
+        private bool mouseLeftButtonDown = false;
+        private System.Windows.Point mouseLeftButtonDownPoint;
+        private double vOffset = 1;
+
+        public InformationView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -3,6 +3,7 @@ using LEDDisplayManagement.Dialogs;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
+using Action = System.Action;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,9 +1,12 @@
 /*
  * Left navigation tree of the main window: groups, controllers (SBoxes) and their cabinet groups
  * from TreeViewVM.GroupInfoCollection. A node selected by the user, or by code through
- * DeviceInfo.IsSelectedInTreeView, becomes TreeViewVM.SelectedNode.
+ * DeviceInfo.IsSelectedInTreeView, becomes TreeViewVM.SelectedNode. Selecting a group flags its
+ * SBoxes IsGroupSelected and makes its first SBox the selected node, so that settings go to the
+ * whole group.
  */
 using LEDDisplayManagement.ViewModel;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -14,6 +17,9 @@ namespace LEDDisplayManagement.UserControls
     /// </summary>
     public partial class MyTreeView : UserControl
     {
+        // Set while a group selection moves the tree's selection to the group's first SBox.
+        private bool selectingGroup;
+
         public MyTreeView()
         {
             InitializeComponent();
@@ -21,9 +27,24 @@ namespace LEDDisplayManagement.UserControls
 
         private void treeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
         {
-            if (e.NewValue is DeviceInfo node)
+            if (selectingGroup)
             {
-                ApplicationVM.Instance.TreeViewVM.SelectedNode = node;
+                return;
+            }
+
+            TreeViewVM treeViewVM = ApplicationVM.Instance.TreeViewVM;
+            GroupInfo group = e.NewValue as GroupInfo;
+            foreach (DeviceInfo sbox in treeViewVM.DeviceInfoCollection)
+            {
+                sbox.IsGroupSelected = group != null && group.SubDevices.Contains(sbox);
+            }
+
+            DeviceInfo node = e.NewValue as DeviceInfo ?? group?.SubDevices.FirstOrDefault();
+            if (node != null)
+            {
+                selectingGroup = group != null;
+                treeViewVM.SelectedNode = node;
+                selectingGroup = false;
             }
         }
     }

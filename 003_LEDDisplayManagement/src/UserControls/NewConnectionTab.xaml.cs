@@ -1,12 +1,8 @@
 using HostDiscoveryUtilityCLIWrapper;
 using LEDDisplayManagement.Controls;
-using LEDDisplayManagement.CustomEventArgs;
-using LEDDisplayManagement.DataAccess;
 using LEDDisplayManagement.Dialogs;
-using LEDDisplayManagement.Gateways;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.MessageBox;
-using LEDDisplayManagement.Models;
 using LEDDisplayManagement.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using LEDDisplayManagement.Command;
 using LEDDisplayManagement.Dialogs;
 using LEDDisplayManagement.Helpers;
 using System;
@@ -113,7 +112,7 @@ namespace LEDDisplayManagement.ViewModel
                             ApplicationVM.Instance.ViewPortVM.UpdateViewportLabel();
                         }
 
-                        if (deviceInfoSBoxToEdit.ModelType == ModelType.WithCable)
+                        if (deviceInfoSBoxToEdit.ModelType == ModelType.WithoutCabinetIP)
                         {
                             LEDWorkflow.EditConnection(deviceInfoSBoxToEdit.IPAddress, deviceInfoSBoxToEdit.Name, deviceInfoSBoxToEdit.CabinetCount, deviceInfoSBoxToEdit.IsAutoSetId, false, macID, deviceInfoSBoxToEdit.PINHelper.PIN, isGetNewData);
                         }
@@ -200,7 +199,7 @@ namespace LEDDisplayManagement.ViewModel
 
                             if (device.ModelType == ModelType.WithCabinetIPUHD && device.IGResolution == 3)
                             {
-                                this.SetOutputDiagonalInversionValues(device);
+                                SetOutputDiagonalInversionValues(device);
                                 if (DeviceInfoHelper.CurrentSBox != null)
                                 {
                                     int diagonalFlip = LEDWorkflow.GetOutPortOutputInvert(DeviceInfoHelper.CurrentSBox.IPAddress);
@@ -228,7 +227,7 @@ namespace LEDDisplayManagement.ViewModel
 
                             device.IsConnecting = true;
 
-                            if (device.ModelType != ModelType.WithCable)
+                            if (device.ModelType != ModelType.WithoutCabinetIP)
                             {
                                 foreach (DeviceInfo deviceInfoCabinetGroup in deviceInfoSBoxToEdit.SubDevices)
                                 {

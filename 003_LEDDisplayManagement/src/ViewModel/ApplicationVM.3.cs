@@ -51,7 +51,7 @@ namespace LEDDisplayManagement.ViewModel
                         {
                             wrapper.AddConnectionDummy(deviceInfoSBoxToEdit.Name, deviceInfoSBoxToEdit.IPAddress, (int)deviceInfoSBoxToEdit.ModelType, actualMac, deviceInfoSBoxToEdit.PINHelper.PIN);
                         }
-                        else if (deviceInfoSBoxToEdit.ModelType == ModelType.NonCabinetMx40Pro)
+                        else if (deviceInfoSBoxToEdit.ModelType == ModelType.WithoutCabinetIP)
                         {
                             wrapper.EditConnection(deviceInfoSBoxToEdit.IPAddress, deviceInfoSBoxToEdit.Name, deviceInfoSBoxToEdit.CabinetCount, deviceInfoSBoxToEdit.IsAutoSetId, false, actualMac, deviceInfoSBoxToEdit.PINHelper.PIN, this.isGetNewData);
                         }

@@ -1,13 +1,7 @@
 using LDMSFileUtility;
-using LEDDisplayManagement.Configuration;
 using LEDDisplayManagement.Helpers;
-using LEDDisplayManagement.Properties;
-using LEDDisplayManagement.View;
 using LEDWorkflowCLIWrapper;
-using Logger;
 using MACProtocolCLIWrapper;
-using HostDiscoveryUtility;
-using SWUpdaterUtility;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -19,16 +13,14 @@ using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
-using HelperClasses;
-using ServiceClass;
 
 namespace LEDDisplayManagement.ViewModel
 {
     internal partial class ApplicationVM : INotifyPropertyChanged
     {
-        public void RefreshConnectionData(string ipAddress, bool updateFaultStatus = false, bool isSetVideoPath = false)
+        public void RefreshConnectionData(string ipAddress, bool updateFaultStatus = false, bool isSetVideoPath = false, DeviceInfo deviceInfoSBoxNew = null)
         {
-            DeviceInfo deviceInfoSBox = DeviceInfoHelper.GetDeviceInfo(ipAddress);
+            DeviceInfo deviceInfoSBox = deviceInfoSBoxNew ?? DeviceInfoHelper.GetDeviceInfo(ipAddress);
             if (deviceInfoSBox == null)
             {
                 return;
@@ -83,7 +75,7 @@ namespace LEDDisplayManagement.ViewModel
                 deviceInfoSBox.Volume = managedSBoxData.Volume;
                 deviceInfoSBox.PowerOnDelay = managedSBoxData.PowerOnDelay;
                 deviceInfoSBox.Mute = managedSBoxData.IsMute;
-                deviceInfoSBox.IRControlState = managedSBoxData.IsIRControlOn ? IRControlState.eOnState : IRControlState.eOffState;
+                deviceInfoSBox.IRControlState = managedSBoxData.IsIRControlOn ? IRControlState.Active : IRControlState.Inactive;
                 deviceInfoSBox.IsAutoSetId = managedSBoxData.PerformAutoSetId;
                 deviceInfoSBox.MACAddress = managedSBoxData.MACAddress.FormatStringForMACAddress();
                 deviceInfoSBox.ModelCode = (ModelCode)managedSBoxData.ModelCode;
@@ -420,7 +412,7 @@ namespace LEDDisplayManagement.ViewModel
                         deviceInfoCabinet.VPHDRMode = vpHDRModeData ?? UIHelpers.DefaultOnOff;
                         deviceInfoCabinet.Mute = cabinetData.IsMute;
                         deviceInfoCabinet.AutoSource = autoSource ?? UIHelpers.DefaultOnOff;
-                        deviceInfoCabinet.IRControlState = cabinetData.IsIRControlOn ? IRControlState.eOnState : IRControlState.eOffState;
+                        deviceInfoCabinet.IRControlState = cabinetData.IsIRControlOn ? IRControlState.Active : IRControlState.Inactive;
                         deviceInfoCabinet.FirmwareVersion = cabinetData.FirmwareVersion;
                         deviceInfoCabinet.FirmwareVersionFPGA = cabinetData.FirmwareVersionLSCFPGA;
                         deviceInfoCabinet.FirmwareVersionSUBMICOM = cabinetData.FirmwareVersionLSCSUBMICOM;

@@ -1,7 +1,6 @@
 using LEDDisplayManagement.Global;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
-using LEDDisplayManagement.Wrapper;
 using System;
 using System.ComponentModel;
 using System.IO.Ports;
@@ -23,7 +22,7 @@ namespace LEDDisplayManagement.ViewModel
             string fanError = UIHelpers.FanErrorDictionary.FirstOrDefault(x => x.Value == deviceInfo.FanError).Key;
 
             string logMessage = "";
-            if (isZoneCard || deviceInfo.ModelCode >= (int)ELedModelCode.BX115)
+            if (isZoneCard || (int)deviceInfo.ModelCode >= (int)ELedModelCode.BX115)
             {
                 logMessage = string.Format(CultureInfo.InvariantCulture, "Signal - {0}, Fan - {1}, Temp - {2}(°C).", noSyncError, fanError, deviceInfo.Temperature);
             }
@@ -43,7 +42,7 @@ namespace LEDDisplayManagement.ViewModel
 
                 var noSyncError = deviceInfoSBox.NoSyncError;
                 string noSyncErrorText = "Signal " + UIHelpers.NoSyncErrorDictionary.FirstOrDefault(x => x.Value == noSyncError).Key;
-                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, noSyncErrorText, deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, noSyncErrorText, deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
             }
 
             if (deviceInfoSBox.FanError == (int)FanError.Abnormal)
@@ -52,7 +51,7 @@ namespace LEDDisplayManagement.ViewModel
 
                 var fanError = deviceInfoSBox.FanError;
                 string fanErrorText = "Fan " + UIHelpers.FanErrorDictionary.FirstOrDefault(x => x.Value == fanError).Key;
-                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, fanErrorText, deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, fanErrorText, deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
             }
 
             if (Instance.SupportVM.IsTempAlertSBoxOn)
@@ -60,12 +59,12 @@ namespace LEDDisplayManagement.ViewModel
                 if (deviceInfoSBox.Temperature > Instance.SupportVM.TempAlertSBoxValue + 5)
                 {
                     deviceInfoSBox.FaultStatus = true;
-                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, "Temp Error (NG)", deviceInfoSBox.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, "Temp Error (NG)", deviceInfoSBox.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
                 }
                 else if (deviceInfoSBox.Temperature > Instance.SupportVM.TempAlertSBoxValue)
                 {
                     deviceInfoSBox.FaultStatus = true;
-                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, "Temp Error (Warning)", deviceInfoSBox.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoSBox.Name, "Temp Error (Warning)", deviceInfoSBox.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
                 }
             }
 
@@ -82,7 +81,7 @@ namespace LEDDisplayManagement.ViewModel
             {
                 if (deviceInfoSBox.PathType == (int)PathType.In || deviceInfoSBox.PathType == (int)PathType.Daisychain)
                 {
-                    DeviceFaultItem deviceFaultItem = new DeviceFaultItem(deviceInfoSBox.Name, LanguageHelper.GetString(1989), deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0);
+                    DeviceFaultItem deviceFaultItem = new DeviceFaultItem(deviceInfoSBox.Name, LanguageHelper.GetString(1989), deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0);
                     if (!deviceInfoSBox.DeviceFaultList.Any(x => x.ID == deviceFaultItem.ID && x.ErrType == deviceFaultItem.ErrType && x.IPAddress == deviceFaultItem.IPAddress))
                     {
                         deviceInfoSBox.DeviceFaultList.Insert(0, deviceFaultItem);
@@ -102,7 +101,7 @@ namespace LEDDisplayManagement.ViewModel
 
                 var noSyncError = deviceInfoZoneCard.NoSyncError;
                 string noSyncErrorText = "Signal " + UIHelpers.NoSyncErrorDictionary.FirstOrDefault(x => x.Value == noSyncError).Key;
-                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, noSyncErrorText, deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, noSyncErrorText, deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
             }
 
             if (Instance.SupportVM.IsTempAlertCGOn)
@@ -110,12 +109,12 @@ namespace LEDDisplayManagement.ViewModel
                 if (deviceInfoZoneCard.Temperature > Instance.SupportVM.TempAlertCGValue + 5)
                 {
                     deviceInfoZoneCard.FaultStatus = true;
-                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, "Temp Error (NG)", deviceInfoZoneCard.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, "Temp Error (NG)", deviceInfoZoneCard.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
                 }
                 else if (deviceInfoZoneCard.Temperature > Instance.SupportVM.TempAlertCGValue)
                 {
                     deviceInfoZoneCard.FaultStatus = true;
-                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, "Temp Error (Warning)", deviceInfoZoneCard.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
+                    deviceInfoSBox.DeviceFaultList.Add(new DeviceFaultItem(deviceInfoZoneCard.Name, "Temp Error (Warning)", deviceInfoZoneCard.Temperature.ToString(CultureInfo.InvariantCulture), deviceInfoSBox.IPAddress, (int)deviceInfoSBox.ModelCode >= (int)ELedModelCode.BX115 ? 1 : 0));
                 }
             }
 

@@ -54,7 +54,7 @@ namespace LEDDisplayManagement.ViewModel
                         }
 
                         var addConnectionSuccess = default(bool);
-                        if (connection.ModelType == ModelType.FreeSizeSBoxZCard)
+                        if (connection.ModelType == ModelType.WithoutCabinetIP)
                         {
                             addConnectionSuccess = ledWorkflowCLIWrapper.AddConnection(connection.Name, connection.IPAddress, connection.CabinetsCount[0], connection.Automatic[0], connection.Existing, string.Empty, connection.PINHelper.PIN, this.isGetNewData);
                         }

@@ -1,6 +1,5 @@
 using System.Linq;
 using LEDWorkflowCLIWrapper;
-using LEDDisplayManagement.Common;
 using LEDDisplayManagement.Helpers;
 
 namespace LEDDisplayManagement.ViewModel

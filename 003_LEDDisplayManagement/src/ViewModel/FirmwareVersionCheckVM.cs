@@ -29,7 +29,7 @@ namespace LEDDisplayManagement.ViewModel
                 foreach (DeviceInfo cabinet in sbox.SubDevices)
                 {
                     // Tizen Control Card, get GW Firmware Versions
-                    if (sbox.ModelType != ModelType.Basic)
+                    if (sbox.ModelType != ModelType.WithoutCabinetIP)
                     {
                         cliWrapper.GetTizenCabinetFirmwareVersions(sbox.IPAddress, cabinet.IPAddress);
                     }

@@ -94,7 +94,7 @@ namespace LEDDisplayManagement.ViewModel
             DateTime startDateTime = DateTime.Now;
             DateTime endDateTime = startDateTime.AddYears(1);
 
-            SunriseSunset sunriseSunset = new SunriseSunset();
+            SunriseSunsetCalculator sunriseSunset = new SunriseSunsetCalculator();
             int currentMonth = startDateTime.Month;
             // Gives 365 or 366 depending on whether a leap day falls in the coming year.
             int days = Convert.ToInt32((endDateTime - startDateTime).TotalDays);
@@ -167,7 +167,7 @@ namespace LEDDisplayManagement.ViewModel
             DeviceInfo device = DeviceInfoHelper.CurrentSBox;
             // The send reports only success or failure, and a failure is logged rather than
             // thrown.
-            if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetSunriseSunsetTimes(DeviceInfoHelper.CurrentSBox.IPAddress, timings.ToArray(), timings.Count()))
+            if (!global::LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetSunriseSunsetTimes(DeviceInfoHelper.CurrentSBox.IPAddress, timings.ToArray(), timings.Count()))
             {
                 ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, device.IPAddress, "Failed to set Sunrise/Sunset Times.", true, true);
             }

@@ -1,0 +1,59 @@
+/*
+ * Carries out the commands of the remote calibration tester (decoded by VisionCalHelper) on the
+ * S-Box selected in the device tree. InitializeDisplay opens a session and KillDisplay ends it;
+ * SetDisplaySection shows the test pattern the payload names; VersionCheck answers with the
+ * application version. The other commands need an open session; their payload is kept as the
+ * session's last value of that command. Every command is logged.
+ */
+namespace LEDDisplayManagement.Calibration
+{
+    using System.Collections.Generic;
+    using LEDDisplayManagement.Helpers;
+    using LEDDisplayManagement.ViewModel;
+
+    internal static class CalibrationHelper
+    {
+        private static readonly Dictionary<LEDCommands, byte[]> sessionData = new Dictionary<LEDCommands, byte[]>();
+        private static bool sessionOpen;
+
+        public static string ExecuteCommand(LEDCommands command, byte[] payload)
+        {
+            DeviceInfo deviceInfoSBox = DeviceInfoHelper.CurrentSBox;
+            if (deviceInfoSBox == null)
+            {
+                return "ERROR: No device selected";
+            }
+
+            ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfoSBox.IPAddress, "Calibration command: " + command, true);
+            lock (sessionData)
+            {
+                switch (command)
+                {
+                    case LEDCommands.InitializeDisplay:
+                        sessionData.Clear();
+                        sessionOpen = true;
+                        return "OK";
+                    case LEDCommands.KillDisplay:
+                        sessionOpen = false;
+                        return "OK";
+                    case LEDCommands.VersionCheck:
+                        return "OK " + CommonHelper.GetCurrentSWVersion();
+                }
+
+                if (!sessionOpen)
+                {
+                    return "ERROR: Display not initialized";
+                }
+
+                if (command == LEDCommands.SetDisplaySection && payload.Length > 0
+                    && !LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetSystemSetting(ManagedSystemSettingCommand.CMD_SSSET_TEST_PATTERN, deviceInfoSBox.IPAddress, false, new[] { payload[0] }))
+                {
+                    return "ERROR: Failed to set test pattern";
+                }
+
+                sessionData[command] = (byte[])payload.Clone();
+                return "OK";
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace LEDDisplayManagement.Helpers
+{
+    public enum IGResolution
+    {
+        e960X540 = 3
+    }
+}

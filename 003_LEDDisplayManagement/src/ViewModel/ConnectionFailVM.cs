@@ -1,0 +1,33 @@
+/*
+ * Rows of the "connection failed" dialog: one per device that could not be added, with the
+ * reason. The connection worker clears and refills FailConnections before it opens the dialog,
+ * whose list is bound to Items, the same collection.
+ */
+namespace LEDDisplayManagement.ViewModel
+{
+    using System.Collections.ObjectModel;
+
+    public class ConnectionFailVM : ViewModelBase
+    {
+        public class FailConnection
+        {
+            public string Name { get; set; }
+
+            public string IPAddress { get; set; }
+
+            public string Error { get; set; }
+        }
+
+        public ObservableCollection<FailConnection> FailConnections { get; } = new ObservableCollection<FailConnection>();
+
+        public ObservableCollection<FailConnection> Items
+        {
+            get { return this.FailConnections; }
+        }
+
+        public void AddFailConnection(string name, string ipAddress, string error)
+        {
+            this.FailConnections.Add(new FailConnection { Name = name, IPAddress = ipAddress, Error = error });
+        }
+    }
+}
