@@ -57,7 +57,15 @@ namespace LEDDisplayManagement.Model
 
         public bool IsPillarOutlineBtnChecked { get => isPillarOutlineBtnChecked; set => SetProperty(ref isPillarOutlineBtnChecked, value); }
 
-        public bool SelectAllCheckedUnchecked { get => selectAllCheckedUnchecked; set => SetProperty(ref selectAllCheckedUnchecked, value); }
+        public bool SelectAllCheckedUnchecked
+        {
+            get => selectAllCheckedUnchecked;
+            set
+            {
+                SetProperty(ref selectAllCheckedUnchecked, value);
+                ViewPortDevices.ForEach(x => x.IsSelectedInViewPort = value);
+            }
+        }
 
         public int CanvasWidth => Math.Max(OutputSize.Item1, ViewportXPostion + ViewportWidth);
 

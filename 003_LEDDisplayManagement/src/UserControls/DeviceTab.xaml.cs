@@ -1403,6 +1403,7 @@ namespace LEDDisplayManagement.UserControls
 
             if (cmb != null)
             {
+                ApplicationVM.Instance.ViewPortVM.ViewPortViewModeScreenLayout = cmb.SelectedIndex == 0;
                 if (cmb.SelectedIndex == 0)
                 {
                     if (DeviceInfoHelper.CurrentSBox != null && DeviceInfoHelper.CurrentCabinetGroup != null)

@@ -497,7 +497,34 @@ namespace LEDDisplayManagement.UserControls
 
         private void btnApplyECAll_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            progressBar = new ProgressBar(LanguageHelper.GetString("StatusApplyingSetting"));
 
+            if (progressBar != null)
+            {
+                using (BackgroundWorker bgworker = new BackgroundWorker())
+                {
+                    bgworker.DoWork += bgworker_ApplyECAll_DoWork;
+                    bgworker.RunWorkerCompleted += bgworker_RunWorkerCompleted;
+                    bgworker.RunWorkerAsync(new int[] {
+                                int.Parse(spinnerECTop.SpinnerValue, CultureInfo.InvariantCulture),
+                                int.Parse(spinnerECLeft.SpinnerValue, CultureInfo.InvariantCulture),
+                                int.Parse(spinnerECBottom.SpinnerValue, CultureInfo.InvariantCulture),
+                                int.Parse(spinnerECRight.SpinnerValue, CultureInfo.InvariantCulture) });
+                    progressBar.ShowProgress();
+                }
+            }
+        }
+
+        private void bgworker_ApplyECAll_DoWork(object sender, DoWorkEventArgs e)
+        {
+            int[] ec = (int[])e.Argument;
+            for (int id = 1; id <= currentCabinet.ModuleCount; id++)
+            {
+                LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetCalibrationData(ManagedCalibrationSettingCommand.SetModuleIndividualEdgeCorrection,
+                    DeviceInfoHelper.GetDeviceInfoParent(currentCabinet.IPAddress).IPAddress, currentCabinet.IPAddress, currentCabinet.ZoneId, currentCabinet.SetId, new int[] { id, ec[0], ec[1], ec[2], ec[3] });
+            }
+            Thread.Sleep(2000);
+            ReadModuleCalibrationData(currentCabinet);
         }
 
         private void UpdateUIControls()

@@ -262,7 +262,7 @@ namespace LEDDisplayManagement.UserControls
             NewConnectionVM selectedItem = (NewConnectionVM)dataGrid.CurrentItem;
             if (LEDMessageBox.Show(string.Format(CultureInfo.InvariantCulture, LanguageHelper.GetString(1042), selectedItem.IPAddress), LEDMessageBoxType.YesNo) == LEDMessageBoxResult.Yes)
             {
-                ApplicationVM.Instance.NewConnectionList.Remove(selectedItem);
+                ApplicationVM.Instance.NewSearchedConnectionList.Remove(selectedItem);
             }
         }
 

@@ -65,6 +65,7 @@ namespace LEDDisplayManagement.UserControls
         #region Events
         private void icLeds_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
+            MouseLButtonDown = true;
         }
 
         private void icLeds_MouseMove(object sender, MouseEventArgs e)
@@ -91,7 +92,7 @@ namespace LEDDisplayManagement.UserControls
                     target_o = target.DataContext as DeviceInfo;
                 }
 
-                GroupInfo group = this.DataContext as GroupInfo;
+                GroupInfo group = (this.DataContext as GroupLayoutVM).CurrentGroup;
 
                 int indexOne = group.SubDevices.IndexOf(dragged);
                 int indexTwo = group.SubDevices.IndexOf(target_o);
@@ -120,7 +121,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void SortSubDevices()
         {
-            GroupInfo group = this.DataContext as GroupInfo;
+            GroupInfo group = (this.DataContext as GroupLayoutVM).CurrentGroup;
             // Sorting is done based on the LayoutIndex.
             System.Collections.Generic.List<DeviceInfo> sortedSubDevices = group.SubDevices.OrderBy(x => x.LayoutIndex).ToList();
             group.SubDevices.Clear();

@@ -281,8 +281,8 @@ namespace LEDDisplayManagement.ViewModel
         public bool VideoWall { get => Get<bool>(); set => Set(value); }
         public int ViewPortViewMode { get => Get<int>(); set => Set(value); }
         public int Volume { get => Get<int>(); set => Set(value); }
-        public int XPosition { get => Get<int>(); set => Set(value); }
-        public int YPosition { get => Get<int>(); set => Set(value); }
+        public int XPosition { get => Get<int>(); set { Set(value); NotifyPropertyChanged(nameof(XPositionScaled)); } }
+        public int YPosition { get => Get<int>(); set { Set(value); NotifyPropertyChanged(nameof(YPositionScaled)); } }
         public int ZoneId { get => Get<int>(); set => Set(value); }
 
         public string IPAddress

@@ -147,11 +147,12 @@ namespace LEDDisplayManagement.ViewModel
         }
 
         /// <summary>
-        /// Ticks the entry row's "select all" when every searched connection is selected.
+        /// Refreshes the search grid's "select all" box. It is bound to IsSelectAll with Checked/Unchecked
+        /// handlers that tick or untick every row, so it stays ticked until no row is selected.
         /// </summary>
         public void UpdateSelectAllStatus()
         {
-            IsSelectAll = ApplicationVM.Instance.NewSearchedConnectionList.Count > 0 && ApplicationVM.Instance.NewSearchedConnectionList.All(x => x.IsSelected);
+            NotifyPropertyChanged("IsSelectAll");
         }
     }
 }
