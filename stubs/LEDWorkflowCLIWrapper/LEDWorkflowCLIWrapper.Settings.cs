@@ -32,12 +32,16 @@ namespace LEDWorkflowCLIWrapper
             return table;
         }
 
+        private static readonly System.Reflection.MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+
         private T Stored<T>(string ipAddress, string name) where T : class
         {
             lock (sync)
             {
                 object value;
-                return settings.TryGetValue(ipAddress + "/" + name, out value) ? (T)value : null;
+                // A copy, as the native library hands out a new object on every read: edits reach
+                // the controller only through the matching Set call.
+                return settings.TryGetValue(ipAddress + "/" + name, out value) ? (T)CloneMethod.Invoke(value, null) : null;
             }
         }
 

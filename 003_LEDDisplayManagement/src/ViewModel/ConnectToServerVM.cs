@@ -12,14 +12,20 @@ namespace LEDDisplayManagement.ViewModel
 
     public class ConnectToServerVM : ViewModelBase
     {
-        private string serverIPAddress = string.Empty;
         private string ssl = UIHelpers.DefaultSSL;
-        private string port = string.Empty;
+        private string port = "0";
+
+        /// <summary>The server address as the dialog's IP control edits it.</summary>
+        public IPControlHelper ServerIPAddressHelper { get; } = new IPControlHelper();
 
         public string ServerIPAddress
         {
-            get { return this.serverIPAddress; }
-            set { this.SetProperty(ref this.serverIPAddress, value); }
+            get { return this.ServerIPAddressHelper.IPAddress; }
+            set
+            {
+                this.ServerIPAddressHelper.IPAddress = value ?? string.Empty;
+                this.NotifyPropertyChanged(nameof(this.ServerIPAddress));
+            }
         }
 
         public string SSL
@@ -38,7 +44,7 @@ namespace LEDDisplayManagement.ViewModel
         {
             this.ServerIPAddress = string.Empty;
             this.SSL = UIHelpers.DefaultSSL;
-            this.Port = string.Empty;
+            this.Port = "0";
         }
 
         public void LoadData()

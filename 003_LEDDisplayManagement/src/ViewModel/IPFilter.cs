@@ -11,6 +11,6 @@ namespace LEDDisplayManagement.ViewModel
 
         public string IPAddress { get; }
 
-        public bool IsSelected { get; }
+        public bool IsSelected { get; set; }
     }
 }
