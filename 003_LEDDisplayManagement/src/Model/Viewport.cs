@@ -75,6 +75,11 @@ namespace LEDDisplayManagement.Model
 
         public double YScalingFactor => XScalingFactor;
 
+        /// <summary>Size of the viewport as drawn, in screen pixels.</summary>
+        public double ViewportWidthScaled => ViewportWidth * XScalingFactor;
+
+        public double ViewportHeightScaled => ViewportHeight * YScalingFactor;
+
         private Tuple<int, int> OutputSize
         {
             get

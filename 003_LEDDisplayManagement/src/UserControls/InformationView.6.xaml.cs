@@ -131,6 +131,8 @@ namespace LEDDisplayManagement.UserControls
 
         private void button_ModuleCalibration_Click(object sender, RoutedEventArgs e)
         {
+            // Module calibration is a part of the cabinet calibration window.
+            button_CabinetCalibration_Click(sender, e);
         }
 
         private void button_CabinetCalibration_Click(object sender, RoutedEventArgs e)

@@ -45,6 +45,11 @@ namespace LEDDisplayManagement.UserControls
         }
 
 
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ApplicationVM.Instance.CurrentPassword = passwordBoxSet.Password;
+        }
+
         private void btnStart_Click(object sender, RoutedEventArgs e)
         {
             LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper ledCLIWrapper = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();

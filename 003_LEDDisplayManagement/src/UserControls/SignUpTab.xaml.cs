@@ -51,6 +51,12 @@ namespace LEDDisplayManagement.UserControls
             this.startBtn.RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
         }
 
+        private void PasswordBox_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ApplicationVM.Instance.SetPassword = passwordBoxSet.Password;
+            ApplicationVM.Instance.ConfirmPassword = passwordBoxConfirm.Password;
+        }
+
         private void startBtn_Click(object sender, RoutedEventArgs e)
         {
             LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper ledCLIWrapper = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();

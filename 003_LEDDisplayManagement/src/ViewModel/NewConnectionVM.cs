@@ -61,7 +61,17 @@ namespace LEDDisplayManagement.ViewModel
 
         public ModelType ModelType { get => modelType; set => SetProperty(ref modelType, value); }
 
-        public string ModelTypeString => UIHelpers.ModelTypeDictionary.FirstOrDefault(x => x.Value == ModelType).Key ?? ModelType.ToString();
+        public string ModelTypeString
+        {
+            get => UIHelpers.ModelTypeDictionary.FirstOrDefault(x => x.Value == ModelType).Key ?? ModelType.ToString();
+            set
+            {
+                if (value != null && UIHelpers.ModelTypeDictionary.ContainsKey(value))
+                {
+                    ModelType = UIHelpers.ModelTypeDictionary[value];
+                }
+            }
+        }
 
         public int CabinetGroupCountMax => DeviceInfo.CabinetGroupCount(ModelType);
 
