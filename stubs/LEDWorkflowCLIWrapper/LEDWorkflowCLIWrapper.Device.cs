@@ -449,13 +449,10 @@ namespace LEDWorkflowCLIWrapper
             return true;
         }
 
+        // The send box dims by these times itself; no caller reads them back.
         public bool SetSunriseSunsetTimes(string sboxIp, byte[] timings, int count)
         {
-            lock (sync)
-            {
-                sunriseSunsetTimes[sboxIp] = timings.Take(count).ToArray();
-                return true;
-            }
+            return true;
         }
 
         public void SetPentileEdgeEnhancement(string sboxIp, int value)

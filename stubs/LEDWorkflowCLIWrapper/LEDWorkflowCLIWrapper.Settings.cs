@@ -125,9 +125,10 @@ namespace LEDWorkflowCLIWrapper
 
         public bool SetConnectToServer(string ipAddress, string serverIP, int ssl, int port) { return Store(ipAddress, "Server", Tuple.Create(serverIP, ssl, port)); }
 
+        // The send box joins the group play itself; no caller reads the setting back.
         public bool SetGroupPlay(string ipAddress, bool isGroupPlay, string computationIPAddress, string token)
         {
-            return Store(ipAddress, "GroupPlay", isGroupPlay ? Tuple.Create(computationIPAddress, token) : null);
+            return true;
         }
 
         public Collection<ManagedScheduleData> GetSchedules(string ipAddress)

@@ -45,14 +45,8 @@ namespace LEDWorkflowCLIWrapper
         private readonly Dictionary<string, SBox> sboxes = new Dictionary<string, SBox>();
         private readonly Dictionary<string, Cabinet> cabinets = new Dictionary<string, Cabinet>();
         private readonly List<ManagedConnectionDataDB> connectionsDB = new List<ManagedConnectionDataDB>();
-        private readonly List<string> groupsDB = new List<string>();
-        private readonly Dictionary<string, int[]> viewportsDB = new Dictionary<string, int[]>();
         private readonly HashSet<string> dehumidifying = new HashSet<string>();
-        private readonly Dictionary<string, byte[]> sunriseSunsetTimes = new Dictionary<string, byte[]>();
         private readonly Dictionary<string, string> appSettings = new Dictionary<string, string>();
-        private bool cancelTask;
-        private bool loadAdvancedSettings;
-        private short retryCount;
 
         // Columns of each app-settings section, with the value of a new record.
         private static readonly Dictionary<string, string[]> appSettingSections = new Dictionary<string, string[]>
@@ -115,30 +109,48 @@ namespace LEDWorkflowCLIWrapper
             return cabinets.Values.Where(x => x.SBoxIp == sboxIp).Select(x => x.Data);
         }
 
-        // A cabinet the controller reports: kept if known, else created as connected.
-        private void AddCabinet(string sboxIp, string ipAddress, int zoneId, int setId, string name, int portIndex)
+        // The cabinets (set ids 2 on) the controller reports for a node and zone: each kept if known, else created as connected.
+        private void AddCabinets(string sboxIp, string ipAddress, int zoneId, int count, string name, int portIndex)
         {
-            string key = Key(ipAddress, zoneId, setId);
-            if (cabinets.ContainsKey(key))
-            {
-                return;
-            }
             ManagedSBoxData sbox = Box(sboxIp).Data;
-            ManagedCabinetData data = new ManagedCabinetData
+            for (int setId = 2; setId < count + 2; setId++)
             {
-                IPAddress = ipAddress, ZoneId = zoneId, SetId = setId, Name = name, PortIndex = portIndex, PIN = sbox.PIN,
-                ModelType = sbox.ModelType, PathType = sbox.PathType, ConnectionStatus = true, AliveStatus = true
-            };
-            cabinets[key] = new Cabinet { SBoxIp = sboxIp, Data = data };
+                string key = Key(ipAddress, zoneId, setId);
+                if (!cabinets.ContainsKey(key))
+                {
+                    ManagedCabinetData data = new ManagedCabinetData
+                    {
+                        IPAddress = ipAddress, ZoneId = zoneId, SetId = setId, Name = name, PortIndex = portIndex, PIN = sbox.PIN,
+                        ModelType = sbox.ModelType, PathType = sbox.PathType, ConnectionStatus = true, AliveStatus = true
+                    };
+                    cabinets[key] = new Cabinet { SBoxIp = sboxIp, Data = data };
+                }
+            }
+        }
+
+        private static string GroupIP(object group)
+        {
+            ManagedCGConnectionData cg = group as ManagedCGConnectionData;
+            return cg != null ? cg.IPAddress : ((ManagedCGConnectionDataEx)group).IPAddress;
+        }
+
+        // What every connect and edit call sets on a send box; the MAC address only when changeMac.
+        private ManagedSBoxData EditSBox(string ipAddress, string name, string pin, bool changeMac, string macAddress)
+        {
+            ManagedSBoxData data = Box(ipAddress).Data;
+            data.Name = name;
+            data.PIN = pin;
+            if (changeMac)
+            {
+                data.MACAddress = macAddress;
+            }
+            return data;
         }
 
         private void ConnectSBox(string ipAddress, string name, int modelType, string pin, string macAddress)
         {
-            ManagedSBoxData data = Box(ipAddress).Data;
-            data.Name = name;
+            ManagedSBoxData data = EditSBox(ipAddress, name, pin, true, macAddress);
             data.ModelType = modelType;
-            data.PIN = pin;
-            data.MACAddress = macAddress;
             data.ConnectionStatus = true;
             data.IsPowerOn = true;
         }
@@ -154,7 +166,7 @@ namespace LEDWorkflowCLIWrapper
             {
                 ManagedCGConnectionData cg = group as ManagedCGConnectionData;
                 ManagedCGConnectionDataEx cgEx = group as ManagedCGConnectionDataEx;
-                string ipAddress = cg != null ? cg.IPAddress : cgEx.IPAddress;
+                string ipAddress = GroupIP(group);
                 if (IsValidIP(ipAddress))
                 {
                     zoneIps.Add(ipAddress);
@@ -211,28 +223,18 @@ namespace LEDWorkflowCLIWrapper
             return true;
         }
 
+        // Cancel, advanced-settings and retry flags steer the library's device conversations; here every
+        // command completes at once, so there is nothing to cancel, read ahead or retry.
         public void SetCancelTask(bool cancel)
         {
-            lock (sync)
-            {
-                cancelTask = cancel;
-            }
         }
 
         public void SetLoadAdvancedSettings(bool load)
         {
-            lock (sync)
-            {
-                loadAdvancedSettings = load;
-            }
         }
 
         public void SetRetryCount(short count)
         {
-            lock (sync)
-            {
-                retryCount = count;
-            }
         }
 
         public DataTable GetAppSettingData(string section)
@@ -287,10 +289,7 @@ namespace LEDWorkflowCLIWrapper
                 ManagedSBoxData data = Box(ipAddress).Data;
                 data.CabinetCount = cabinetCount;
                 data.PerformAutoSetId = automatic;
-                for (int setId = 2; setId < cabinetCount + 2; setId++)
-                {
-                    AddCabinet(ipAddress, ipAddress, -1, setId, name, 0);
-                }
+                AddCabinets(ipAddress, ipAddress, -1, cabinetCount, name, 0);
                 return true;
             }
         }
@@ -299,11 +298,8 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                ManagedSBoxData data = Box(ipAddress).Data;
-                data.Name = name;
+                ManagedSBoxData data = EditSBox(ipAddress, name, pin, true, macAddress);
                 data.ModelType = modelType;
-                data.MACAddress = macAddress;
-                data.PIN = pin;
                 data.ConnectionStatus = false;
             }
         }
@@ -345,19 +341,13 @@ namespace LEDWorkflowCLIWrapper
                     ManagedCGConnectionDataEx cgEx = group as ManagedCGConnectionDataEx;
                     if (cg != null && cg.IPAddress == cabinetGroupIp && cg.CabinetCount <= byte.MaxValue)
                     {
-                        for (int setId = 2; setId < cg.CabinetCount + 2; setId++)
-                        {
-                            AddCabinet(sboxIp, cabinetGroupIp, -1, setId, cg.Name, cg.PortIndex);
-                        }
+                        AddCabinets(sboxIp, cabinetGroupIp, -1, cg.CabinetCount, cg.Name, cg.PortIndex);
                     }
                     else if (cgEx != null && cgEx.IPAddress == cabinetGroupIp)
                     {
                         for (int zone = 1; zone <= cgEx.CabinetCounts.Count; zone++)
                         {
-                            for (int setId = 2; setId < cgEx.CabinetCounts[zone - 1] + 2; setId++)
-                            {
-                                AddCabinet(sboxIp, cabinetGroupIp, zone, setId, cgEx.Name, cgEx.PortIndex);
-                            }
+                            AddCabinets(sboxIp, cabinetGroupIp, zone, cgEx.CabinetCounts[zone - 1], cgEx.Name, cgEx.PortIndex);
                         }
                     }
                 }
@@ -368,19 +358,10 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                ManagedSBoxData data = Box(ipAddress).Data;
-                data.Name = name;
+                ManagedSBoxData data = EditSBox(ipAddress, name, pin, changeMac, macAddress);
                 data.CabinetCount = cabinetCount;
                 data.PerformAutoSetId = isAutoSetId;
-                data.PIN = pin;
-                if (changeMac)
-                {
-                    data.MACAddress = macAddress;
-                }
-                for (int setId = 2; setId < cabinetCount + 2; setId++)
-                {
-                    AddCabinet(ipAddress, ipAddress, -1, setId, name, 0);
-                }
+                AddCabinets(ipAddress, ipAddress, -1, cabinetCount, name, 0);
             }
         }
 
@@ -388,20 +369,14 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                ManagedSBoxData data = Box(ipAddress).Data;
-                data.Name = name;
+                ManagedSBoxData data = EditSBox(ipAddress, name, pin, changeMac, macAddress);
                 data.ModelType = modelType;
-                data.PIN = pin;
                 if (igOrder != -1)
                 {
                     data.IGOrder = igOrder == 1;
                 }
                 data.IGIPSupported = useIGIP;
                 data.IGResolution = igResolution;
-                if (changeMac)
-                {
-                    data.MACAddress = macAddress;
-                }
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
                 return true;
             }
@@ -411,15 +386,9 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                ManagedSBoxData data = Box(ipAddress).Data;
-                data.Name = name;
+                ManagedSBoxData data = EditSBox(ipAddress, name, pin, changeMac, macAddress);
                 data.ModelType = modelType;
                 data.PathType = pathType;
-                data.PIN = pin;
-                if (changeMac)
-                {
-                    data.MACAddress = macAddress;
-                }
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
                 return true;
             }
@@ -430,7 +399,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 return Box(sboxIp).CabinetGroups
-                    .Select(x => x is ManagedCGConnectionData ? ((ManagedCGConnectionData)x).IPAddress : ((ManagedCGConnectionDataEx)x).IPAddress)
+                    .Select(GroupIP)
                     .Where(IsValidIP).Distinct().ToList();
             }
         }
@@ -443,7 +412,7 @@ namespace LEDWorkflowCLIWrapper
                 sboxes.Remove(ipAddress);
                 foreach (SBox sbox in sboxes.Values)
                 {
-                    sbox.CabinetGroups.RemoveAll(x => (x is ManagedCGConnectionData ? ((ManagedCGConnectionData)x).IPAddress : ((ManagedCGConnectionDataEx)x).IPAddress) == ipAddress);
+                    sbox.CabinetGroups.RemoveAll(x => GroupIP(x) == ipAddress);
                     sbox.ZoneCards.RemoveAll(x => x.IPAddress == ipAddress);
                     sbox.IGCards.RemoveAll(x => x.IPAddress == ipAddress);
                 }
@@ -585,22 +554,15 @@ namespace LEDWorkflowCLIWrapper
             }
         }
 
+        // No caller reads the group list back: a group lives in the GroupName of its connections.
         public void AddGroupDB(string groupName)
         {
-            lock (sync)
-            {
-                if (!groupsDB.Contains(groupName))
-                {
-                    groupsDB.Add(groupName);
-                }
-            }
         }
 
         public void DeleteGroupDB(string groupName)
         {
             lock (sync)
             {
-                groupsDB.Remove(groupName);
                 foreach (ManagedConnectionDataDB connection in connectionsDB.Where(x => x.GroupName == groupName))
                 {
                     connection.GroupName = string.Empty;
@@ -612,11 +574,6 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                int index = groupsDB.IndexOf(oldName);
-                if (index >= 0)
-                {
-                    groupsDB[index] = newName;
-                }
                 foreach (ManagedConnectionDataDB connection in connectionsDB.Where(x => x.GroupName == oldName))
                 {
                     connection.GroupName = newName;
@@ -635,12 +592,9 @@ namespace LEDWorkflowCLIWrapper
             }
         }
 
+        // No caller reads viewports back from the database.
         public void AddViewportDataDB(string ipAddress, int x, int y, int width, int height, int rowCount, int columnCount)
         {
-            lock (sync)
-            {
-                viewportsDB[ipAddress] = new[] { x, y, width, height, rowCount, columnCount };
-            }
         }
 
         #endregion

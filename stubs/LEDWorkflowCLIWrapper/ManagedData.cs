@@ -139,7 +139,6 @@ public class ManagedCGConnectionData
 {
     public string Name, IPAddress, IGIPAddress;
     public int PortIndex, CabinetCount;
-    public bool Automatic;
 
     public ManagedCGConnectionData(string name, string ipAddress, string igIPAddress, int portIndex, int cabinetCount, bool automatic)
     {
@@ -148,7 +147,6 @@ public class ManagedCGConnectionData
         IGIPAddress = igIPAddress;
         PortIndex = portIndex;
         CabinetCount = cabinetCount;
-        Automatic = automatic;
     }
 }
 
@@ -158,7 +156,6 @@ public class ManagedCGConnectionDataEx
     public string Name, IPAddress, PIN;
     public int PortIndex, PathType, RedunPortIndex;
     public List<int> CabinetCounts;
-    public List<bool> Automatics;
 
     public ManagedCGConnectionDataEx(string name, string ipAddress, string pin, int portIndex, int pathType, int redunPortIndex, List<int> cabinetCounts, List<bool> automatics)
     {
@@ -169,6 +166,5 @@ public class ManagedCGConnectionDataEx
         PathType = pathType;
         RedunPortIndex = redunPortIndex;
         CabinetCounts = cabinetCounts;
-        Automatics = automatics;
     }
 }

@@ -54,7 +54,7 @@ namespace SWUpdaterUtilityCLIWrapper
 
     public class ManagedURLDownloader
     {
-        public const string SettingsFileName = "SWUpdaterSettings.xml";
+        private const string SettingsFileName = "SWUpdaterSettings.xml";
         private const int ChunkSize = 64 * 1024;
 
         private readonly object sync = new object();

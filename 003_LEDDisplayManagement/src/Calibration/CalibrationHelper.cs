@@ -2,18 +2,16 @@
  * Carries out the commands of the remote calibration tester (decoded by VisionCalHelper) on the
  * S-Box selected in the device tree. InitializeDisplay opens a session and KillDisplay ends it;
  * SetDisplaySection shows the test pattern the payload names; VersionCheck answers with the
- * application version. The other commands need an open session; their payload is kept as the
- * session's last value of that command. Every command is logged.
+ * application version. The other commands need an open session. Every command is logged.
  */
 namespace LEDDisplayManagement.Calibration
 {
-    using System.Collections.Generic;
     using LEDDisplayManagement.Helpers;
     using LEDDisplayManagement.ViewModel;
 
     internal static class CalibrationHelper
     {
-        private static readonly Dictionary<LEDCommands, byte[]> sessionData = new Dictionary<LEDCommands, byte[]>();
+        private static readonly object sync = new object();
         private static bool sessionOpen;
 
         public static string ExecuteCommand(LEDCommands command, byte[] payload)
@@ -25,12 +23,11 @@ namespace LEDDisplayManagement.Calibration
             }
 
             ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfoSBox.IPAddress, "Calibration command: " + command, true);
-            lock (sessionData)
+            lock (sync)
             {
                 switch (command)
                 {
                     case LEDCommands.InitializeDisplay:
-                        sessionData.Clear();
                         sessionOpen = true;
                         return "OK";
                     case LEDCommands.KillDisplay:
@@ -51,7 +48,6 @@ namespace LEDDisplayManagement.Calibration
                     return "ERROR: Failed to set test pattern";
                 }
 
-                sessionData[command] = (byte[])payload.Clone();
                 return "OK";
             }
         }

@@ -80,17 +80,16 @@ namespace LEDDisplayManagement.Model
 
         public double ViewportHeightScaled => ViewportHeight * YScalingFactor;
 
-        private Tuple<int, int> OutputSize
+        private Tuple<int, int> OutputSize => OutputResolution(ViewPortDevices.Select(x => DeviceInfoHelper.GetDeviceInfo(x.IPAddressParent)).FirstOrDefault(x => x != null));
+
+        /// <summary>Width and height of the S-Box's output (full HD when unknown).</summary>
+        public static Tuple<int, int> OutputResolution(DeviceInfo sbox)
         {
-            get
+            switch ((DeviceInfo.DeviceOutputResolutionTypes)(sbox?.DeviceOutputResolution ?? 0))
             {
-                DeviceInfo sbox = ViewPortDevices.Select(x => DeviceInfoHelper.GetDeviceInfo(x.IPAddressParent)).FirstOrDefault(x => x != null);
-                switch ((DeviceInfo.DeviceOutputResolutionTypes)(sbox?.DeviceOutputResolution ?? 0))
-                {
-                    case DeviceInfo.DeviceOutputResolutionTypes.UHD_4K: return Tuple.Create(3840, 2160);
-                    case DeviceInfo.DeviceOutputResolutionTypes.EightK: return Tuple.Create(7680, 4320);
-                    default: return Tuple.Create(1920, 1080);
-                }
+                case DeviceInfo.DeviceOutputResolutionTypes.UHD_4K: return Tuple.Create(3840, 2160);
+                case DeviceInfo.DeviceOutputResolutionTypes.EightK: return Tuple.Create(7680, 4320);
+                default: return Tuple.Create(1920, 1080);
             }
         }
 

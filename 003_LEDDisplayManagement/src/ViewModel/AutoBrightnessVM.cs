@@ -16,7 +16,7 @@ namespace LEDDisplayManagement.ViewModel
     using System.Threading.Tasks;
     using LEDDisplayManagement.Helpers;
 
-    public class AutoBrightnessVM : ViewModelBase
+    public class AutoBrightnessVM : SelectionListVM
     {
         /// <summary>
         /// Sensor reading (lux) covered by one level: level n spans n * LuxPerLevel up to the
@@ -29,41 +29,9 @@ namespace LEDDisplayManagement.ViewModel
 
         public ObservableCollection<int> BrightnessValues { get; } = new ObservableCollection<int>();
 
-        public ObservableCollection<SelectionItem> GroupCollection { get; } = new ObservableCollection<SelectionItem>();
-
-        public ObservableCollection<SelectionItem> SBoxCollection { get; } = new ObservableCollection<SelectionItem>();
-
-        public Action CloseDialog { get; set; }
-
         public bool IsDialogOpen { get; set; }
 
         public bool IsApplyClicked { get; set; }
-
-        public bool IsAllGroupsSelected
-        {
-            get { return this.GroupCollection.Count > 0 && this.GroupCollection.All(x => x.IsSelected); }
-            set
-            {
-                this.GroupCollection.ToList().ForEach(x => x.IsSelected = value);
-                this.UpdateUI();
-            }
-        }
-
-        public bool IsAllSBoxesSelected
-        {
-            get { return this.SBoxCollection.Count > 0 && this.SBoxCollection.All(x => x.IsSelected); }
-            set
-            {
-                this.SBoxCollection.ToList().ForEach(x => x.IsSelected = value);
-                this.UpdateUI();
-            }
-        }
-
-        public void Initialize()
-        {
-            SelectionItem.Load(this.GroupCollection, this.SBoxCollection, x => x.IsSelectedForAutoBrightness);
-            this.UpdateUI();
-        }
 
         public void KeepPrevStateOfBrightnessControl()
         {
@@ -78,12 +46,6 @@ namespace LEDDisplayManagement.ViewModel
             this.BrightnessValues.Clear();
             this.previousBrightnessValues.ForEach(this.BrightnessValues.Add);
             this.Initialize();
-        }
-
-        public void UpdateUI()
-        {
-            this.NotifyPropertyChanged(nameof(this.IsAllGroupsSelected));
-            this.NotifyPropertyChanged(nameof(this.IsAllSBoxesSelected));
         }
 
         public void ApplyAutoBrightnessAsync()
@@ -102,7 +64,7 @@ namespace LEDDisplayManagement.ViewModel
                     });
                 }
 
-                SelectionItem.Store(items, x => x.IsSelectedForAutoBrightness, (device, selected) =>
+                this.StoreTicks(items, (device, selected) =>
                 {
                     device.IsSelectedForAutoBrightness = selected;
                     wrapper.UpdateAutoBrightnessDB(device.IPAddress, selected);
@@ -118,6 +80,11 @@ namespace LEDDisplayManagement.ViewModel
                     this.uiContext.Post(_ => this.CloseDialog?.Invoke(), null);
                 }
             });
+        }
+
+        protected override bool IsTicked(DeviceInfo device)
+        {
+            return device.IsSelectedForAutoBrightness;
         }
 
         /// <summary>

@@ -18,16 +18,6 @@ namespace LEDDisplayManagement.ViewModel
         /// <summary>The server address as the dialog's IP control edits it.</summary>
         public IPControlHelper ServerIPAddressHelper { get; } = new IPControlHelper();
 
-        public string ServerIPAddress
-        {
-            get { return this.ServerIPAddressHelper.IPAddress; }
-            set
-            {
-                this.ServerIPAddressHelper.IPAddress = value ?? string.Empty;
-                this.NotifyPropertyChanged(nameof(this.ServerIPAddress));
-            }
-        }
-
         public string SSL
         {
             get { return this.ssl; }
@@ -42,7 +32,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public void Clear()
         {
-            this.ServerIPAddress = string.Empty;
+            this.ServerIPAddressHelper.IPAddress = string.Empty;
             this.SSL = UIHelpers.DefaultSSL;
             this.Port = "0";
         }
@@ -59,7 +49,7 @@ namespace LEDDisplayManagement.ViewModel
             int portValue = 0;
             if (LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().GetConnectToServer(DeviceInfoHelper.CurrentSBox.IPAddress, ref serverIP, ref sslValue, ref portValue))
             {
-                this.ServerIPAddress = serverIP;
+                this.ServerIPAddressHelper.IPAddress = serverIP;
                 this.SSL = UIHelpers.SSLDictionary.FirstOrDefault(x => x.Value == sslValue).Key ?? UIHelpers.DefaultSSL;
                 this.Port = portValue.ToString(CultureInfo.InvariantCulture);
             }
@@ -68,7 +58,7 @@ namespace LEDDisplayManagement.ViewModel
         public void ApplyData()
         {
             int portValue;
-            if (!CommonHelper.IsIPValid(this.ServerIPAddress) || !int.TryParse(this.Port, NumberStyles.Integer, CultureInfo.InvariantCulture, out portValue) || portValue < 1 || portValue > 65535)
+            if (!CommonHelper.IsIPValid(this.ServerIPAddressHelper.IPAddress) || !int.TryParse(this.Port, NumberStyles.Integer, CultureInfo.InvariantCulture, out portValue) || portValue < 1 || portValue > 65535)
             {
                 LEDMessageBox.Show("Please enter a valid server IP address and port (1-65535).");
                 return;
@@ -77,7 +67,7 @@ namespace LEDDisplayManagement.ViewModel
             int sslValue = UIHelpers.SSLDictionary.ContainsKey(this.SSL ?? string.Empty) ? UIHelpers.SSLDictionary[this.SSL] : 0;
             foreach (DeviceInfo device in TreeViewVM.GetSelectedDeviceList(false))
             {
-                if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetConnectToServer(device.IPAddress, this.ServerIPAddress, sslValue, portValue))
+                if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetConnectToServer(device.IPAddress, this.ServerIPAddressHelper.IPAddress, sslValue, portValue))
                 {
                     ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, device.IPAddress, "Failed to set Connect to Server.", true, true);
                 }

@@ -1,7 +1,7 @@
 /*
  * Rows of the "connection failed" dialog: one per device that could not be added, with the
  * reason. The connection worker clears and refills FailConnections before it opens the dialog,
- * whose list is bound to Items, the same collection.
+ * whose list is bound to it.
  */
 namespace LEDDisplayManagement.ViewModel
 {
@@ -19,11 +19,6 @@ namespace LEDDisplayManagement.ViewModel
         }
 
         public ObservableCollection<FailConnection> FailConnections { get; } = new ObservableCollection<FailConnection>();
-
-        public ObservableCollection<FailConnection> Items
-        {
-            get { return this.FailConnections; }
-        }
 
         public void AddFailConnection(string name, string ipAddress, string error)
         {

@@ -13,17 +13,11 @@ namespace LEDDisplayManagement.ViewModel
     {
         private DeviceInfo currentSBox;
 
-        public DeviceInfo CurrentSBox
-        {
-            get { return this.currentSBox; }
-            private set { this.SetProperty(ref this.currentSBox, value); }
-        }
-
         /// <summary>
         /// The selected cabinet group when it belongs to this S-Box, else the S-Box's first
         /// group (or, for an S-Box without groups, the S-Box itself).
         /// </summary>
-        public DeviceInfo CurrentCabinetGroup
+        private DeviceInfo CurrentCabinetGroup
         {
             get
             {
@@ -49,7 +43,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public void SetCurrentSBox(DeviceInfo deviceInfoSBox)
         {
-            this.CurrentSBox = deviceInfoSBox;
+            this.currentSBox = deviceInfoSBox;
             this.NotifyUI();
         }
 
@@ -70,7 +64,6 @@ namespace LEDDisplayManagement.ViewModel
 
         public void NotifyUICG()
         {
-            this.NotifyPropertyChanged(nameof(this.CurrentCabinetGroup));
             this.NotifyPropertyChanged(nameof(this.Cabinets));
         }
 

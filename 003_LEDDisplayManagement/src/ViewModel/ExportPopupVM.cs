@@ -5,9 +5,6 @@
  */
 namespace LEDDisplayManagement.ViewModel
 {
-    using System.Globalization;
-    using LEDDisplayManagement.Helpers;
-
     public class ExportPopupVM : ViewModelBase
     {
         private string filePath = string.Empty;
@@ -44,14 +41,6 @@ namespace LEDDisplayManagement.ViewModel
         {
             get { return this.cbCommunications; }
             set { this.Store(ref this.cbCommunications, value, "ExpCommunications"); }
-        }
-
-        private void Store<T>(ref T field, T value, string dbSetting, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
-        {
-            if (this.SetProperty(ref field, value, propertyName))
-            {
-                CommonHelper.AddFieldsToDB(dbSetting, string.Format(CultureInfo.InvariantCulture, "{0}", value));
-            }
         }
     }
 }

@@ -17,22 +17,10 @@ namespace LEDDisplayManagement.ViewModel
     public abstract class FirmwareUpdateVM : ViewModelBase
     {
         private readonly Dictionary<string, FirmwareUpdateState> updateStates = new Dictionary<string, FirmwareUpdateState>();
-        private string firmwareFilePath = string.Empty;
-        private bool isUpdateEnabled;
-        private bool isSubscribed;
 
         /// <summary>Chosen file, or several separated by ';'.</summary>
-        public string FirmwareFilePath
-        {
-            get { return this.firmwareFilePath; }
-            private set { this.SetProperty(ref this.firmwareFilePath, value); }
-        }
-
-        public bool IsUpdateEnabled
-        {
-            get { return this.isUpdateEnabled; }
-            private set { this.SetProperty(ref this.isUpdateEnabled, value); }
-        }
+        private string firmwareFilePath = string.Empty;
+        private bool isSubscribed;
 
         protected abstract IEnumerable<string> SelectedIPAddresses { get; }
 
@@ -41,7 +29,7 @@ namespace LEDDisplayManagement.ViewModel
             Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog { Multiselect = multipleFiles, Filter = "Firmware File (*.*)|*.*" };
             if (dialog.ShowDialog() == true)
             {
-                this.FirmwareFilePath = string.Join(";", dialog.FileNames);
+                this.firmwareFilePath = string.Join(";", dialog.FileNames);
             }
 
             this.UpdateUI();
@@ -49,7 +37,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public void UpdateUI()
         {
-            this.IsUpdateEnabled = !this.IsUpdateInProgress() && this.FirmwareFilePath.Length > 0 && this.SelectedIPAddresses.Any();
+            this.NotifyPropertyChanged(string.Empty);
         }
 
         public bool IsUpdateInProgress()
@@ -63,7 +51,7 @@ namespace LEDDisplayManagement.ViewModel
         public void UpdateFirmware()
         {
             List<string> ipAddresses = this.SelectedIPAddresses.Distinct().ToList();
-            string[] files = this.FirmwareFilePath.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] files = this.firmwareFilePath.Split(new[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
             if (this.IsUpdateInProgress() || files.Length == 0 || ipAddresses.Count == 0)
             {
                 LEDMessageBox.Show("Please select the firmware file and at least one device.");

@@ -20,7 +20,7 @@ namespace LEDDisplayManagement.ViewModel
 
     public class ImportExportSBoxSettingVM : ViewModelBase
     {
-        private static readonly int SettingsCount = Math.Max(8, Enum.GetValues(typeof(ImportExportSettingsType)).Cast<int>().Max() + 1);
+        private static readonly int SettingsCount = Enum.GetValues(typeof(ImportExportSettingsType)).Cast<int>().Max() + 1;
 
         /// <summary>The picture settings of the Basic group.</summary>
         private static readonly List<BasicSetting> BasicSettings = new List<BasicSetting>

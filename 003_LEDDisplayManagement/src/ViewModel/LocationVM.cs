@@ -11,13 +11,9 @@ namespace LEDDisplayManagement.ViewModel
 
     public class LocationVM : ViewModelBase
     {
-        public class LocationRow : ViewModelBase
+        public class LocationRow : GroupRow
         {
             private string location = string.Empty;
-
-            public string Name { get; set; }
-
-            public List<DeviceInfo> Devices { get; } = new List<DeviceInfo>();
 
             public string Location
             {
@@ -48,26 +44,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public void Initialize()
         {
-            this.GroupCollection.Clear();
-            this.SBoxCollection.Clear();
-            foreach (object node in ApplicationVM.Instance.TreeViewVM.GroupInfoCollection)
-            {
-                LocationRow row = new LocationRow();
-                if (node is GroupInfo group)
-                {
-                    row.Name = group.Name;
-                    row.Devices.AddRange(group.SubDevices);
-                    this.GroupCollection.Add(row);
-                }
-                else if (node is DeviceInfo sbox)
-                {
-                    row.Name = sbox.Name;
-                    row.Devices.Add(sbox);
-                    this.SBoxCollection.Add(row);
-                }
-
-                row.Load();
-            }
+            GroupRow.Fill(this.GroupCollection, this.SBoxCollection, row => row.Load());
         }
     }
 }

@@ -36,8 +36,6 @@ namespace LEDDisplayManagement.ViewModel
 
             public string Message { get; set; }
 
-            public bool IsError { get; set; }
-
             public string LogString
             {
                 get { return string.Format(CultureInfo.InvariantCulture, "[{0}] [{1}] {2}", this.TimeStamp, this.DeviceAddress, this.Message); }
@@ -103,8 +101,7 @@ namespace LEDDisplayManagement.ViewModel
                 LogType = logType,
                 TimeStamp = CommonHelper.GetCurrentTimestamp(),
                 DeviceAddress = ipAddress ?? string.Empty,
-                Message = message,
-                IsError = isError
+                Message = message
             };
 
             if (saveLog)

@@ -4,19 +4,11 @@
  */
 namespace LEDDisplayManagement.ViewModel
 {
-    using System;
-    using System.Collections.ObjectModel;
     using System.Linq;
 
-    public class MultipleABLVM : ViewModelBase
+    public class MultipleABLVM : SelectionListVM
     {
         private bool isDialogOpen;
-
-        public ObservableCollection<SelectionItem> GroupCollection { get; } = new ObservableCollection<SelectionItem>();
-
-        public ObservableCollection<SelectionItem> SBoxCollection { get; } = new ObservableCollection<SelectionItem>();
-
-        public Action CloseDialog { get; set; }
 
         public bool IsDialogOpen
         {
@@ -27,7 +19,7 @@ namespace LEDDisplayManagement.ViewModel
                 this.isDialogOpen = value;
                 if (closing)
                 {
-                    SelectionItem.Store(this.GroupCollection.Concat(this.SBoxCollection), x => x.IsSelectedForMultipleABL, (device, selected) =>
+                    this.StoreTicks(this.GroupCollection.Concat(this.SBoxCollection), (device, selected) =>
                     {
                         device.IsSelectedForMultipleABL = selected;
                         LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().UpdateMultipleABLDB(device.IPAddress, selected);
@@ -36,36 +28,9 @@ namespace LEDDisplayManagement.ViewModel
             }
         }
 
-        public bool IsAllGroupsSelected
+        protected override bool IsTicked(DeviceInfo device)
         {
-            get { return this.GroupCollection.Count > 0 && this.GroupCollection.All(x => x.IsSelected); }
-            set
-            {
-                this.GroupCollection.ToList().ForEach(x => x.IsSelected = value);
-                this.UpdateUI();
-            }
-        }
-
-        public bool IsAllSBoxesSelected
-        {
-            get { return this.SBoxCollection.Count > 0 && this.SBoxCollection.All(x => x.IsSelected); }
-            set
-            {
-                this.SBoxCollection.ToList().ForEach(x => x.IsSelected = value);
-                this.UpdateUI();
-            }
-        }
-
-        public void Initialize()
-        {
-            SelectionItem.Load(this.GroupCollection, this.SBoxCollection, x => x.IsSelectedForMultipleABL);
-            this.UpdateUI();
-        }
-
-        public void UpdateUI()
-        {
-            this.NotifyPropertyChanged(nameof(this.IsAllGroupsSelected));
-            this.NotifyPropertyChanged(nameof(this.IsAllSBoxesSelected));
+            return device.IsSelectedForMultipleABL;
         }
     }
 }

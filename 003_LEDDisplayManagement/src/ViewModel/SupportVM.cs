@@ -15,7 +15,6 @@ namespace LEDDisplayManagement.ViewModel
     using System.Data;
     using System.Globalization;
     using System.Linq;
-    using System.Runtime.CompilerServices;
     using System.Threading;
     using System.Threading.Tasks;
     using System.Windows;
@@ -80,16 +79,6 @@ namespace LEDDisplayManagement.ViewModel
         public int AppHeight
         {
             get { return this.appHeight; }
-        }
-
-        public double AppLeft
-        {
-            get { return this.appLeft; }
-        }
-
-        public double AppTop
-        {
-            get { return this.appTop; }
         }
 
         public string Language
@@ -415,14 +404,6 @@ namespace LEDDisplayManagement.ViewModel
             if (this.uiContext != null)
             {
                 this.uiContext.Post(_ => ApplicationVM.Instance.RefreshInformationView(), null);
-            }
-        }
-
-        private void Store<T>(ref T field, T value, string dbSetting, [CallerMemberName] string propertyName = null)
-        {
-            if (this.SetProperty(ref field, value, propertyName))
-            {
-                CommonHelper.AddFieldsToDB(dbSetting, string.Format(CultureInfo.InvariantCulture, "{0}", value));
             }
         }
 

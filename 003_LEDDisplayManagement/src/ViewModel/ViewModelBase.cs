@@ -1,13 +1,16 @@
 /*
  * Property-change plumbing shared by the view-models that the dialogs, tabs and ApplicationVM bind
  * to. NotifyPropertyChanged with an empty name tells WPF that every property may have changed,
- * which is what the NotifyUI methods of the derived view-models use.
+ * which is what the NotifyUI methods of the derived view-models use. Store also writes a
+ * changed value to the app settings.
  */
 namespace LEDDisplayManagement.ViewModel
 {
     using System.Collections.Generic;
     using System.ComponentModel;
+    using System.Globalization;
     using System.Runtime.CompilerServices;
+    using LEDDisplayManagement.Helpers;
 
     public abstract class ViewModelBase : INotifyPropertyChanged
     {
@@ -31,6 +34,17 @@ namespace LEDDisplayManagement.ViewModel
             field = value;
             this.NotifyPropertyChanged(propertyName);
             return true;
+        }
+
+        /// <summary>
+        /// SetProperty that also writes a changed value to the app setting dbSetting.
+        /// </summary>
+        protected void Store<T>(ref T field, T value, string dbSetting, [CallerMemberName] string propertyName = null)
+        {
+            if (this.SetProperty(ref field, value, propertyName))
+            {
+                CommonHelper.AddFieldsToDB(dbSetting, string.Format(CultureInfo.InvariantCulture, "{0}", value));
+            }
         }
     }
 }

@@ -642,27 +642,14 @@ namespace LEDDisplayManagement.ViewModel
         private Viewport CreateViewport(DeviceInfo node)
         {
             DeviceInfo sbox = string.IsNullOrEmpty(node.IPAddressParent) ? node : (DeviceInfoHelper.GetDeviceInfo(node.IPAddressParent) ?? node);
-            int width = 1920;
-            int height = 1080;
-            switch ((DeviceInfo.DeviceOutputResolutionTypes)sbox.DeviceOutputResolution)
-            {
-                case DeviceInfo.DeviceOutputResolutionTypes.UHD_4K:
-                    width = 3840;
-                    height = 2160;
-                    break;
-                case DeviceInfo.DeviceOutputResolutionTypes.EightK:
-                    width = 7680;
-                    height = 4320;
-                    break;
-            }
-
+            Tuple<int, int> size = Viewport.OutputResolution(sbox);
             Viewport viewport = new Viewport
             {
                 ViewPortDevices = node.SubDevices.ToList(),
                 ViewportXPostion = 0,
                 ViewportYPostion = 0,
-                ViewportWidth = width,
-                ViewportHeight = height
+                ViewportWidth = size.Item1,
+                ViewportHeight = size.Item2
             };
             this.ViewportDictionary[node.IPAddress] = viewport;
             return viewport;
