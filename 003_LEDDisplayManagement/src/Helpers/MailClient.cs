@@ -70,7 +70,7 @@ namespace LEDDisplayManagement.Helpers
                         mailMsg.To.Add(recipient);
                     }
 
-                    mailMsg.Subject = "[LED Signage Manager] Faulty Device Alert";
+                    mailMsg.Subject = "[LED Display Management] Faulty Device Alert";
                     mailMsg.Body = body.ToString();
                     mailClient.Credentials = new NetworkCredential(mailAlertVM.SenderEmailAddress, mailAlertVM.AuthPassword);
                     mailClient.EnableSsl = mailAlertVM.UseSSL;
