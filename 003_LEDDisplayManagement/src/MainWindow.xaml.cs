@@ -185,6 +185,13 @@ namespace LEDDisplayManagement
       ApplicationVM.Instance.ShowHideMainWindowTabs(MainWindowTabs.DeviceTab);
     }
 
+    private void NewConnectionButton_Click(object sender, RoutedEventArgs e)
+    {
+      ApplicationVM.Instance.ShowHideMainWindowTabs(MainWindowTabs.NewConnectionTab);
+      HomeButton.IsChecked = false;
+      DeviceButton.IsChecked = false;
+    }
+
     private void ConfigButton_Click(object sender, RoutedEventArgs e)
     {
       Process.Start("https://display-configurator.example/");

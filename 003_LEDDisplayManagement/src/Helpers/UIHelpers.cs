@@ -1840,6 +1840,10 @@ namespace LEDDisplayManagement.Helpers
             return dict;
         }
 
+        public static List<string> IGOrderOptions => new List<string> { LanguageHelper.GetString("Off"), LanguageHelper.GetString("On") };
+
+        public static List<string> IGResolutionOptions => new List<string> { "0", "1", "2", "960x540" };
+
         public static List<string> PathTypeOptionsCG => PathTypeDictionaryCG.Keys.ToList();
         private static Dictionary<string, int> pathTypeDictionaryCG = InitPathTypeDictionaryCG();
         public static Dictionary<string, int> PathTypeDictionaryCG { get => pathTypeDictionaryCG; set => pathTypeDictionaryCG = value; }

@@ -1,12 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using LEDDisplayManagement.Dialogs;
 using LEDDisplayManagement.Helpers;
+using LEDDisplayManagement.MessageBox;
 using LEDDisplayManagement.ViewModel;
 using LEDWorkflowCLIWrapper;
 using Action = System.Action;
@@ -222,6 +224,15 @@ namespace LEDDisplayManagement.UserControls
         {
             ImportExportSBoxSettingVM.ExportSettingsData(
                     DeviceInfoHelper.GetDeviceInfo(tbSBoxIPAddress.Text));
+        }
+
+        private void button_Delete_Click(object sender, RoutedEventArgs e)
+        {
+            DeviceInfo deviceInfoSBox = DeviceInfoHelper.GetDeviceInfo(tbSBoxIPAddress.Text);
+            if (deviceInfoSBox != null && LEDMessageBox.Show(string.Format(CultureInfo.InvariantCulture, LanguageHelper.GetString(1042), deviceInfoSBox.Name), LEDMessageBoxType.YesNo) == LEDMessageBoxResult.Yes)
+            {
+                ApplicationVM.Instance.DeleteConnection(deviceInfoSBox);
+            }
         }
 
         private void btnEdit_Click(object sender, RoutedEventArgs e)

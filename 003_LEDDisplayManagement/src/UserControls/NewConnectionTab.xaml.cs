@@ -176,7 +176,7 @@ namespace LEDDisplayManagement.UserControls
             {
                 if (!isDuplicateIPAddress(ApplicationVM.Instance.NewConnection.IPAddress))
                 {
-                    NewConnectionVM newConnection = new NewConnectionVM() { IPAddress = ApplicationVM.Instance.NewConnection.IPAddress };
+                    NewConnectionVM newConnection = new NewConnectionVM() { IPAddress = ApplicationVM.Instance.NewConnection.IPAddress, IsSelected = true };
                     if (newConnection.IPAddress.GetIPType().Equals(AddressFamily.Unknown))
                     {
                         newConnection.IPAddressHelper.SetIPType(ApplicationVM.Instance.NewConnection.IPAddressHelper.IsIPv6);
@@ -200,7 +200,7 @@ namespace LEDDisplayManagement.UserControls
                 {
                     if (!isDuplicateIPAddress(n.IPAddress))
                     {
-                        NewConnectionVM newConnection = new NewConnectionVM() { IPAddress = n.IPAddress, Name = n.Name };
+                        NewConnectionVM newConnection = new NewConnectionVM() { IPAddress = n.IPAddress, Name = n.Name, IsSelected = true };
                         if (newConnection.IPAddress.GetIPType().Equals(AddressFamily.Unknown))
                         {
                             newConnection.IPAddressHelper.SetIPType(ApplicationVM.Instance.NewConnection.IPAddressHelper.IsIPv6);

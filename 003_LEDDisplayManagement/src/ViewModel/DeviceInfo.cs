@@ -287,7 +287,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public string IPAddress
         {
-            get => Get<string>();
+            get => IPAddressHelper.IPAddress;
             set { Set(value); IPAddressHelper.IPAddress = value ?? string.Empty; }
         }
 
@@ -338,7 +338,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public List<int> SupportedSourceList { get => Get(new List<int>()); set => Set(value); }
 
-        public List<DeviceFaultItem> DeviceFaultList { get; } = new List<DeviceFaultItem>();
+        public ObservableCollection<DeviceFaultItem> DeviceFaultList { get; } = new ObservableCollection<DeviceFaultItem>();
 
         public List<DeviceDataUpdateItem> DeviceDataUpdateList { get; } = new List<DeviceDataUpdateItem>();
 

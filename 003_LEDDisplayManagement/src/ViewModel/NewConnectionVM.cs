@@ -39,7 +39,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public string IPAddress
         {
-            get => ipAddress;
+            get => IPAddressHelper.IPAddress;
             set
             {
                 SetProperty(ref ipAddress, value ?? string.Empty);
@@ -116,7 +116,7 @@ namespace LEDDisplayManagement.ViewModel
         public void Clear()
         {
             Name = string.Empty;
-            IPAddress = string.Empty;
+            IPAddressHelper.ResetIP();
             PINHelper.PIN = string.Empty;
         }
 

@@ -13,6 +13,7 @@ namespace LEDDisplayManagement.ViewModel
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Linq;
+    using System.Windows;
     using LEDDisplayManagement.Helpers;
 
     public class TreeViewVM : ViewModelBase
@@ -157,22 +158,25 @@ namespace LEDDisplayManagement.ViewModel
 
         /// <summary>
         /// Takes the node out of the tree (the S-Box lists, the top level and every group) and
-        /// drops its viewport. A cabinet group stays in its S-Box's sub-devices.
+        /// drops its viewport, on the UI thread. A cabinet group stays in its S-Box's sub-devices.
         /// </summary>
         public void RemoveDeviceInfo(DeviceInfo deviceInfo)
         {
-            this.DeviceInfoCollection.Remove(deviceInfo);
-            this.GroupInfoCollection.Remove(deviceInfo);
-            foreach (GroupInfo group in this.GroupInfoCollection.OfType<GroupInfo>())
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                group.SubDevices.Remove(deviceInfo);
-            }
+                this.DeviceInfoCollection.Remove(deviceInfo);
+                this.GroupInfoCollection.Remove(deviceInfo);
+                foreach (GroupInfo group in this.GroupInfoCollection.OfType<GroupInfo>())
+                {
+                    group.SubDevices.Remove(deviceInfo);
+                }
 
-            ApplicationVM.Instance.ViewPortVM.ViewportDictionary.Remove(deviceInfo.IPAddress);
-            if (this.selectedNode == deviceInfo)
-            {
-                this.Select(null);
-            }
+                ApplicationVM.Instance.ViewPortVM.ViewportDictionary.Remove(deviceInfo.IPAddress);
+                if (this.selectedNode == deviceInfo)
+                {
+                    this.Select(null);
+                }
+            });
         }
 
         /// <summary>
