@@ -470,7 +470,7 @@ namespace LEDDisplayManagement.ViewModel
             }
         }
 
-        private int ModuleColumns => ModuleSize(0);
+        public int ModuleColumns => ModuleSize(0);
 
         private int ModuleRows => ModuleSize(1);
 

@@ -156,9 +156,8 @@ namespace LEDDisplayManagement.ViewModel
         }
 
         /// <summary>
-        /// Controls both the high and the low block lists in the worker. It takes no part in
-        /// IsSelectAllChecked or IsOkEnabled, so neither the All toggle nor the OK state reflects
-        /// it.
+        /// Controls both the high and the low block lists in the worker. IsOkEnabled counts it;
+        /// it takes no part in IsSelectAllChecked, so the All toggle does not reflect it.
         /// </summary>
         public bool BlockCalibration
         {
@@ -230,11 +229,11 @@ namespace LEDDisplayManagement.ViewModel
         }
 
         /// <summary>
-        /// True when at least one of the four kinds counted by IsSelectAllChecked is on. It has no
-        /// notification of its own apart from UpdateUI, so anything bound to it does not follow
-        /// checkbox changes until UpdateUI is called.
+        /// True when at least one of the four kinds counted by IsSelectAllChecked, or
+        /// BlockCalibration, is on. It has no notification of its own apart from UpdateUI, so
+        /// anything bound to it does not follow checkbox changes until UpdateUI is called.
         /// </summary>
-        public bool IsOkEnabled { get { return CabinetCalibration || ModuleCalibration || EdgeCorrection || GradationCalibration; } }
+        public bool IsOkEnabled { get { return CabinetCalibration || ModuleCalibration || EdgeCorrection || BlockCalibration || GradationCalibration; } }
 
         // parse opened file and store at variables
         public void ImportCalibrationData()
