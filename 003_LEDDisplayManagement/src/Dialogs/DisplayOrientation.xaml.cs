@@ -24,7 +24,9 @@ namespace LEDDisplayManagement.Dialogs
 
         private void ledPictureSize_Loaded(Object sender, RoutedEventArgs e)
         {
+            this.handleEvent = false; // showing the values read is no change to confirm
             displayOrientationVM.ReadDisplayOrientation();
+            this.handleEvent = true;
         }
 
         private void button_OK_Click(Object sender, RoutedEventArgs e)

@@ -46,6 +46,26 @@ namespace LEDDisplayManagement.UserControls
             editConnection.ShowDialog();
         }
 
+        private void button_AddGroup_Click(object sender, RoutedEventArgs e)
+        {
+            DeviceGrouping deviceGrouping = new DeviceGrouping(true, "");
+            deviceGrouping.Owner = Application.Current.MainWindow;
+            deviceGrouping.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            deviceGrouping.ShowDialog();
+        }
+
+        private void button_EditGroup_Click(object sender, RoutedEventArgs e)
+        {
+            GroupInfo group = ApplicationVM.Instance.GroupLayoutVM.CurrentGroup; // null when the current S-Box is in no group
+            if (group != null)
+            {
+                DeviceGrouping deviceGrouping = new DeviceGrouping(false, group.Name);
+                deviceGrouping.Owner = Application.Current.MainWindow;
+                deviceGrouping.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                deviceGrouping.ShowDialog();
+            }
+        }
+
         private void button_TestPattern_Click(object sender, RoutedEventArgs e)
         {
             TestPattern testPattern = new TestPattern();

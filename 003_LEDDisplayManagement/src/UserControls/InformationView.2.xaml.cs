@@ -213,6 +213,22 @@ namespace LEDDisplayManagement.UserControls
             ledSizeWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
             ledSizeWindow.ShowDialog();
         }
+
+        private void button_OSD_Click(object sender, RoutedEventArgs e)
+        {
+            OSD osdWindow = new OSD();
+            osdWindow.Owner = Application.Current.MainWindow;
+            osdWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            osdWindow.ShowDialog();
+        }
+
+        private void button_DisplayOrientation_Click(object sender, RoutedEventArgs e)
+        {
+            DisplayOrientation orientationWindow = new DisplayOrientation();
+            orientationWindow.Owner = Application.Current.MainWindow;
+            orientationWindow.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            orientationWindow.ShowDialog();
+        }
         #endregion "LED PICTURE SIZE"
 
         #region "INVERSE TONE MAPPING"

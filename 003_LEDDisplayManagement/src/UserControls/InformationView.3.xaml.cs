@@ -126,6 +126,14 @@ namespace LEDDisplayManagement.UserControls
             hdmiUHDColor.ShowDialog();
         }
 
+        private void button_ConnectToServer_Click(object sender, RoutedEventArgs e)
+        {
+            Dialogs.ConnectToServer connectToServer = new Dialogs.ConnectToServer();
+            connectToServer.Owner = Application.Current.MainWindow;
+            connectToServer.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+            connectToServer.ShowDialog();
+        }
+
         #endregion
 
         #endregion

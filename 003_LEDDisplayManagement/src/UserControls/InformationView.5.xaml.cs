@@ -549,6 +549,17 @@ namespace LEDDisplayManagement.UserControls
 		}
 
 		/// <summary>
+		/// Opens LSB Firmware Update Dialog to update the S-Boxes' LSB firmware
+		/// </summary>
+		private void button_LSBFirmwareUpdate_Click(object sender, RoutedEventArgs e)
+		{
+			LSBFirmwareUpdate LSBFirmwareUpdate = new LSBFirmwareUpdate();
+			LSBFirmwareUpdate.Owner = Application.Current.MainWindow;
+			LSBFirmwareUpdate.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterOwner;
+			LSBFirmwareUpdate.ShowDialog();
+		}
+
+		/// <summary>
 		/// Opens Reset Cabinet Dialog to perform Reset to Factory action
 		/// </summary>
 		/// <param name="sender"></param>

@@ -307,6 +307,15 @@ namespace LEDDisplayManagement.UserControls
 
             win.ShowDialog();
         }
+
+        private void button_FirmwareVersionCheck_Click(object sender, RoutedEventArgs e)
+        {
+            FirmwareVersionCheck win = new FirmwareVersionCheck();
+            win.Owner = Application.Current.MainWindow;
+            win.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+
+            win.ShowDialog();
+        }
         #endregion
 
         #region Refresh

@@ -392,6 +392,40 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
+        private void button_ClockSet_Click(object sender, RoutedEventArgs e)
+        {
+            ShowAfterClockRead(() => new Dialogs.ClockSet());
+        }
+
+        private void button_DST_Click(object sender, RoutedEventArgs e)
+        {
+            ShowAfterClockRead(() => new Dialogs.DSTControl());
+        }
+
+        private void button_HolidayManagement_Click(object sender, RoutedEventArgs e)
+        {
+            // AddHoliday takes its year from the clock read here.
+            ShowAfterClockRead(() => new Dialogs.HolidayManagement());
+        }
+
+        /// <summary>
+        /// Opens a dialog of the current S-Box's clock settings once its clock has been read, as Screen Off Scheduling does.
+        /// </summary>
+        private static void ShowAfterClockRead(Func<Window> createDialog)
+        {
+            if (ApplicationVM.Instance.ClockSetVM.ReadClock(DeviceInfoHelper.CurrentSBox))
+            {
+                Window dialog = createDialog();
+                dialog.Owner = System.Windows.Application.Current.MainWindow;
+                dialog.WindowStartupLocation = WindowStartupLocation.CenterOwner;
+                dialog.ShowDialog();
+            }
+            else
+            {
+                LEDMessageBox.Show(LanguageHelper.GetString(LanguageHelper.Key.Message_Tizen_Read_Clock_Error));
+            }
+        }
+
         private void combo_PictureMode_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (controlValueChangedByUser && InformationVM.ExecuteCommand && progressBar == null)

@@ -70,6 +70,16 @@ namespace LEDDisplayManagement.UserControls
             popup.ShowDialog();
         }
 
+        private void ButtonMultiLinkHDR_Click(object sender, RoutedEventArgs e)
+        {
+            MultiLinkHDR popup = new MultiLinkHDR
+            {
+                Owner = System.Windows.Application.Current.MainWindow,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner
+            };
+            popup.ShowDialog();
+        }
+
         private void BtnEditLocation_Click(object sender, RoutedEventArgs e)
         {
             Location popup = new Location
