@@ -187,7 +187,7 @@ namespace LEDDisplayManagement
 
     private void ConfigButton_Click(object sender, RoutedEventArgs e)
     {
-      Process.Start("https://display-configurator.example/");
+      Process.Start(new ProcessStartInfo("https://display-configurator.example/") { UseShellExecute = true });
     }
 
     private void SupportButton_Click(object sender, RoutedEventArgs e)

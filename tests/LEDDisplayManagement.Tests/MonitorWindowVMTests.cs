@@ -43,6 +43,18 @@ namespace LEDDisplayManagement.Tests
         }
 
         [Fact]
+        public void LogFilter_StartsWithBothTypesShown()
+        {
+            // The monitor tab's two type checkboxes start ticked.
+            MonitorWindowVM vm = new MonitorWindowVM();
+            vm.LogItems.Add(Item(MonitorWindowVM.LogType.Communications, "localhost", "a"));
+            vm.LogItems.Add(Item(MonitorWindowVM.LogType.MDCCommands, "localhost", "b"));
+
+            vm.UpdateIPFilter();
+            Assert.Equal(new[] { "a", "b" }, vm.FilteredLogs.Select(x => x.Message));
+        }
+
+        [Fact]
         public void LogExport_WritesTheRowsAsASheet()
         {
             string path = Path.Combine(Path.GetTempPath(), "h9log_" + Guid.NewGuid().ToString("N") + ".xlsx");

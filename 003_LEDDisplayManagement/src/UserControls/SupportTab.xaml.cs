@@ -197,6 +197,20 @@ namespace LEDDisplayManagement.UserControls
             MailClient.Instance.Stop();
         }
 
+        private void Spinner_FaultAlertInterval_ValueChanged(object sender, EventArgs e)
+        {
+            // The mail client takes the interval when it starts, so a running one starts again.
+            if (ApplicationVM.Instance.SupportVM.IsFaultAlertOn)
+            {
+                MailClient.Instance.Start();
+            }
+        }
+
+        private void ChkBoxAutoRefresh_Click(object sender, RoutedEventArgs e)
+        {
+            SupportVM.SetAutoRefreshOnOff(ApplicationVM.Instance.SupportVM.IsAutoRefreshOn);
+        }
+
         private void btnMailServer_Click(object sender, RoutedEventArgs e)
         {
             SupportVM.MailAlertSetting();
@@ -355,7 +369,17 @@ namespace LEDDisplayManagement.UserControls
                 string first = spinner.spinnerText.Text.Split(':')[0];
                 spinner.SpinnerValue = first;
                 spinner.SpinnerText = first;
+                // The value is committed here, before the spinner's own delayed commit, which then
+                // raises no ValueChanged.
+                Spinner_ClockSync_ValueChanged(spinner, e);
             }
+        }
+
+        private void Spinner_ClockSync_ValueChanged(object sender, EventArgs e)
+        {
+            // A 24-hour spinner holds "h:00", which a binding cannot hand back to the hour, so the
+            // hour is stored from the unformatted value.
+            ApplicationVM.Instance.SupportVM.ClockSyncValue = Convert.ToInt32(Convert.ToDouble((sender as Spinner).SpinnerValue, CultureInfo.InvariantCulture));
         }
 
         private void Spinner_LostFocus(object sender, RoutedEventArgs e)

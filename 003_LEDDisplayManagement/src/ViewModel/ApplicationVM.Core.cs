@@ -208,7 +208,10 @@ namespace LEDDisplayManagement.ViewModel
         }
 
         /// <summary>
-        /// Shows the main window panel named after the tab and hides the others.
+        /// Shows the main window panel named after the tab and hides the others. While the sign-in
+        /// or sign-up page is shown, the toolbar and the device tree cannot be used; a Home or
+        /// Device button is left checked only while its own page is shown, so a click on it always
+        /// switches.
         /// </summary>
         public void ShowHideMainWindowTabs(MainWindowTabs mainWindowTab)
         {
@@ -225,6 +228,16 @@ namespace LEDDisplayManagement.ViewModel
                     if (mainWindow.FindName(tab.ToString()) is UIElement panel)
                     {
                         panel.Visibility = tab == mainWindowTab ? Visibility.Visible : Visibility.Collapsed;
+                    }
+                }
+
+                if (mainWindow is MainWindow main)
+                {
+                    main.toolBar.IsEnabled = main.leftTree.IsEnabled = mainWindowTab != MainWindowTabs.SignInTab && mainWindowTab != MainWindowTabs.SignUpTab;
+                    var shownButton = mainWindowTab == MainWindowTabs.HomeTab ? main.HomeButton : mainWindowTab == MainWindowTabs.DeviceTab ? main.DeviceButton : null;
+                    if (shownButton?.IsChecked != true)
+                    {
+                        main.UpdateToggleButtonState();
                     }
                 }
             });
