@@ -188,13 +188,11 @@ namespace LEDDisplayManagement
     private void NewConnectionButton_Click(object sender, RoutedEventArgs e)
     {
       ApplicationVM.Instance.ShowHideMainWindowTabs(MainWindowTabs.NewConnectionTab);
-      HomeButton.IsChecked = false;
-      DeviceButton.IsChecked = false;
     }
 
     private void ConfigButton_Click(object sender, RoutedEventArgs e)
     {
-      Process.Start("https://display-configurator.example/");
+      Process.Start(new ProcessStartInfo("https://display-configurator.example/") { UseShellExecute = true });
     }
 
     private void SupportButton_Click(object sender, RoutedEventArgs e)
