@@ -3,7 +3,8 @@
  * from TreeViewVM.GroupInfoCollection. A node selected by the user, or by code through
  * DeviceInfo.IsSelectedInTreeView, becomes TreeViewVM.SelectedNode. Selecting a group flags its
  * SBoxes IsGroupSelected and makes its first SBox the selected node, so that settings go to the
- * whole group.
+ * whole group. The viewport then shows the node's cabinets (an SBox's first cabinet group), no
+ * cabinet is selected, and the group layout follows the node's SBox.
  */
 using LEDDisplayManagement.ViewModel;
 using System.Linq;
@@ -45,6 +46,9 @@ namespace LEDDisplayManagement.UserControls
                 selectingGroup = group != null;
                 treeViewVM.SelectedNode = node;
                 selectingGroup = false;
+                ApplicationVM.Instance.LastSelectedDevice = null;
+                ApplicationVM.Instance.ViewPortVM.UpdateViewport(node.IsTizenSBox && node.SubDevices.Count > 0 ? node.SubDevices[0].IPAddress : node.IPAddress);
+                ApplicationVM.Instance.GroupLayoutVM.RefreshGroupLayoutViews();
             }
         }
     }
