@@ -78,6 +78,7 @@ namespace LEDDisplayManagement.UserControls
                 this.tbViewportWidth.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 this.spVWColumn.SpinnerValue = (int.Parse(this.tbViewportWidth.Text, CultureInfo.InvariantCulture) / ApplicationVM.Instance.ViewPortVM.CurrentViewPort.ViewPortDevices[0].HorizontalResolution).ToString(CultureInfo.InvariantCulture);
                 this.spVWColumn.GetBindingExpression(Spinner.SpinnerValueProperty).UpdateSource();
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
             }
         }
         private void tbViewportHeight_KeyDown(object sender, KeyEventArgs e)
@@ -134,6 +135,7 @@ namespace LEDDisplayManagement.UserControls
                 this.tbViewportHeight.GetBindingExpression(TextBox.TextProperty).UpdateSource();
                 this.spVWRow.SpinnerValue = (int.Parse(this.tbViewportHeight.Text, CultureInfo.InvariantCulture) / ApplicationVM.Instance.ViewPortVM.CurrentViewPort.ViewPortDevices[0].VerticalResolution).ToString(CultureInfo.InvariantCulture);
                 this.spVWRow.GetBindingExpression(Spinner.SpinnerValueProperty).UpdateSource();
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
             }
         }
 
@@ -171,6 +173,7 @@ namespace LEDDisplayManagement.UserControls
                 this.spVWColumn.SpinnerValue = (ApplicationVM.Instance.ViewPortVM.CurrentViewPort.ViewportWidth / deviceWidth).ToString(CultureInfo.InvariantCulture);
                 this.spVWColumn.GetBindingExpression(Spinner.SpinnerValueProperty).UpdateSource();
             }
+            ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
         }
 
         private void spVWRow_ValueChanged(object sender, EventArgs e)
@@ -207,7 +210,7 @@ namespace LEDDisplayManagement.UserControls
                 this.spVWRow.SpinnerValue = (ApplicationVM.Instance.ViewPortVM.CurrentViewPort.ViewportHeight / deviceHeight).ToString(CultureInfo.InvariantCulture);
                 this.spVWRow.GetBindingExpression(Spinner.SpinnerValueProperty).UpdateSource();
             }
-
+            ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
         }
 
 
@@ -260,6 +263,7 @@ namespace LEDDisplayManagement.UserControls
                 {
                     info.XPosition += deviation;
                 }
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
                 ApplicationVM.Instance.RefreshInformationView();
             }
         }
@@ -313,6 +317,7 @@ namespace LEDDisplayManagement.UserControls
                 {
                     info.YPosition += deviation;
                 }
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
                 ApplicationVM.Instance.RefreshInformationView();
             }
         }
@@ -323,6 +328,7 @@ namespace LEDDisplayManagement.UserControls
             {
                 e.Handled = true;
                 this.tbCabinetXPos.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty).UpdateSource();
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
             }
         }
 
@@ -332,6 +338,7 @@ namespace LEDDisplayManagement.UserControls
             {
                 e.Handled = true;
                 this.tbCabinetYPos.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty).UpdateSource();
+                ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
             }
         }
 

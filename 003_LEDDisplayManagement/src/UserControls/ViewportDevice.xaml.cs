@@ -1,6 +1,7 @@
 /*
  * One cabinet of the device viewport (an item of ViewportDeviceLayout): its DataContext is the
  * cabinet's DeviceInfo and tbLEDID shows its SetId, which the layout reads to swap cabinets.
+ * A cabinet selected in the viewport (IsSelectedInViewPort) is highlighted.
  */
 using System.Windows.Controls;
 

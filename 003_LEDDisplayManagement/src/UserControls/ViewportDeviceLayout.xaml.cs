@@ -296,22 +296,19 @@ namespace LEDDisplayManagement.UserControls
             }
         }
         ///<summary>
-        ///Assigns value for variables.
+        ///Assigns value for variables and selects the clicked cabinet, in edit mode or not.
         ///</summary> 
         private void Device_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             ClearSmartGuide();
 
-            if (ApplicationVM.Instance.ViewPortVM.DragdropAllowed)
-            {
-                var curViewPort = (Application.Current.MainWindow as MainWindow).deviceTab.ledGrid.viewportCanvas;
-                startPointDevice = Mouse.GetPosition(curViewPort);
-                deviceInfoCabinet = (sender as ViewportDevice).DataContext as DeviceInfo;
-                deviceSelected = deviceInfoCabinet.IsSelectedInViewPort;
-                deviceInfoCabinet.IsSelectedInViewPort = true;
-                viewportMoved = false;
-                deviceClicked = true;
-            }
+            var curViewPort = (Application.Current.MainWindow as MainWindow).deviceTab.ledGrid.viewportCanvas;
+            startPointDevice = Mouse.GetPosition(curViewPort);
+            deviceInfoCabinet = (sender as ViewportDevice).DataContext as DeviceInfo;
+            deviceSelected = deviceInfoCabinet.IsSelectedInViewPort;
+            deviceInfoCabinet.IsSelectedInViewPort = true;
+            viewportMoved = false;
+            deviceClicked = true;
         }
         ///<summary>
         ///Calculates cabinet dimensions, from which it restricts cabinet X,Y Positions.
@@ -413,13 +410,13 @@ namespace LEDDisplayManagement.UserControls
         }
         ///<summary>
         /// Resets 'deviceClicked' & 'deviceMoved'.
-        /// Device position for LED cabinet.
+        /// Device position for LED cabinet (moved only while 'DragdropAllowed'), else toggles its selection.
         /// 'DragdropAllowed' True when "MapEditor" button is clicked.
         /// </summary> 
         private void Device_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             ClearSmartGuide();
-            if (ApplicationVM.Instance.ViewPortVM.DragdropAllowed && deviceClicked)
+            if (deviceClicked)
             {
                 if (deviceMoved)
                 {
@@ -456,6 +453,7 @@ namespace LEDDisplayManagement.UserControls
                             }
                         }
                     }
+                    ApplicationVM.Instance.ViewPortVM.ViewportDataChanged = true;
                     ApplicationVM.Instance.RefreshInformationView();
                 }
                 else
