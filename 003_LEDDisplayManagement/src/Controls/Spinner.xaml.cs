@@ -235,13 +235,13 @@ namespace LEDDisplayManagement.Controls
         public string SpinnerValue
         {
             // Every set triggers SpinnerValueChangedCallback, which rewrites the visible text from
-            // this value.
+            // this value. A set keeps a binding on SpinnerValue (a one-way one too).
             get { return GetUnformattedValue((string)GetValue(SpinnerValueProperty)); }
             set
             {
                 value = double.Parse(value) < Minimum ? Minimum.ToString() : value;
                 value = double.Parse(value) > Maximum ? Maximum.ToString() : value;
-                SetValue(SpinnerValueProperty, GetFormattedValue(value));
+                SetCurrentValue(SpinnerValueProperty, GetFormattedValue(value));
             }
         }
 

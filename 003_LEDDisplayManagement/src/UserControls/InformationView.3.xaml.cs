@@ -534,6 +534,31 @@ namespace LEDDisplayManagement.UserControls
         #region DirectorMode
 
         /// <summary>
+        /// Event handler for DICOM Simulation Mode on click
+        /// </summary>
+        private void tgbtn_DICOMSimulationMode_Click(object sender, RoutedEventArgs e)
+        {
+            if (this.progressBar == null)
+            {
+                this.progressBarCount = 0;
+                this.progressBar = new LEDDisplayManagement.Dialogs.ProgressBar(LanguageHelper.GetString("msgRequestingPresentationMode"), false, null, true);
+                foreach (DeviceInfo deviceInfo in TreeViewVM.GetSelectedDeviceList(false))
+                {
+                    BackgroundWorker bgworkerDICOMSimulationModeOnOff = new BackgroundWorker();
+                    bgworkerDICOMSimulationModeOnOff.DoWork += bgworker_DICOMSimulationModeOnOff_DoWork;
+                    bgworkerDICOMSimulationModeOnOff.RunWorkerCompleted += bgworker_GroupCommands_WorkCompleted;
+                    bgworkerDICOMSimulationModeOnOff.RunWorkerAsync(new List<object>() { this.tgbtnDICOMSimulationMode.IsChecked == true ? 1 : 0, deviceInfo });
+                    this.progressBarCount++;
+                }
+
+                if (this.progressBarCount > 0)
+                {
+                    this.progressBar.ShowProgress();
+                }
+            }
+        }
+
+        /// <summary>
         /// Background worker to update the DICOM Simulation Mode status of the display
         /// </summary>
         private void bgworker_DICOMSimulationModeOnOff_DoWork(object sender, DoWorkEventArgs e)

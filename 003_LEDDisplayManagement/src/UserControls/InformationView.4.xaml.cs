@@ -21,6 +21,29 @@ namespace LEDDisplayManagement.UserControls
 {
     public partial class InformationView : UserControl
     {
+        private void tgbtn_OSD_Click(object sender, RoutedEventArgs e)
+        {
+            if (progressBar == null)
+            {
+                progressBarCount = 0;
+                progressBar = new ProgressBar(LanguageHelper.GetString("ID_MSG_NETWORK_REFRESHING"), Canceled: false);
+                foreach (DeviceInfo device in TreeViewVM.GetSelectedDeviceList(true))
+                {
+                    using (BackgroundWorker bgworker = new BackgroundWorker())
+                    {
+                        bgworker.DoWork += new DoWorkEventHandler(bgworker_OSDOnOff_DoWork);
+                        bgworker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgworker_GroupCommands_WorkCompleted);
+                        bgworker.RunWorkerAsync(new List<object>() { tgbtnOSD.IsChecked == true ? 1 : 0, device });
+                        progressBarCount++;
+                    }
+                }
+                if (progressBarCount > 0)
+                {
+                    progressBar.ShowProgress();
+                }
+            }
+        }
+
         private void bgworker_OSDOnOff_DoWork(object sender, DoWorkEventArgs e)
         {
             List<object> parameters = e.Argument as List<object>;

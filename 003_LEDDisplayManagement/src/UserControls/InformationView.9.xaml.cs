@@ -26,6 +26,7 @@ namespace LEDDisplayManagement.UserControls
         public InformationView()
         {
             InitializeComponent();
+            UpdateCombosItemsSource();
         }
     }
 }
