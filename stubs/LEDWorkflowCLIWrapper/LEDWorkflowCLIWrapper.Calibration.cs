@@ -1,6 +1,7 @@
 /*
  * Stands in for the calibration part of the LED workflow wrapper (see LEDWorkflowCLIWrapper.cs):
- * the colour coefficients a cabinet keeps per cabinet, module and block, and the low-level module
+ * the colour coefficients a cabinet keeps per cabinet, module and block, the module edge
+ * corrections, and the low-level module
  * data. SetCalibrationData stores what its command carries; the Get*CalibrationData calls return it.
  * Factory values are written into a cabinet when it is made, so here they are a new record's.
  */
@@ -15,17 +16,17 @@ namespace LEDWorkflowCLIWrapper
         private class Calibration
         {
             public ManagedCabinetCalibrationData Cabinet = new ManagedCabinetCalibrationData();
-            public readonly Dictionary<int, ManagedBlockCalibrationData> Blocks = new Dictionary<int, ManagedBlockCalibrationData>();
-            public readonly Dictionary<int, ManagedBlockCalibrationGradationData> Gradations = new Dictionary<int, ManagedBlockCalibrationGradationData>();
-            public readonly ManagedModuleCalibrationData Modules = new ManagedModuleCalibrationData();
-            public readonly Dictionary<int, List<int>> LowLevel = new Dictionary<int, List<int>>();
-            public readonly Dictionary<int, List<int>> LowLevelPreview = new Dictionary<int, List<int>>();
+            public Dictionary<int, ManagedBlockCalibrationData> Blocks = new Dictionary<int, ManagedBlockCalibrationData>();
+            public Dictionary<int, ManagedBlockCalibrationGradationData> Gradations = new Dictionary<int, ManagedBlockCalibrationGradationData>();
+            public ManagedModuleCalibrationData Modules = new ManagedModuleCalibrationData();
+            public Dictionary<int, List<int>> LowLevel = new Dictionary<int, List<int>>();
+            public Dictionary<int, List<int>> LowLevelPreview = new Dictionary<int, List<int>>();
         }
 
         // Order of the nine values of a colour matrix in every payload.
         private static readonly string[] Coefficients = { "RR", "RG", "RB", "GR", "GG", "GB", "BR", "BG", "BB" };
 
-        private readonly Dictionary<string, Calibration> calibrations = new Dictionary<string, Calibration>();
+        private Dictionary<string, Calibration> calibrations = new Dictionary<string, Calibration>();
 
         private Calibration CalibrationOf(string cabinetIp, int zoneId, int setId)
         {
@@ -123,6 +124,21 @@ namespace LEDWorkflowCLIWrapper
                     case ManagedCalibrationSettingCommand.SetModuleIndividualEdgeCorrection:
                         SetModuleValues(calibration.Modules, data[0], true, data.Skip(1).Take(4).ToArray(), 0);
                         break;
+                    // Multiple edge correction {mode: 0 preview, 1 apply, 2 cancel; offset; value count; then per module:
+                    // module, edges (1 top, 2 left, 4 right, 8 bottom)}: an applied offset moves each chosen edge.
+                    case ManagedCalibrationSettingCommand.CMD_TYPE_EC_TEST:
+                        for (int i = 3; data[0] == 1 && i + 1 < 3 + data[2]; i += 2)
+                        {
+                            int[][] edges = { calibration.Modules.m_nModuleECTop, calibration.Modules.m_nModuleECLeft, calibration.Modules.m_nModuleECRight, calibration.Modules.m_nModuleECBottom };
+                            for (int edge = 0; edge < edges.Length; edge++)
+                            {
+                                if ((data[i + 1] & (1 << edge)) != 0)
+                                {
+                                    edges[edge][data[i] - 1] += data[1];
+                                }
+                            }
+                        }
+                        break;
                     case ManagedCalibrationSettingCommand.ResetModuleColorCoefficientCorrection:
                         SetModuleValues(calibration.Modules, data[0], false, new int[9], 0);
                         break;
@@ -176,6 +192,7 @@ namespace LEDWorkflowCLIWrapper
                         calibration.LowLevel[data[1]] = data.Skip(2).ToList();
                         break;
                 }
+                Save();
                 return true;
             }
         }
@@ -184,7 +201,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return GetOrAdd(CalibrationOf(cabinetIp, zoneId, setId).Blocks, (int)moduleId);
+                return Copy(GetOrAdd(CalibrationOf(cabinetIp, zoneId, setId).Blocks, (int)moduleId));
             }
         }
 
@@ -192,7 +209,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return GetOrAdd(CalibrationOf(cabinetIp, zoneId, setId).Gradations, (int)moduleId);
+                return Copy(GetOrAdd(CalibrationOf(cabinetIp, zoneId, setId).Gradations, (int)moduleId));
             }
         }
 
@@ -200,7 +217,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return CalibrationOf(cabinetIp, zoneId, setId).Cabinet;
+                return Copy(CalibrationOf(cabinetIp, zoneId, setId).Cabinet);
             }
         }
 
@@ -213,7 +230,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return CalibrationOf(cabinetIp, zoneId, setId).Modules;
+                return Copy(CalibrationOf(cabinetIp, zoneId, setId).Modules);
             }
         }
 

@@ -2,12 +2,20 @@
  * Stands in for the controller reads and writes of the LED workflow wrapper (see
  * LEDWorkflowCLIWrapper.cs): Set* commands store their value in the send box, card or cabinet
  * record, Update*DB calls store the application's copy, and the Get* calls read the same records.
+ * The application's copy of a cabinet keeps the name the cabinet reports: the application shows it
+ * with ": <set id>" appended and stores the shown name back. A log or HSM export writes the held
+ * record and the log entries of that address to the path the command carries ({length, characters});
+ * a .zip path gets them as one entry.
  */
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Data;
 using System.Globalization;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text.Json;
 
 namespace LEDWorkflowCLIWrapper
 {
@@ -18,6 +26,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 update(Box(sboxIp).Data);
+                Save();
             }
         }
 
@@ -33,6 +42,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     update(cabinet);
                 }
+                Save();
             }
         }
 
@@ -64,13 +74,34 @@ namespace LEDWorkflowCLIWrapper
             }
         }
 
+        // A log or HSM export (see the top of this file); a path that cannot be written throws, as a failed export.
+        private bool Export(int[] data, object record, string ipAddress)
+        {
+            string path = new string(data.Skip(1).Take(data[0]).Select(x => (char)x).ToArray());
+            List<string> lines = new List<string> { JsonSerializer.Serialize(record, Json) };
+            lines.AddRange(logTable.Rows.Cast<DataRow>().Where(x => x["DeviceAddress"].ToString() == ipAddress).Select(x => string.Join("\t", x.ItemArray)));
+            if (string.Equals(Path.GetExtension(path), ".zip", StringComparison.OrdinalIgnoreCase))
+            {
+                using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
+                using (StreamWriter writer = new StreamWriter(zip.CreateEntry(ipAddress + ".txt").Open()))
+                {
+                    lines.ForEach(writer.WriteLine);
+                }
+            }
+            else
+            {
+                File.WriteAllLines(path, lines);
+            }
+            return true;
+        }
+
         #region Reads
 
         public ManagedSBoxData GetSBoxData(string sboxIp)
         {
             lock (sync)
             {
-                return Box(sboxIp).Data;
+                return Copy(Box(sboxIp).Data);
             }
         }
 
@@ -83,7 +114,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return new Collection<ManagedZoneCardData>(Box(sboxIp).ZoneCards.ToList());
+                return new Collection<ManagedZoneCardData>(Copy(Box(sboxIp).ZoneCards));
             }
         }
 
@@ -91,7 +122,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return new Collection<ManagedIGCardData>(Box(sboxIp).IGCards.ToList());
+                return new Collection<ManagedIGCardData>(Copy(Box(sboxIp).IGCards));
             }
         }
 
@@ -99,7 +130,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return new Collection<ManagedCabinetData>(CabinetsOf(sboxIp).ToList());
+                return new Collection<ManagedCabinetData>(Copy(CabinetsOf(sboxIp).ToList()));
             }
         }
 
@@ -107,7 +138,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return FindCabinet(cabinetIp, zoneId, setId);
+                return Copy(FindCabinet(cabinetIp, zoneId, setId));
             }
         }
 
@@ -186,6 +217,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     dehumidifying.Remove(Key(cabinetIp, zoneId, setId));
                 }
+                Save();
             }
         }
 
@@ -193,7 +225,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return new Collection<ManagedHolidayData>(Box(sboxIp).Holidays.ToList());
+                return new Collection<ManagedHolidayData>(Copy(Box(sboxIp).Holidays.ToList()));
             }
         }
 
@@ -251,6 +283,10 @@ namespace LEDWorkflowCLIWrapper
                 {
                     return false;
                 }
+                if (command == ManagedCabinetSettingCommand.MCSC_GET_LOG_INFO)
+                {
+                    return Export(data, cabinet, cabinetIp);
+                }
                 if (data != null && data.Length > 0)
                 {
                     bool all = data.Length > 1 && data[1] == 1;
@@ -259,6 +295,7 @@ namespace LEDWorkflowCLIWrapper
                         ApplyCabinetSetting(command, target, data[0]);
                     }
                 }
+                Save();
                 return true;
             }
         }
@@ -273,6 +310,10 @@ namespace LEDWorkflowCLIWrapper
                 if (zoneCard == null && igCard == null)
                 {
                     return false;
+                }
+                if (command == ManagedCabinetSettingCommand.MCSC_GET_LOG_INFO)
+                {
+                    return Export(data, (object)igCard ?? zoneCard, cardIp);
                 }
                 if (data != null && data.Length > 0)
                 {
@@ -292,6 +333,7 @@ namespace LEDWorkflowCLIWrapper
                         }
                     }
                 }
+                Save();
                 return true;
             }
         }
@@ -302,6 +344,7 @@ namespace LEDWorkflowCLIWrapper
             {
                 List<Cabinet> zone = cabinets.Values.Where(x => x.Data.IPAddress == cabinetGroupIp && x.Data.ZoneId == zoneId).ToList();
                 zone.ForEach(x => x.Data.VideoPath = videoPath);
+                Save();
                 return zone.Count > 0;
             }
         }
@@ -324,6 +367,7 @@ namespace LEDWorkflowCLIWrapper
                         cabinet.Height = position[6];
                     }
                 }
+                Save();
             }
         }
 
@@ -357,6 +401,7 @@ namespace LEDWorkflowCLIWrapper
                         }
                         break;
                 }
+                Save();
                 return true;
             }
         }
@@ -391,6 +436,7 @@ namespace LEDWorkflowCLIWrapper
                         }
                         break;
                 }
+                Save();
                 return true;
             }
         }
@@ -416,6 +462,7 @@ namespace LEDWorkflowCLIWrapper
                         d.BrightnessOutputDefault = data[2];
                         break;
                 }
+                Save();
                 return true;
             }
         }
@@ -442,11 +489,14 @@ namespace LEDWorkflowCLIWrapper
             return true;
         }
 
-        // The device sends its HSM data to the path given; without a device there is nothing to log.
+        // The device sends its HSM data to the path given: here the send box's record and its log entries.
         public bool SetHSMTransferRequest(string sboxIp, int[] data, ref string log)
         {
             log = string.Empty;
-            return true;
+            lock (sync)
+            {
+                return Export(data, Box(sboxIp).Data, sboxIp);
+            }
         }
 
         // The send box dims by these times itself; no caller reads them back.
@@ -473,6 +523,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     values[(int)setting] = value;
                 }
+                Save();
                 return true;
             }
         }
@@ -485,13 +536,14 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                Box(data.IPAddress).Data = data;
+                Box(data.IPAddress).Data = Copy(data);
+                Save();
             }
         }
 
         public void AddSourceSignalInformationDataDB(string sboxIp, ManagedSourceSignalInformation data)
         {
-            UpdateSBox(sboxIp, d => d.sourceSignalInformation = data);
+            UpdateSBox(sboxIp, d => d.sourceSignalInformation = Copy(data));
         }
 
         public void AddConnectedSourceListDataDB(string sboxIp, int source)
@@ -512,18 +564,19 @@ namespace LEDWorkflowCLIWrapper
                 int setId;
                 if (ipAddressParent == string.Empty)
                 {
-                    Box(ipAddress).Data.displayHealthStatus = status;
+                    Box(ipAddress).Data.displayHealthStatus = Copy(status);
                 }
                 else if (int.TryParse(ipAddressParent, NumberStyles.Integer, CultureInfo.InvariantCulture, out setId))
                 {
-                    UpdateCabinets(setId, zoneId, ipAddress, c => c.displayHealthStatus = status);
+                    UpdateCabinets(setId, zoneId, ipAddress, c => c.displayHealthStatus = Copy(status));
                 }
                 else
                 {
                     SBox sbox = Box(ipAddressParent);
-                    sbox.ZoneCards.Where(x => x.IPAddress == ipAddress).ToList().ForEach(x => x.displayHealthStatus = status);
-                    sbox.IGCards.Where(x => x.IPAddress == ipAddress).ToList().ForEach(x => x.displayHealthStatus = status);
+                    sbox.ZoneCards.Where(x => x.IPAddress == ipAddress).ToList().ForEach(x => x.displayHealthStatus = Copy(status));
+                    sbox.IGCards.Where(x => x.IPAddress == ipAddress).ToList().ForEach(x => x.displayHealthStatus = Copy(status));
                 }
+                Save();
             }
         }
 
@@ -534,6 +587,9 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 SBox sbox = Box(sboxIp);
+                igCard = Copy(igCard);
+                zoneCard = Copy(zoneCard);
+                Save();
                 int igIndex = sbox.IGCards.FindIndex(x => x.IPAddress == igCard.IPAddress);
                 if (igIndex >= 0)
                 {
@@ -566,6 +622,7 @@ namespace LEDWorkflowCLIWrapper
                         version.FirmwareVersionSUBMICOM = submicom;
                     }
                 }
+                Save();
             }
         }
 
@@ -573,7 +630,11 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
+                ManagedCabinetData known = FindCabinet(data.IPAddress, data.ZoneId, data.SetId);
+                data = Copy(data);
+                data.Name = known != null ? known.Name : data.Name;
                 cabinets[Key(data.IPAddress, data.ZoneId, data.SetId)] = new Cabinet { SBoxIp = sboxIp, Data = data };
+                Save();
             }
         }
 
@@ -582,12 +643,12 @@ namespace LEDWorkflowCLIWrapper
         {
             byte[] modules = (status ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Select(x => byte.Parse(x.Trim(), CultureInfo.InvariantCulture)).ToArray();
-            UpdateCabinets(setId, zoneId, cabinetIp, c => c.cabinetModulePowerStatus = modules);
+            UpdateCabinets(setId, zoneId, cabinetIp, c => c.cabinetModulePowerStatus = modules.ToArray());
         }
 
         public void AddCabinetMonitoringStatusDB(string cabinetIp, int setId, ManagedCabinetMonitoringStatus status, int zoneId)
         {
-            UpdateCabinets(setId, zoneId, cabinetIp, c => c.cabinetMonitoringStatus = status);
+            UpdateCabinets(setId, zoneId, cabinetIp, c => c.cabinetMonitoringStatus = Copy(status));
         }
 
         public void DeleteDisconnectedCabinetsDB(string cabinetGroupIp, int setId, int zoneId)
@@ -595,6 +656,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 cabinets.Remove(Key(cabinetGroupIp, zoneId, setId));
+                Save();
             }
         }
 
@@ -621,6 +683,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     card.PowerMode = powerMode;
                 }
+                Save();
             }
         }
 
@@ -632,6 +695,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     card.TemperatureCompensationWeight = weight;
                 }
+                Save();
             }
         }
 

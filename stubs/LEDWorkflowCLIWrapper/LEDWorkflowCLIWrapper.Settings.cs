@@ -1,8 +1,9 @@
 /*
  * Stands in for the remaining device settings of the LED workflow wrapper (see
  * LEDWorkflowCLIWrapper.cs) that the setting dialogs read and write as a whole block, for the
- * per-connection database flags, and for the log table of the application's database.
- * A setting block keeps what its Set call stored; before that the Get call returns a new record.
+ * per-connection database flags, for the controllers' clocks and for the log table of the
+ * application's database. A setting block keeps what its Set call stored (as JSON, so each Get
+ * hands out a new object); before that the Get call returns a new record.
  */
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Globalization;
 using System.Linq;
+using System.Text.Json;
 
 namespace LEDWorkflowCLIWrapper
 {
@@ -17,8 +19,8 @@ namespace LEDWorkflowCLIWrapper
     {
         private const string LogTimeStampFormat = "yyyy:MM:dd HH:mm:ss";
 
-        // Setting blocks keyed by "<controller IP>/<setting>".
-        private readonly Dictionary<string, object> settings = new Dictionary<string, object>();
+        // Setting blocks as JSON, keyed by "<controller IP>/<setting>".
+        private Dictionary<string, string> settings = new Dictionary<string, string>();
         private readonly DataTable logTable = CreateLogTable();
         private ManagedAutoBrightnessData autoBrightnessDB = new ManagedAutoBrightnessData();
 
@@ -32,16 +34,12 @@ namespace LEDWorkflowCLIWrapper
             return table;
         }
 
-        private static readonly System.Reflection.MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
         private T Stored<T>(string ipAddress, string name) where T : class
         {
             lock (sync)
             {
-                object value;
-                // A copy, as the native library hands out a new object on every read: edits reach
-                // the controller only through the matching Set call.
-                return settings.TryGetValue(ipAddress + "/" + name, out value) ? (T)CloneMethod.Invoke(value, null) : null;
+                string value;
+                return settings.TryGetValue(ipAddress + "/" + name, out value) ? JsonSerializer.Deserialize<T>(value, Json) : null;
             }
         }
 
@@ -49,7 +47,8 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                settings[ipAddress + "/" + name] = value;
+                settings[ipAddress + "/" + name] = JsonSerializer.Serialize(value, Json);
+                Save();
                 return true;
             }
         }
@@ -59,13 +58,35 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 connectionsDB.Where(x => x.IPAddress == ipAddress).ToList().ForEach(update);
+                Save();
             }
         }
 
         #region Setting blocks
 
-        public ManagedClockSet GetClockSet(string ipAddress) { return Stored<ManagedClockSet>(ipAddress, "Clock") ?? new ManagedClockSet(); }
-        public bool SetClockSet(string ipAddress, ManagedClockSet clock) { return Store(ipAddress, "Clock", clock); }
+        // A controller's clock runs from the current time, moved by what SetClockSet set (a year below 100 is 20xx).
+        public ManagedClockSet GetClockSet(string ipAddress)
+        {
+            lock (sync)
+            {
+                SBox sbox = Box(ipAddress);
+                DateTime now = DateTime.Now + sbox.ClockOffset;
+                return new ManagedClockSet(now.Year, now.Month, now.Day, now.Hour, now.Minute, sbox.ClockAMPM);
+            }
+        }
+
+        public bool SetClockSet(string ipAddress, ManagedClockSet clock)
+        {
+            lock (sync)
+            {
+                SBox sbox = Box(ipAddress);
+                sbox.ClockOffset = new DateTime(clock.Year < 100 ? 2000 + clock.Year : clock.Year, clock.Month, clock.Day, clock.Hour, clock.Minute, 0) - DateTime.Now;
+                sbox.ClockAMPM = clock.AMPM;
+                Save();
+                return true;
+            }
+        }
+
         public ManagedDSTClock GetDSTClock(string ipAddress) { return Stored<ManagedDSTClock>(ipAddress, "DST") ?? new ManagedDSTClock(); }
         public bool SetDSTClock(string ipAddress, ManagedDSTClock value) { return Store(ipAddress, "DST", value); }
         public ManagedColorMappingData GetColorMappingData(string ipAddress) { return Stored<ManagedColorMappingData>(ipAddress, "ColorMapping") ?? new ManagedColorMappingData(); }
@@ -144,7 +165,8 @@ namespace LEDWorkflowCLIWrapper
             {
                 Collection<ManagedHolidayData> stored = Box(ipAddress).Holidays;
                 stored.Clear();
-                holidays.ToList().ForEach(stored.Add);
+                Copy(holidays.ToList()).ForEach(stored.Add);
+                Save();
                 return true;
             }
         }
@@ -172,7 +194,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return autoBrightnessDB;
+                return Copy(autoBrightnessDB);
             }
         }
 
@@ -180,7 +202,8 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                autoBrightnessDB = data;
+                autoBrightnessDB = Copy(data);
+                Save();
             }
         }
 
@@ -214,6 +237,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 logTable.Rows.Add(category, timeStamp, deviceAddress, data);
+                Save();
             }
         }
 
@@ -237,6 +261,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 LogRows(startDate, endDate).ForEach(logTable.Rows.Remove);
+                Save();
             }
         }
 

@@ -2,11 +2,21 @@
  * Stands in for LEDWorkflowCLIWrapper, the managed wrapper class of the native LED workflow
  * library, which talks to the controllers (send boxes, cabinet groups, cabinets) on the network
  * and keeps the application's database. Neither the library nor the controllers are available, so
- * this class keeps everything in memory, per controller IP address: what an Add/Set/Update call
- * stores, the matching Get call returns. Commands that ask a controller to act complete at once
- * and report success; readings only hardware makes (temperatures, fault flags, sensor values,
- * counters) keep the defaults of a new record. Calls come from background workers and parallel
- * loops, so every member locks the store.
+ * this class keeps everything per controller IP address: what an Add/Set/Update call stores, the
+ * matching Get call returns. It keeps the send boxes with their cabinet groups, cards, holidays,
+ * clock offset and screen-off times, the cabinets, the calibration data, the setting blocks, the
+ * stored connections (with their groups and locations), the app settings (login, version, options,
+ * support, fault alert), the auto-brightness levels and the log, all in one JSON file: the
+ * DatabaseFile named by LEDWorkflowSettings.xml beside the program (relative to the program
+ * folder). The file is read when the stand-in is created and written shortly after each change
+ * (and at exit). Records go in and out as copies, as the library marshals its own objects.
+ * A controller reports every feature as supported, and a model name, serial number and firmware
+ * version derived from its model type and address; a connection that asks for as many cabinets as
+ * the controller has gets ControllerCabinetCount of the same settings file. Commands that ask a
+ * controller to act complete at once and report success; a log or HSM export writes the held
+ * record and the log entries of that address to the path given. Readings only hardware makes
+ * (temperatures, fault flags, sensor values, counters) keep the defaults of a new record. Calls
+ * come from background workers and parallel loops, so every member locks the store.
  */
 using System;
 using System.Collections.Generic;
@@ -16,6 +26,11 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 
 namespace LEDWorkflowCLIWrapper
 {
@@ -25,13 +40,22 @@ namespace LEDWorkflowCLIWrapper
         private class SBox
         {
             public ManagedSBoxData Data = new ManagedSBoxData();
-            public readonly List<object> CabinetGroups = new List<object>();   // ManagedCGConnectionData(Ex) as last connected
-            public readonly List<ManagedZoneCardData> ZoneCards = new List<ManagedZoneCardData>();
-            public readonly List<ManagedIGCardData> IGCards = new List<ManagedIGCardData>();
-            public readonly Collection<ManagedHolidayData> Holidays = new Collection<ManagedHolidayData>();
-            public readonly int[] ColorSpaceCustom = new int[4];     // colour, red, green, blue delta
+            public List<ManagedCGConnectionData> Groups = new List<ManagedCGConnectionData>();        // cabinet groups as last connected,
+            public List<ManagedCGConnectionDataEx> GroupsEx = new List<ManagedCGConnectionDataEx>();  // indoor or outdoor
+            public List<ManagedZoneCardData> ZoneCards = new List<ManagedZoneCardData>();
+            public List<ManagedIGCardData> IGCards = new List<ManagedIGCardData>();
+            public Collection<ManagedHolidayData> Holidays = new Collection<ManagedHolidayData>();
+            public int[] ColorSpaceCustom = new int[4];     // colour, red, green, blue delta
             public bool ScreenOffScheduling;
-            public readonly int[] ScreenOffTime = new int[4];        // start hour, start minute, end hour, end minute
+            public int[] ScreenOffTime = new int[4];        // start hour, start minute, end hour, end minute
+            public TimeSpan ClockOffset;                    // the controller's clock minus the current time
+            public bool ClockAMPM;
+
+            [JsonIgnore]
+            public IEnumerable<object> CabinetGroups
+            {
+                get { return Groups.Cast<object>().Concat(GroupsEx); }
+            }
         }
 
         // A cabinet of a send box; Tizen cabinets share their cabinet group's IP and differ by zone and set id.
@@ -41,38 +65,143 @@ namespace LEDWorkflowCLIWrapper
             public ManagedCabinetData Data;
         }
 
+        // What the database file holds.
+        private class Database
+        {
+            public Dictionary<string, SBox> SBoxes;
+            public Dictionary<string, Cabinet> Cabinets;
+            public List<ManagedConnectionDataDB> Connections;
+            public HashSet<string> Dehumidifying;
+            public Dictionary<string, string> AppSettings;
+            public Dictionary<string, string> Settings;
+            public List<string[]> Log;
+            public ManagedAutoBrightnessData AutoBrightness;
+            public Dictionary<string, Calibration> Calibrations;
+        }
+
+        private const string SettingsFileName = "LEDWorkflowSettings.xml";
+        private const int SaveDelay = 200;   // ms: one write for a burst of changes
+        private static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+
         private readonly object sync = new object();
-        private readonly Dictionary<string, SBox> sboxes = new Dictionary<string, SBox>();
-        private readonly Dictionary<string, Cabinet> cabinets = new Dictionary<string, Cabinet>();
-        private readonly List<ManagedConnectionDataDB> connectionsDB = new List<ManagedConnectionDataDB>();
-        private readonly HashSet<string> dehumidifying = new HashSet<string>();
+        private readonly string databaseFile;
+        private readonly int controllerCabinetCount;
+        private bool savePending;
+        private Dictionary<string, SBox> sboxes = new Dictionary<string, SBox>();
+        private Dictionary<string, Cabinet> cabinets = new Dictionary<string, Cabinet>();
+        private List<ManagedConnectionDataDB> connectionsDB = new List<ManagedConnectionDataDB>();
+        private HashSet<string> dehumidifying = new HashSet<string>();
         private readonly Dictionary<string, string> appSettings = new Dictionary<string, string>();
 
-        // Columns of each app-settings section, with the value of a new record.
+        // Columns of each app-settings section, with the value of a new database.
         private static readonly Dictionary<string, string[]> appSettingSections = new Dictionary<string, string[]>
         {
-            { "Version", new[] { "AutoUpdate=False" } },
+            { "Version", new[] { "AutoUpdate=True" } },
             { "Faultalert", new[] { "SMTPPort=", "Recipients1=", "Recipients2=", "Recipients3=", "SenderID=", "SMTPServer=", "UseSSL=False", "SenderPwd=" } },
             { "Support", new[] { "ExpFilePath=", "ExpStartDate=", "ExpEndDate=", "ExpMDCCommands=False", "ExpCommunications=False", "FaultAlertInterval=0", "FaultAlert=False", "LogBackup=False", "LogBackupDays=0" } },
-            { "Options", new[] { "TempAlert=False", "TempAlertValue=0", "TempAlertCG=False", "TempAlertCGValue=0", "TempAlertSBox=False", "TempAlertSBoxValue=0", "ClockSyncValue=0", "AutoBrightness=0", "AutoRefreshOn=False", "AutoRefreshInterval=0", "RetryCount=0" } },
-            { "Login", new[] { "UsePassword=False", "Password=" } },
+            { "Options", new[] { "TempAlert=False", "TempAlertValue=0", "TempAlertCG=False", "TempAlertCGValue=0", "TempAlertSBox=False", "TempAlertSBoxValue=0", "ClockSyncValue=0", "AutoBrightness=0", "AutoRefreshOn=False", "AutoRefreshInterval=0", "RetryCount=0", "AppWidth=0", "AppHeight=0", "AppLeft=0", "AppTop=0" } },
+            { "Login", new[] { "UsePassword=True", "Password=" } },
         };
 
-        // Declared after appSettingSections, which the constructor reads.
-        private static readonly LEDWorkflowCLIWrapper instance = new LEDWorkflowCLIWrapper();
+        private static readonly object instanceSync = new object();
+        private static LEDWorkflowCLIWrapper instance;
 
-        private LEDWorkflowCLIWrapper()
+        // databaseFile: where the store is kept between runs; null keeps it in memory only.
+        private LEDWorkflowCLIWrapper(string databaseFile)
         {
             foreach (string column in appSettingSections.Values.SelectMany(x => x))
             {
                 int split = column.IndexOf('=');
                 appSettings[column.Substring(0, split)] = column.Substring(split + 1);
             }
+            int.TryParse(Setting("ControllerCabinetCount"), NumberStyles.Integer, CultureInfo.InvariantCulture, out controllerCabinetCount);
+            this.databaseFile = databaseFile;
+            if (databaseFile != null && File.Exists(databaseFile))
+            {
+                Database db = JsonSerializer.Deserialize<Database>(File.ReadAllText(databaseFile), Json);
+                sboxes = db.SBoxes;
+                cabinets = db.Cabinets;
+                connectionsDB = db.Connections;
+                dehumidifying = db.Dehumidifying;
+                settings = db.Settings;
+                autoBrightnessDB = db.AutoBrightness;
+                calibrations = db.Calibrations;
+                db.Log.ForEach(x => logTable.Rows.Add(x));
+                foreach (KeyValuePair<string, string> setting in db.AppSettings)
+                {
+                    appSettings[setting.Key] = setting.Value;
+                }
+            }
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Flush();
         }
 
         public static LEDWorkflowCLIWrapper GetInstance()
         {
-            return instance;
+            lock (instanceSync)
+            {
+                if (instance == null)
+                {
+                    string file = Setting("DatabaseFile");
+                    instance = new LEDWorkflowCLIWrapper(string.IsNullOrWhiteSpace(file) ? null : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, file.Trim())));
+                }
+                return instance;
+            }
+        }
+
+        // A new start of the program over the given database file: the running stand-in writes what it
+        // holds, and the next GetInstance returns a new one that has read the file.
+        internal static void Restart(string databaseFile)
+        {
+            lock (instanceSync)
+            {
+                if (instance != null)
+                {
+                    instance.Flush();
+                }
+                instance = new LEDWorkflowCLIWrapper(databaseFile);
+            }
+        }
+
+        // A setting of the settings file beside the program; null when the file or the setting is missing.
+        private static string Setting(string name)
+        {
+            string file = Path.Combine(AppContext.BaseDirectory, SettingsFileName);
+            return File.Exists(file) ? (string)XDocument.Load(file).Root.Element(name) : null;
+        }
+
+        // Called by every change, under the lock: the file is written SaveDelay later, once for all changes meanwhile.
+        private void Save()
+        {
+            if (databaseFile != null && !savePending)
+            {
+                savePending = true;
+                Task.Delay(SaveDelay).ContinueWith(x => Flush());
+            }
+        }
+
+        private void Flush()
+        {
+            lock (sync)
+            {
+                if (savePending)
+                {
+                    savePending = false;
+                    Database db = new Database
+                    {
+                        SBoxes = sboxes, Cabinets = cabinets, Connections = connectionsDB, Dehumidifying = dehumidifying, AppSettings = appSettings,
+                        Settings = settings, AutoBrightness = autoBrightnessDB, Calibrations = calibrations,
+                        Log = logTable.Rows.Cast<DataRow>().Select(x => x.ItemArray.Select(y => y.ToString()).ToArray()).ToList()
+                    };
+                    File.WriteAllText(databaseFile, JsonSerializer.Serialize(db, Json));
+                }
+            }
+        }
+
+        // A copy, as the native library takes in and hands out its own objects: a caller's object never
+        // becomes a stored record, and a record read changes only through a Set or Update call.
+        private static T Copy<T>(T value)
+        {
+            return JsonSerializer.Deserialize<T>(JsonSerializer.Serialize(value, Json), Json);
         }
 
         private static string Key(string ipAddress, int zoneId, int setId)
@@ -109,10 +238,54 @@ namespace LEDWorkflowCLIWrapper
             return cabinets.Values.Where(x => x.SBoxIp == sboxIp).Select(x => x.Data);
         }
 
-        // The cabinets (set ids 2 on) the controller reports for a node and zone: each kept if known, else created as connected.
+        private void RemoveCabinets(Func<Cabinet, bool> which)
+        {
+            foreach (string key in cabinets.Where(x => which(x.Value)).Select(x => x.Key).ToList())
+            {
+                cabinets.Remove(key);
+            }
+        }
+
+        // A count beyond one byte asks the controller for all its cabinets (All-in-One): it has ControllerCabinetCount.
+        private int CabinetCount(int count)
+        {
+            return count > byte.MaxValue ? controllerCabinetCount : count;
+        }
+
+        // What a controller reports about itself, derived from how it was connected: a model name from its kind
+        // (LSB send box, LSC cabinet, LZC zone card, LIG IG card) and model type, a serial number from its address,
+        // and a firmware version "<model>A-<number>", the form the firmware version check compares.
+        private static string ModelName(string kind, int modelType)
+        {
+            return kind + "-" + modelType.ToString("D2", CultureInfo.InvariantCulture);
+        }
+
+        private static string FirmwareVersion(string kind, int modelType)
+        {
+            return ModelName(kind, modelType) + "A-1000.0";
+        }
+
+        private static string SerialNumber(string ipAddress)
+        {
+            return "SN" + string.Concat(ipAddress.Split('.', ':').Select(x => x.PadLeft(3, '0')));
+        }
+
+        // A controller reports every feature as supported (IGIPSupported is the connection's "use IG IP" choice).
+        private static void SupportAll(object record)
+        {
+            foreach (FieldInfo field in record.GetType().GetFields().Where(x => x.FieldType == typeof(bool) && x.Name.EndsWith("Supported", StringComparison.Ordinal) && x.Name != "IGIPSupported"))
+            {
+                field.SetValue(record, true);
+            }
+        }
+
+        // The cabinets (set ids 2 on) the controller reports for a node and zone, exactly count of them: each kept if
+        // known, else created as connected.
         private void AddCabinets(string sboxIp, string ipAddress, int zoneId, int count, string name, int portIndex)
         {
             ManagedSBoxData sbox = Box(sboxIp).Data;
+            count = CabinetCount(count);
+            RemoveCabinets(x => x.Data.IPAddress == ipAddress && x.Data.ZoneId == zoneId && x.Data.SetId >= count + 2);
             for (int setId = 2; setId < count + 2; setId++)
             {
                 string key = Key(ipAddress, zoneId, setId);
@@ -121,8 +294,11 @@ namespace LEDWorkflowCLIWrapper
                     ManagedCabinetData data = new ManagedCabinetData
                     {
                         IPAddress = ipAddress, ZoneId = zoneId, SetId = setId, Name = name, PortIndex = portIndex, PIN = sbox.PIN,
-                        ModelType = sbox.ModelType, PathType = sbox.PathType, ConnectionStatus = true, AliveStatus = true
+                        ModelType = sbox.ModelType, PathType = sbox.PathType, ConnectionStatus = true, AliveStatus = true,
+                        ModelName = ModelName("LSC", sbox.ModelType), FirmwareVersion = FirmwareVersion("LSC", sbox.ModelType),
+                        SerialNumber = SerialNumber(ipAddress) + "-" + Math.Max(zoneId, 0).ToString(CultureInfo.InvariantCulture) + "-" + setId.ToString(CultureInfo.InvariantCulture)
                     };
+                    SupportAll(data);
                     cabinets[key] = new Cabinet { SBoxIp = sboxIp, Data = data };
                 }
             }
@@ -153,13 +329,17 @@ namespace LEDWorkflowCLIWrapper
             data.ModelType = modelType;
             data.ConnectionStatus = true;
             data.IsPowerOn = true;
+            data.ModelName = ModelName("LSB", modelType);
+            data.SerialNumber = SerialNumber(ipAddress);
+            data.FirmwareVersion = FirmwareVersion("LSB", modelType);
+            SupportAll(data);
         }
 
-        // Zone (cabinet group) cards and IG cards follow the cabinet groups given to a connect or edit call.
+        // Zone (cabinet group) cards, IG cards and cabinets follow the cabinet groups given to a connect or edit call.
         private void SetCabinetGroups(SBox sbox, IEnumerable<object> groups)
         {
-            sbox.CabinetGroups.Clear();
-            sbox.CabinetGroups.AddRange(groups);
+            sbox.Groups = groups.OfType<ManagedCGConnectionData>().Select(x => Copy(x)).ToList();
+            sbox.GroupsEx = groups.OfType<ManagedCGConnectionDataEx>().Select(x => Copy(x)).ToList();
             List<string> zoneIps = new List<string>();
             List<string> igIps = new List<string>();
             foreach (object group in sbox.CabinetGroups)
@@ -174,13 +354,14 @@ namespace LEDWorkflowCLIWrapper
                     if (card == null)
                     {
                         card = new ManagedZoneCardData { IPAddress = ipAddress, ConnectionStatus = true };
+                        card.fwVersionData.FirmwareVersionMain = FirmwareVersion("LZC", sbox.Data.ModelType);
                         sbox.ZoneCards.Add(card);
                     }
                     card.Name = cg != null ? cg.Name : cgEx.Name;
                     card.PortIndex = cg != null ? cg.PortIndex : cgEx.PortIndex;
                     card.PIN = cg != null ? sbox.Data.PIN : cgEx.PIN;
                     card.ModelType = sbox.Data.ModelType;
-                    card.CabinetCount = cg != null ? cg.CabinetCount : cgEx.CabinetCounts.Sum();
+                    card.CabinetCount = cg != null ? CabinetCount(cg.CabinetCount) : cgEx.CabinetCounts.Sum();
                     if (cgEx != null)
                     {
                         card.PathType = cgEx.PathType;
@@ -194,6 +375,7 @@ namespace LEDWorkflowCLIWrapper
                     if (card == null)
                     {
                         card = new ManagedIGCardData { IPAddress = cg.IGIPAddress, ConnectionStatus = true };
+                        card.fwVersionData.FirmwareVersionMain = FirmwareVersion("LIG", sbox.Data.ModelType);
                         sbox.IGCards.Add(card);
                     }
                     card.Name = cg.Name;
@@ -203,13 +385,14 @@ namespace LEDWorkflowCLIWrapper
             }
             sbox.ZoneCards.RemoveAll(x => !zoneIps.Contains(x.IPAddress));
             sbox.IGCards.RemoveAll(x => !igIps.Contains(x.IPAddress));
+            RemoveCabinets(x => x.SBoxIp == sbox.Data.IPAddress && !zoneIps.Contains(x.Data.IPAddress));
         }
 
         #region Instance and app settings
 
         public bool CheckUpdateDatabase()
         {
-            // The in-memory database has no older schema to migrate from.
+            // The stand-in's database file has no older schema to migrate from.
             return false;
         }
 
@@ -266,6 +449,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 appSettings[column] = value;
+                Save();
             }
         }
 
@@ -290,6 +474,7 @@ namespace LEDWorkflowCLIWrapper
                 data.CabinetCount = cabinetCount;
                 data.PerformAutoSetId = automatic;
                 AddCabinets(ipAddress, ipAddress, -1, cabinetCount, name, 0);
+                Save();
                 return true;
             }
         }
@@ -301,6 +486,7 @@ namespace LEDWorkflowCLIWrapper
                 ManagedSBoxData data = EditSBox(ipAddress, name, pin, true, macAddress);
                 data.ModelType = modelType;
                 data.ConnectionStatus = false;
+                Save();
             }
         }
 
@@ -314,6 +500,7 @@ namespace LEDWorkflowCLIWrapper
                 data.IGIPSupported = useIGIP;
                 data.IGResolution = igResolution;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                Save();
                 return true;
             }
         }
@@ -325,12 +512,12 @@ namespace LEDWorkflowCLIWrapper
                 ConnectSBox(ipAddress, name, modelType, pin, macAddress);
                 Box(ipAddress).Data.PathType = pathType;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                Save();
                 return true;
             }
         }
 
         // Creates the cabinets of one cabinet group: zone -1 for an indoor group, zones 1 to 5 (pillars) for an outdoor one.
-        // A count beyond one byte asks the group to find its cabinets itself, which only a real group can do.
         public void AddConnectionTizenCabinetGroups(string sboxIp, string cabinetGroupIp, bool isGetNewData, bool existing, List<bool> automatics)
         {
             lock (sync)
@@ -339,7 +526,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     ManagedCGConnectionData cg = group as ManagedCGConnectionData;
                     ManagedCGConnectionDataEx cgEx = group as ManagedCGConnectionDataEx;
-                    if (cg != null && cg.IPAddress == cabinetGroupIp && cg.CabinetCount <= byte.MaxValue)
+                    if (cg != null && cg.IPAddress == cabinetGroupIp)
                     {
                         AddCabinets(sboxIp, cabinetGroupIp, -1, cg.CabinetCount, cg.Name, cg.PortIndex);
                     }
@@ -351,6 +538,7 @@ namespace LEDWorkflowCLIWrapper
                         }
                     }
                 }
+                Save();
             }
         }
 
@@ -362,6 +550,7 @@ namespace LEDWorkflowCLIWrapper
                 data.CabinetCount = cabinetCount;
                 data.PerformAutoSetId = isAutoSetId;
                 AddCabinets(ipAddress, ipAddress, -1, cabinetCount, name, 0);
+                Save();
             }
         }
 
@@ -378,6 +567,7 @@ namespace LEDWorkflowCLIWrapper
                 data.IGIPSupported = useIGIP;
                 data.IGResolution = igResolution;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                Save();
                 return true;
             }
         }
@@ -390,6 +580,7 @@ namespace LEDWorkflowCLIWrapper
                 data.ModelType = modelType;
                 data.PathType = pathType;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                Save();
                 return true;
             }
         }
@@ -412,15 +603,14 @@ namespace LEDWorkflowCLIWrapper
                 sboxes.Remove(ipAddress);
                 foreach (SBox sbox in sboxes.Values)
                 {
-                    sbox.CabinetGroups.RemoveAll(x => GroupIP(x) == ipAddress);
+                    sbox.Groups.RemoveAll(x => x.IPAddress == ipAddress);
+                    sbox.GroupsEx.RemoveAll(x => x.IPAddress == ipAddress);
                     sbox.ZoneCards.RemoveAll(x => x.IPAddress == ipAddress);
                     sbox.IGCards.RemoveAll(x => x.IPAddress == ipAddress);
                 }
-                foreach (string key in cabinets.Where(x => x.Value.SBoxIp == ipAddress || x.Value.Data.IPAddress == ipAddress).Select(x => x.Key).ToList())
-                {
-                    cabinets.Remove(key);
-                }
+                RemoveCabinets(x => x.SBoxIp == ipAddress || x.Data.IPAddress == ipAddress);
                 connectionsDB.RemoveAll(x => x.IPAddress == ipAddress || x.IPAddressParent == ipAddress);
+                Save();
             }
         }
 
@@ -428,10 +618,8 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                foreach (string key in cabinets.Where(x => x.Value.SBoxIp == sboxIp && !x.Value.Data.ConnectionStatus).Select(x => x.Key).ToList())
-                {
-                    cabinets.Remove(key);
-                }
+                RemoveCabinets(x => x.SBoxIp == sboxIp && !x.Data.ConnectionStatus);
+                Save();
             }
         }
 
@@ -440,6 +628,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 Box(sboxIp).Data.ConnectionStatus = false;
+                Save();
             }
         }
 
@@ -465,6 +654,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 Box(ipAddress).Data.IGResolution = igResolution;
+                Save();
                 return true;
             }
         }
@@ -481,6 +671,7 @@ namespace LEDWorkflowCLIWrapper
                 }
                 cabinet.ConnectionStatus = true;
                 cabinet.AliveStatus = true;
+                Save();
                 return true;
             }
         }
@@ -499,6 +690,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     cabinet.AliveStatus = false;
                 }
+                Save();
             }
         }
 
@@ -515,7 +707,7 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return new Collection<ManagedConnectionDataDB>(connectionsDB.ToList());
+                return new Collection<ManagedConnectionDataDB>(Copy(connectionsDB));
             }
         }
 
@@ -536,6 +728,7 @@ namespace LEDWorkflowCLIWrapper
                 connection.PortIndex = portIndex;
                 connection.MACId = macAddress;
                 connection.PIN = pin;
+                Save();
             }
         }
 
@@ -551,6 +744,7 @@ namespace LEDWorkflowCLIWrapper
                     connection.PortIndex = portIndex;
                     connection.PIN = pin;
                 }
+                Save();
             }
         }
 
@@ -567,6 +761,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     connection.GroupName = string.Empty;
                 }
+                Save();
             }
         }
 
@@ -578,6 +773,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     connection.GroupName = newName;
                 }
+                Save();
             }
         }
 
@@ -589,6 +785,7 @@ namespace LEDWorkflowCLIWrapper
                 {
                     connection.GroupName = groupName;
                 }
+                Save();
             }
         }
 

@@ -3,8 +3,11 @@
  * 004_part: the records the native library fills from controller replies and from the app's
  * database (send box, cabinet, health, firmware, signal, connection and calibration data). Fields
  * are the ones the application reads or writes; a new object holds the defaults of a new record.
+ * The stand-in keeps copies of the records in its database file (JSON), which reads a connection's
+ * cabinet group through its private constructor.
  */
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 
 public class ManagedFWVersionData
 {
@@ -148,6 +151,11 @@ public class ManagedCGConnectionData
         PortIndex = portIndex;
         CabinetCount = cabinetCount;
     }
+
+    [JsonConstructor]
+    private ManagedCGConnectionData()
+    {
+    }
 }
 
 // A cabinet group with one cabinet count per zone (pillar).
@@ -166,5 +174,10 @@ public class ManagedCGConnectionDataEx
         PathType = pathType;
         RedunPortIndex = redunPortIndex;
         CabinetCounts = cabinetCounts;
+    }
+
+    [JsonConstructor]
+    private ManagedCGConnectionDataEx()
+    {
     }
 }

@@ -3,6 +3,7 @@ using Xunit;
 
 namespace LEDDisplayManagement.Tests
 {
+    [Collection("LEDWorkflow stand-in")]
     public class DSTControlVMTests
     {
         [Fact]
