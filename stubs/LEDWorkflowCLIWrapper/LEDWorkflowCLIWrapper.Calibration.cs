@@ -1,8 +1,8 @@
 /*
  * Stands in for the calibration part of the LED workflow wrapper (see LEDWorkflowCLIWrapper.cs):
  * the colour coefficients a cabinet keeps per cabinet, module and block, the module edge
- * corrections, and the low-level module
- * data. SetCalibrationData stores what its command carries; the Get*CalibrationData calls return it.
+ * corrections, and the low-level module data. SetCalibrationData stores what its command carries;
+ * the Get*CalibrationData calls return it.
  * Factory values are written into a cabinet when it is made, so here they are a new record's.
  */
 using System.Collections.Generic;
