@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using LEDDisplayManagement.Helpers;
 using LEDDisplayManagement.ViewModel;
@@ -49,6 +50,30 @@ namespace LEDDisplayManagement.Tests
             Assert.Equal(type, cabinet.ModuleType);
             Assert.Equal(count, cabinet.ModuleCount);
             Assert.Equal(moduleWidth, cabinet.HorizontalResolutionModule);
+        }
+
+        // A refresh stores the controller's current brightness (0-1000); the settings view shows its percent.
+        [Fact]
+        public void CurrentBrightnessFromTheController_IsShownInPercent()
+        {
+            DeviceInfo sbox = new DeviceInfo();
+            List<string> announced = new List<string>();
+            sbox.PropertyChanged += (sender, e) => announced.Add(e.PropertyName);
+
+            sbox.CurrentBrightness = 500;
+
+            Assert.Equal(50, sbox.CurrentBrightnessPercent);
+            Assert.Contains(nameof(DeviceInfo.CurrentBrightnessPercent), announced);
+        }
+
+        // The edge correction finds a cabinet's top neighbour by its bottom edge, in canvas pixels as YPosition.
+        [Fact]
+        public void StackedCabinets_ShareTheirTopAndBottomEdge()
+        {
+            DeviceInfo upper = new DeviceInfo { YPosition = 270, VerticalResolution = 360 };
+            DeviceInfo lower = new DeviceInfo { YPosition = 630, VerticalResolution = 360 };
+
+            Assert.Equal(lower.YPosition, upper.YPositionBottom);
         }
     }
 }

@@ -52,6 +52,9 @@ namespace LEDDisplayManagement.Model
                 SetProperty(ref zoomFactor, value);
                 NotifyPropertyChanged(nameof(XScalingFactor));
                 NotifyPropertyChanged(nameof(YScalingFactor));
+                NotifyPropertyChanged(nameof(ViewportWidthScaled));
+                NotifyPropertyChanged(nameof(ViewportHeightScaled));
+                ViewPortDevices.ForEach(x => x.NotifyUI());
             }
         }
 

@@ -485,6 +485,7 @@ namespace LEDDisplayManagement.UserControls
 
             //update database and the UI for change in picture mode
             ApplicationVM.Instance.RefreshConnectionData(deviceInfo.IPAddress, false);
+            deviceInfo.NotifyPictureMode();
         }
 
         private void spinner_Brightness_OnValueChanged(object sender, EventArgs e)

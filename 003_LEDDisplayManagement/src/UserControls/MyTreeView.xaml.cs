@@ -47,6 +47,7 @@ namespace LEDDisplayManagement.UserControls
                 treeViewVM.SelectedNode = node;
                 selectingGroup = false;
                 ApplicationVM.Instance.LastSelectedDevice = null;
+                ApplicationVM.Instance.ViewPortVM.ViewportDictionary.Values.SelectMany(x => x.ViewPortDevices).ToList().ForEach(x => x.IsSelectedInViewPort = false);
                 ApplicationVM.Instance.ViewPortVM.UpdateViewport(node.IsTizenSBox && node.SubDevices.Count > 0 ? node.SubDevices[0].IPAddress : node.IPAddress);
                 ApplicationVM.Instance.GroupLayoutVM.RefreshGroupLayoutViews();
             }

@@ -156,8 +156,15 @@ namespace LEDDisplayManagement.ViewModel
             {
                 lastSelectedDevice = value;
                 NotifyPropertyChanged(nameof(LastSelectedDevice));
+                NotifyPropertyChanged(nameof(IsCabinetSelected));
             }
         }
+
+        /// <summary>
+        /// Whether a cabinet is selected; the information view's cabinet section, which acts on
+        /// LastSelectedDevice, can be used only then.
+        /// </summary>
+        public bool IsCabinetSelected => lastSelectedDevice != null;
 
         public bool DeviceTabVisible
         {

@@ -66,7 +66,7 @@ namespace LEDDisplayManagement.ViewModel
         public string ColorTone { get => Get<string>(); set => Set(value); }
         public bool ConnectionStatus { get => Get<bool>(); set => Set(value); }
         public int Contrast { get => Get<int>(); set => Set(value); }
-        public int CurrentBrightness { get => Get<int>(); set => Set(value); }
+        public int CurrentBrightness { get => Get<int>(); set { Set(value); NotifyPropertyChanged(nameof(CurrentBrightnessPercent)); } }
         public bool DICOMSimulationMode { get => Get<bool>(); set => Set(value); }
         public string DRE { get => Get<string>(); set => Set(value); }
         public int DehumidificationHourLeft { get => Get<int>(); set => Set(value); }
@@ -403,6 +403,9 @@ namespace LEDDisplayManagement.ViewModel
 
         public bool ModuleECSupported => MultipleEdgeCorrectionSupported;
 
+        // The device keeps its current brightness as 0-1000; the settings view shows percent.
+        public int CurrentBrightnessPercent => CurrentBrightness * 100 / 1000;
+
         public bool IsPivot => RotationAngle == 90 || RotationAngle == 270;
 
         public int DeviceRunTime => SOCRunTime;
@@ -448,7 +451,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public int XPositionRight => XPosition + HorizontalResolution;
 
-        public double YPositionBottom => YPositionScaled + DeviceHeight;
+        public int YPositionBottom => YPosition + VerticalResolution;
 
         public ObservableCollection<ModuleInfo> ModuleInfoCollection
         {

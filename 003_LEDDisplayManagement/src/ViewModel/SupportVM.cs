@@ -4,9 +4,10 @@
  * back. The window's size and position are kept while the application runs and stored when the
  * threads stop at exit. StartThreads runs the refresh thread: every AutoRefreshInterval minutes,
  * while auto refresh is on, it refreshes all S-Boxes with their fault status and, in brightness
- * sensor mode, sets the backlight of the S-Boxes that follow their sensor. The static members
- * serve the support dialogs: log export and deletion, the mail server dialog, screen checks and
- * the alive status of a cabinet group's cabinets.
+ * sensor mode, sets the backlight of the S-Boxes that follow their sensor; once a day, in the
+ * hour ClockSyncValue, it sets the S-Boxes' clocks to the PC's, as Sync Now does. The static
+ * members serve the support dialogs: log export and deletion, the mail server dialog, screen
+ * checks and the alive status of a cabinet group's cabinets.
  */
 namespace LEDDisplayManagement.ViewModel
 {
@@ -360,8 +361,15 @@ namespace LEDDisplayManagement.ViewModel
         private void RefreshLoop(CancellationToken token)
         {
             DateTime lastRefresh = DateTime.Now;
+            DateTime lastClockSync = DateTime.MinValue;
             while (!token.WaitHandle.WaitOne(1000))
             {
+                if (DateTime.Now.Hour == this.ClockSyncValue && lastClockSync != DateTime.Today)
+                {
+                    lastClockSync = DateTime.Today;
+                    ApplicationVM.Instance.ClockSetVM.ApplyCurrentClock();
+                }
+
                 if (!this.IsAutoRefreshOn || this.AutoRefreshInterval <= 0 || DateTime.Now - lastRefresh < TimeSpan.FromMinutes(this.AutoRefreshInterval))
                 {
                     continue;
