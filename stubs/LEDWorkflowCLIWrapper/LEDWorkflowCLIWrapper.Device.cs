@@ -2,8 +2,9 @@
  * Stands in for the controller reads and writes of the LED workflow wrapper (see
  * LEDWorkflowCLIWrapper.cs): Set* commands store their value in the send box, card or cabinet
  * record, Update*DB calls store the application's copy, and the Get* calls read the same records.
- * The application's copy of a cabinet keeps the name the cabinet reports: the application shows it
- * with ": <set id>" appended and stores the shown name back. A log or HSM export writes the held
+ * A cabinet reports the name of the connection it belongs to (its send box, or its cabinet group's
+ * card), so a rename reaches it; the application shows it with ": <set id>" appended and stores the
+ * shown name back, which the stored copy does not take. A log or HSM export writes the held
  * record and the log entries of that address to the path the command carries ({length, characters});
  * a .zip path gets them as one entry.
  */
@@ -126,11 +127,24 @@ namespace LEDWorkflowCLIWrapper
             }
         }
 
+        // A copy of the cabinet as it reports itself: with the name of the connection it belongs to.
+        private ManagedCabinetData Report(Cabinet cabinet)
+        {
+            ManagedCabinetData data = Copy(cabinet.Data);
+            SBox sbox;
+            if (sboxes.TryGetValue(cabinet.SBoxIp, out sbox))
+            {
+                ManagedZoneCardData card = sbox.ZoneCards.FirstOrDefault(x => x.IPAddress == data.IPAddress);
+                data.Name = data.IPAddress == cabinet.SBoxIp ? sbox.Data.Name : card != null ? card.Name : data.Name;
+            }
+            return data;
+        }
+
         public Collection<ManagedCabinetData> GetCabinetDataCollection(string sboxIp)
         {
             lock (sync)
             {
-                return new Collection<ManagedCabinetData>(Copy(CabinetsOf(sboxIp).ToList()));
+                return new Collection<ManagedCabinetData>(cabinets.Values.Where(x => x.SBoxIp == sboxIp).Select(Report).ToList());
             }
         }
 
@@ -138,7 +152,8 @@ namespace LEDWorkflowCLIWrapper
         {
             lock (sync)
             {
-                return Copy(FindCabinet(cabinetIp, zoneId, setId));
+                Cabinet cabinet;
+                return cabinets.TryGetValue(Key(cabinetIp, zoneId, setId), out cabinet) ? Report(cabinet) : null;
             }
         }
 
@@ -229,10 +244,24 @@ namespace LEDWorkflowCLIWrapper
             }
         }
 
-        // Module records are read from the modules themselves; none are kept without hardware.
+        // One record per module of the cabinet model (ids 1 to columns x rows), derived from the cabinet's serial number
+        // and the module id.
         public IEnumerable<ManagedModuleInformation> GetModulesInformation(string sboxIp, string cabinetIp, int zoneId, int setId)
         {
-            return new List<ManagedModuleInformation>();
+            lock (sync)
+            {
+                ManagedCabinetData cabinet = FindCabinet(cabinetIp, zoneId, setId);
+                if (cabinet == null)
+                {
+                    return new List<ManagedModuleInformation>();
+                }
+                string serialNumber = cabinet.SerialNumber ?? string.Empty;
+                DateTime produced = new DateTime(2020, 1, 1).AddDays(serialNumber.Sum(x => x) % 365);
+                return Enumerable.Range(1, CabinetModel("Columns") * CabinetModel("Rows"))
+                    .Select(x => new ManagedModuleInformation(x, serialNumber + "-M" + x.ToString("D2", CultureInfo.InvariantCulture),
+                        produced.AddDays(x).ToString("yyyy-MM-dd'T'00:00:00'Z'", CultureInfo.InvariantCulture)))
+                    .ToList();
+            }
         }
 
         // Output inversion is set on the device itself; nothing here sets it, so a send box has a new record's 0.

@@ -11,8 +11,15 @@
  * folder). The file is read when the stand-in is created and written shortly after each change
  * (and at exit). Records go in and out as copies, as the library marshals its own objects.
  * A controller reports every feature as supported, and a model name, serial number and firmware
- * version derived from its model type and address; a connection that asks for as many cabinets as
- * the controller has gets ControllerCabinetCount of the same settings file. Commands that ask a
+ * version derived from its model type and address, and a name of its own when it is connected with
+ * none; a connection that asks for as many cabinets as the controller has gets ControllerCabinetCount
+ * of the same settings file. Every cabinet is of the CabinetModel of that file: it reports its module
+ * layout, module resolution, pitch, physical size and aspect ratio as codes, a pixel width and height
+ * of its module columns and rows, the name of the connection it belongs to (its send box or cabinet
+ * group), and one record per module (a project number and production date from its serial number
+ * and the module id). An edit of a connection leaves its stored records as edited: the controller's
+ * name and cabinet count, and a record per cabinet group with its address, name and count; an IG card
+ * given with no address is kept as stored, the zero address removes it. Commands that ask a
  * controller to act complete at once and report success; a log or HSM export writes the held
  * record and the log entries of that address to the path given. Readings only hardware makes
  * (temperatures, fault flags, sensor values, counters) keep the defaults of a new record. Calls
@@ -86,6 +93,7 @@ namespace LEDWorkflowCLIWrapper
         private readonly object sync = new object();
         private readonly string databaseFile;
         private readonly int controllerCabinetCount;
+        private readonly Dictionary<string, int> cabinetModel;
         private bool savePending;
         private Dictionary<string, SBox> sboxes = new Dictionary<string, SBox>();
         private Dictionary<string, Cabinet> cabinets = new Dictionary<string, Cabinet>();
@@ -114,7 +122,8 @@ namespace LEDWorkflowCLIWrapper
                 int split = column.IndexOf('=');
                 appSettings[column.Substring(0, split)] = column.Substring(split + 1);
             }
-            int.TryParse(Setting("ControllerCabinetCount"), NumberStyles.Integer, CultureInfo.InvariantCulture, out controllerCabinetCount);
+            int.TryParse((string)Setting("ControllerCabinetCount"), NumberStyles.Integer, CultureInfo.InvariantCulture, out controllerCabinetCount);
+            cabinetModel = Setting("CabinetModel")?.Attributes().ToDictionary(x => x.Name.LocalName, x => (int)x) ?? new Dictionary<string, int>();
             this.databaseFile = databaseFile;
             if (databaseFile != null && File.Exists(databaseFile))
             {
@@ -141,7 +150,7 @@ namespace LEDWorkflowCLIWrapper
             {
                 if (instance == null)
                 {
-                    string file = Setting("DatabaseFile");
+                    string file = (string)Setting("DatabaseFile");
                     instance = new LEDWorkflowCLIWrapper(string.IsNullOrWhiteSpace(file) ? null : Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, file.Trim())));
                 }
                 return instance;
@@ -163,10 +172,17 @@ namespace LEDWorkflowCLIWrapper
         }
 
         // A setting of the settings file beside the program; null when the file or the setting is missing.
-        private static string Setting(string name)
+        private static XElement Setting(string name)
         {
             string file = Path.Combine(AppContext.BaseDirectory, SettingsFileName);
-            return File.Exists(file) ? (string)XDocument.Load(file).Root.Element(name) : null;
+            return File.Exists(file) ? XDocument.Load(file).Root.Element(name) : null;
+        }
+
+        // A value of the cabinet model; 0 when the settings file lacks it.
+        private int CabinetModel(string name)
+        {
+            int value;
+            return cabinetModel.TryGetValue(name, out value) ? value : 0;
         }
 
         // Called by every change, under the lock: the file is written SaveDelay later, once for all changes meanwhile.
@@ -295,6 +311,9 @@ namespace LEDWorkflowCLIWrapper
                     {
                         IPAddress = ipAddress, ZoneId = zoneId, SetId = setId, Name = name, PortIndex = portIndex, PIN = sbox.PIN,
                         ModelType = sbox.ModelType, PathType = sbox.PathType, ConnectionStatus = true, AliveStatus = true,
+                        Modules = CabinetModel("Modules"), Resolution = CabinetModel("Resolution"), Pitch = CabinetModel("Pitch"),
+                        PhySize = CabinetModel("PhySize"), AspectRatio = CabinetModel("AspectRatio"),
+                        Width = CabinetModel("Columns") * CabinetModel("ModuleWidth"), Height = CabinetModel("Rows") * CabinetModel("ModuleHeight"),
                         ModelName = ModelName("LSC", sbox.ModelType), FirmwareVersion = FirmwareVersion("LSC", sbox.ModelType),
                         SerialNumber = SerialNumber(ipAddress) + "-" + Math.Max(zoneId, 0).ToString(CultureInfo.InvariantCulture) + "-" + setId.ToString(CultureInfo.InvariantCulture)
                     };
@@ -325,7 +344,7 @@ namespace LEDWorkflowCLIWrapper
 
         private void ConnectSBox(string ipAddress, string name, int modelType, string pin, string macAddress)
         {
-            ManagedSBoxData data = EditSBox(ipAddress, name, pin, true, macAddress);
+            ManagedSBoxData data = EditSBox(ipAddress, string.IsNullOrEmpty(name) ? ModelName("LSB", modelType) + " " + ipAddress : name, pin, true, macAddress);
             data.ModelType = modelType;
             data.ConnectionStatus = true;
             data.IsPowerOn = true;
@@ -368,6 +387,10 @@ namespace LEDWorkflowCLIWrapper
                         card.RedunPortIndex = cgEx.RedunPortIndex;
                     }
                 }
+                if (cg != null && string.IsNullOrEmpty(cg.IGIPAddress))
+                {
+                    igIps.AddRange(sbox.IGCards.Where(x => x.PortIndex == cg.PortIndex).Select(x => x.IPAddress));
+                }
                 if (cg != null && IsValidIP(cg.IGIPAddress))
                 {
                     igIps.Add(cg.IGIPAddress);
@@ -386,6 +409,39 @@ namespace LEDWorkflowCLIWrapper
             sbox.ZoneCards.RemoveAll(x => !zoneIps.Contains(x.IPAddress));
             sbox.IGCards.RemoveAll(x => !igIps.Contains(x.IPAddress));
             RemoveCabinets(x => x.SBoxIp == sbox.Data.IPAddress && !zoneIps.Contains(x.Data.IPAddress));
+        }
+
+        // An edit of a stored connection leaves its records as edited: the controller's name and cabinet count, and a
+        // record per cabinet group that has an address (a new address gets a new record; the application deletes the old).
+        private void EditConnectionRecords(ManagedSBoxData sbox, IEnumerable<object> groups)
+        {
+            ManagedConnectionDataDB record = connectionsDB.FirstOrDefault(x => x.IPAddress == sbox.IPAddress && string.IsNullOrEmpty(x.IPAddressParent));
+            if (record == null)
+            {
+                return;
+            }
+            record.ConnectionName = sbox.Name;
+            record.CabinetCount = sbox.CabinetCount;
+            foreach (object group in groups)
+            {
+                ManagedCGConnectionData cg = group as ManagedCGConnectionData;
+                ManagedCGConnectionDataEx cgEx = group as ManagedCGConnectionDataEx;
+                string ipAddress = GroupIP(group);
+                if (IsValidIP(ipAddress))
+                {
+                    ManagedConnectionDataDB groupRecord = connectionsDB.FirstOrDefault(x => x.IPAddress == ipAddress);
+                    if (groupRecord == null)
+                    {
+                        groupRecord = new ManagedConnectionDataDB { IPAddress = ipAddress, ModelType = record.ModelType, MACId = string.Empty, GroupName = string.Empty, Location = string.Empty };
+                        connectionsDB.Add(groupRecord);
+                    }
+                    groupRecord.IPAddressParent = sbox.IPAddress;
+                    groupRecord.ConnectionName = cg != null ? cg.Name : cgEx.Name;
+                    groupRecord.CabinetCount = cg != null ? cg.CabinetCount : cgEx.CabinetCounts.Sum();
+                    groupRecord.PortIndex = cg != null ? cg.PortIndex : cgEx.PortIndex;
+                    groupRecord.PIN = sbox.PIN;
+                }
+            }
         }
 
         #region Instance and app settings
@@ -550,6 +606,7 @@ namespace LEDWorkflowCLIWrapper
                 data.CabinetCount = cabinetCount;
                 data.PerformAutoSetId = isAutoSetId;
                 AddCabinets(ipAddress, ipAddress, -1, cabinetCount, name, 0);
+                EditConnectionRecords(data, new object[0]);
                 Save();
             }
         }
@@ -567,6 +624,7 @@ namespace LEDWorkflowCLIWrapper
                 data.IGIPSupported = useIGIP;
                 data.IGResolution = igResolution;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                EditConnectionRecords(data, cabinetGroups);
                 Save();
                 return true;
             }
@@ -580,6 +638,7 @@ namespace LEDWorkflowCLIWrapper
                 data.ModelType = modelType;
                 data.PathType = pathType;
                 SetCabinetGroups(Box(ipAddress), cabinetGroups);
+                EditConnectionRecords(data, cabinetGroups);
                 Save();
                 return true;
             }

@@ -5,8 +5,14 @@ using Xunit;
 
 namespace LEDDisplayManagement.Tests
 {
+    [Collection("LEDWorkflow stand-in")]
     public class AutoBrightnessVMTests
     {
+        public AutoBrightnessVMTests()
+        {
+            LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.Restart(null);
+        }
+
         // Ten levels for 0-99, 100-199, ... lux; the last takes all above; no reading (-1) changes nothing.
         [Theory]
         [InlineData(250, 30)]

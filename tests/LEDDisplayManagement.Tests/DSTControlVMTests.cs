@@ -6,6 +6,11 @@ namespace LEDDisplayManagement.Tests
     [Collection("LEDWorkflow stand-in")]
     public class DSTControlVMTests
     {
+        public DSTControlVMTests()
+        {
+            LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.Restart(null);
+        }
+
         [Fact]
         public void ReadDSTClock_ShowsTheControllersDSTByFieldName()
         {

@@ -7,6 +7,11 @@ namespace LEDDisplayManagement.Tests
     [Collection("LEDWorkflow stand-in")]
     public class SupportVMTests
     {
+        public SupportVMTests()
+        {
+            LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.Restart(null);
+        }
+
         // The window size stored at exit (as CommonHelper.AddFieldsToDB stores it) is the size of the next start.
         [Fact]
         public void WindowSizeStoredAtExit_IsReadByTheNextStart()
