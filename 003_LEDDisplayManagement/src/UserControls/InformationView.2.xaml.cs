@@ -838,7 +838,7 @@ namespace LEDDisplayManagement.UserControls
             {
 
                 deviceInfoSBox.CurrentBrightness = currentBrightnessOrg;
-                ApplicationVM.Instance.InformationVM.CurrentBrightnessPercent = (deviceInfoSBox.CurrentBrightness) * 100 / 1000;
+                ApplicationVM.Instance.InformationVM.CurrentBrightnessPercent = deviceInfoSBox.CurrentBrightnessPercent;
                 ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfoSBox.IPAddress, "Failed to change Current Brightness.");
                 return;
             }
