@@ -2,6 +2,8 @@
  * Stands in for the controller reads and writes of the LED workflow wrapper (see
  * LEDWorkflowCLIWrapper.cs): Set* commands store their value in the send box, card or cabinet
  * record, Update*DB calls store the application's copy, and the Get* calls read the same records.
+ * A whole record the application writes (send box, card, cabinet) keeps the settings the controller
+ * holds itself, as a real controller does; the rest of it is stored as given.
  * A cabinet reports the name of the connection it belongs to (its send box, or its cabinet group's
  * card), so a rename reaches it; the application shows it with ": <set id>" appended and stores the
  * shown name back, which the stored copy does not take. A log or HSM export writes the held
@@ -16,6 +18,7 @@ using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 
 namespace LEDWorkflowCLIWrapper
@@ -561,11 +564,46 @@ namespace LEDWorkflowCLIWrapper
 
         #region Database: send box, cards and cabinets
 
+        // What a controller holds itself: the fields its setting commands set. A database record written for it keeps
+        // them as the controller has them; what only the application keeps (name, PIN, location, ...) is taken as given.
+        private static readonly string[] SBoxSettings =
+        {
+            "Brightness", "Color", "ColorTone", "Contrast", "Sharpness", "Tint", "PictureMode", "ColorTemperature", "Gamma", "GammaMode",
+            "FrameRateMultiplication", "HDRToneMapping", "ShadowDetail", "genLockSignalInformation", "ColorSpace", "AutoPowerOff",
+            "AutoPowerOn", "NetworkStandby", "StandbyControl", "AdaptivePictureMode", "DICOMSimulationMode", "DirectorMode", "Freeze",
+            "ScreenMute", "EcoSensor", "MinimumBrightness", "HSMInfoProcessingPath", "DimmingMode", "Ramping", "RampTime",
+            "CurrentBrightness", "LumenMin", "LumenMax", "BrightnessOutputMin", "BrightnessOutputMax", "BrightnessOutputDefault",
+            "InputSource", "MenuSize", "PentileEdgeEnhancement", "MultiLinkHDR", "MultiLinkHDRDeviceID", "MultiLinkHDRTotalDeviceNum",
+            "IGResolution"
+        };
+
+        private static readonly string[] CabinetSettings =
+        {
+            "OSD", "VPHDRMode", "AutoSource", "SourceId", "Gamut", "Backlight", "ScanningRate", "VideoPhaseOffset",
+            "FrameRateMultiplication", "FPGAScanOrder", "bDitherPattern", "PowerMode", "PixelRGBCC", "BlockRGBCC", "ModuleRGBCC",
+            "CabinetRGBCC", "BlockGradationRGBCC", "ModuleEC", "VideoPath", "Rotation", "VWRotation", "HorizontalPos", "VerticalPos",
+            "Width", "Height"
+        };
+
+        // The record with the settings fields of held (the controller's current record, if it has one).
+        private static T KeepSettings<T>(T record, T held, params string[] settings) where T : class
+        {
+            if (held != null)
+            {
+                foreach (FieldInfo field in settings.Select(x => typeof(T).GetField(x)))
+                {
+                    field.SetValue(record, field.GetValue(held));
+                }
+            }
+            return record;
+        }
+
         public void AddSBoxDataDB(ManagedSBoxData data)
         {
             lock (sync)
             {
-                Box(data.IPAddress).Data = Copy(data);
+                SBox sbox = Box(data.IPAddress);
+                sbox.Data = KeepSettings(Copy(data), sbox.Data, SBoxSettings);
                 Save();
             }
         }
@@ -622,7 +660,7 @@ namespace LEDWorkflowCLIWrapper
                 int igIndex = sbox.IGCards.FindIndex(x => x.IPAddress == igCard.IPAddress);
                 if (igIndex >= 0)
                 {
-                    sbox.IGCards[igIndex] = igCard;
+                    sbox.IGCards[igIndex] = KeepSettings(igCard, sbox.IGCards[igIndex], "PowerMode");
                     return;
                 }
                 zoneCard.IPAddress = igCard.IPAddress;
@@ -632,6 +670,7 @@ namespace LEDWorkflowCLIWrapper
                 zoneCard.SetId = igCard.SetId;
                 zoneCard.ConnectionStatus = igCard.ConnectionStatus;
                 zoneCard.LightSensorLuxValue = igCard.LightSensorLuxValue;
+                KeepSettings(zoneCard, sbox.ZoneCards.FirstOrDefault(x => x.IPAddress == zoneCard.IPAddress), "TemperatureCompensationWeight");
                 sbox.ZoneCards.RemoveAll(x => x.IPAddress == zoneCard.IPAddress);
                 sbox.ZoneCards.Add(zoneCard);
             }
@@ -660,7 +699,7 @@ namespace LEDWorkflowCLIWrapper
             lock (sync)
             {
                 ManagedCabinetData known = FindCabinet(data.IPAddress, data.ZoneId, data.SetId);
-                data = Copy(data);
+                data = KeepSettings(Copy(data), known, CabinetSettings);
                 data.Name = known != null ? known.Name : data.Name;
                 cabinets[Key(data.IPAddress, data.ZoneId, data.SetId)] = new Cabinet { SBoxIp = sboxIp, Data = data };
                 Save();

@@ -11,9 +11,9 @@
  * folder). The file is read when the stand-in is created and written shortly after each change
  * (and at exit). Records go in and out as copies, as the library marshals its own objects.
  * A controller reports every feature as supported, and a model name, serial number and firmware
- * version derived from its model type and address, and a name of its own when it is connected with
- * none; a connection that asks for as many cabinets as the controller has gets ControllerCabinetCount
- * of the same settings file. Every cabinet is of the CabinetModel of that file: it reports its module
+ * version derived from its model type and address, the first picture mode of its type's list, and a
+ * name of its own when it is connected with none; a connection that asks for as many cabinets as the
+ * controller has gets ControllerCabinetCount of the same settings file. Every cabinet is of the CabinetModel of that file: it reports its module
  * layout, module resolution, pitch, physical size and aspect ratio as codes, a pixel width and height
  * of its module columns and rows, the name of the connection it belongs to (its send box or cabinet
  * group), and one record per module (a project number and production date from its serial number
@@ -238,6 +238,7 @@ namespace LEDWorkflowCLIWrapper
             {
                 sbox = new SBox();
                 sbox.Data.IPAddress = ipAddress;
+                sbox.Data.PictureMode = 32;   // the first mode of its type's list: with no model code reported, each list starts with it
                 sboxes[ipAddress] = sbox;
             }
             return sbox;
