@@ -24,5 +24,20 @@ namespace LEDDisplayManagement.Tests
             Assert.Contains(nameof(Viewport.ViewportHeightScaled), viewportAnnounced);
             Assert.Contains(string.Empty, cabinetAnnounced);
         }
+
+        // The edge-correction layout's scroll extent is the drawn canvas, which reaches the far corner of a viewport placed off its origin.
+        [Fact]
+        public void DrawnCanvas_ReachesTheFarCornerOfTheViewport()
+        {
+            Viewport viewport = new Viewport { ViewportXPostion = 960, ViewportYPostion = 540, ViewportWidth = 960, ViewportHeight = 540 };
+            List<string> announced = new List<string>();
+            viewport.PropertyChanged += (sender, e) => announced.Add(e.PropertyName);
+
+            viewport.ZoomFactor = 2;
+
+            Assert.Equal(viewport.ViewportXPostion * viewport.XScalingFactor + viewport.ViewportWidthScaled, viewport.CanvasWidthScaled);
+            Assert.Equal(viewport.ViewportYPostion * viewport.YScalingFactor + viewport.ViewportHeightScaled, viewport.CanvasHeightScaled);
+            Assert.Contains(nameof(Viewport.CanvasWidthScaled), announced);
+        }
     }
 }

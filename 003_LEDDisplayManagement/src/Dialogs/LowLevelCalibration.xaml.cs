@@ -275,6 +275,11 @@ namespace LEDDisplayManagement.Dialogs
                 default:
                     break;
             }
+            // The grid holds 48 buttons; those beyond the cabinet's modules are collapsed.
+            for (int i = 0; i < uGrid.Children.Count; i++)
+            {
+                uGrid.Children[i].Visibility = i < uGrid.Columns * uGrid.Rows ? Visibility.Visible : Visibility.Collapsed;
+            }
             UncheckAllModules();
             tgbtnM01.IsChecked = SelectedModuleID == ManagedModuleID.MODULE_01 || SelectedModuleID == ManagedModuleID.MODULE_NONE ? true : false;
             tgbtnM02.IsChecked = SelectedModuleID == ManagedModuleID.MODULE_02 ? true : false;

@@ -54,6 +54,8 @@ namespace LEDDisplayManagement.Model
                 NotifyPropertyChanged(nameof(YScalingFactor));
                 NotifyPropertyChanged(nameof(ViewportWidthScaled));
                 NotifyPropertyChanged(nameof(ViewportHeightScaled));
+                NotifyPropertyChanged(nameof(CanvasWidthScaled));
+                NotifyPropertyChanged(nameof(CanvasHeightScaled));
                 ViewPortDevices.ForEach(x => x.NotifyUI());
             }
         }
@@ -82,6 +84,11 @@ namespace LEDDisplayManagement.Model
         public double ViewportWidthScaled => ViewportWidth * XScalingFactor;
 
         public double ViewportHeightScaled => ViewportHeight * YScalingFactor;
+
+        /// <summary>Size of the canvas, which holds the viewport at its place, as drawn.</summary>
+        public double CanvasWidthScaled => CanvasWidth * XScalingFactor;
+
+        public double CanvasHeightScaled => CanvasHeight * YScalingFactor;
 
         private Tuple<int, int> OutputSize => OutputResolution(ViewPortDevices.Select(x => DeviceInfoHelper.GetDeviceInfo(x.IPAddressParent)).FirstOrDefault(x => x != null));
 

@@ -636,6 +636,11 @@ namespace LEDDisplayManagement.UserControls
                     uGrid.Rows = 1;
                     break;
             }
+            // The grid holds 48 buttons; those beyond the cabinet's modules are collapsed.
+            for (int i = 0; i < uGrid.Children.Count; i++)
+            {
+                uGrid.Children[i].Visibility = i < uGrid.Columns * uGrid.Rows ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            }
             UncheckAllModules();
             tgbtnM01.IsChecked = SelectedModuleID == ManagedModuleID.M01 || SelectedModuleID == ManagedModuleID.M00;
             tgbtnM02.IsChecked = SelectedModuleID == ManagedModuleID.M02;

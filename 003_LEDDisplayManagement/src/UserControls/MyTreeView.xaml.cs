@@ -3,8 +3,9 @@
  * from TreeViewVM.GroupInfoCollection. A node selected by the user, or by code through
  * DeviceInfo.IsSelectedInTreeView, becomes TreeViewVM.SelectedNode. Selecting a group flags its
  * SBoxes IsGroupSelected and makes its first SBox the selected node, so that settings go to the
- * whole group. The viewport then shows the node's cabinets (an SBox's first cabinet group), no
- * cabinet is selected, and the group layout follows the node's SBox.
+ * whole group; selecting a cabinet listed under an SBox without cabinet IPs selects that SBox. The
+ * viewport then shows the node's cabinets (an SBox's first cabinet group), no cabinet is selected,
+ * and the group layout follows the node's SBox.
  */
 using LEDDisplayManagement.ViewModel;
 using System.Linq;
@@ -41,9 +42,11 @@ namespace LEDDisplayManagement.UserControls
             }
 
             DeviceInfo node = e.NewValue as DeviceInfo ?? group?.SubDevices.FirstOrDefault();
+            // A cabinet listed under an SBox without cabinet IPs is no node of its own: its SBox is selected.
+            node = node?.Parent?.IsTizenSBox == false ? node.Parent : node;
             if (node != null)
             {
-                selectingGroup = group != null;
+                selectingGroup = node != e.NewValue;
                 treeViewVM.SelectedNode = node;
                 selectingGroup = false;
                 ApplicationVM.Instance.LastSelectedDevice = null;

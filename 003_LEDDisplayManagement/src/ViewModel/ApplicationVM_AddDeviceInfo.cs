@@ -12,7 +12,6 @@ namespace LEDDisplayManagement.ViewModel
             LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper lwg = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
             ManagedSBoxData managedsboxdata = new ManagedSBoxData();
             managedsboxdata.NetworkStandby = false;
-            managedsboxdata.DimmingLocationLongitude = "";
             managedsboxdata.BasicSetting = false;
             managedsboxdata.PictureSetting = false;
             managedsboxdata.PictureOptions = false;
@@ -95,6 +94,7 @@ namespace LEDDisplayManagement.ViewModel
             managedsboxdata.DimmingLocationRegion = deviceInfoSBox.DimmingLocationRegion;                                                 
             managedsboxdata.DimmingLocationCity = deviceInfoSBox.DimmingLocationCity;                                                       
             managedsboxdata.DimmingLocationLatitude = deviceInfoSBox.DimmingLocationLatitude;                                            
+            managedsboxdata.DimmingLocationLongitude = deviceInfoSBox.DimmingLocationLongitude;
             managedsboxdata.DimmingLocationCustom = deviceInfoSBox.DimmingLocationCustom;                                                  
 
             managedsboxdata.Name = deviceInfoSBox.Name;

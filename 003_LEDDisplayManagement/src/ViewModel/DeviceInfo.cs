@@ -307,6 +307,10 @@ namespace LEDDisplayManagement.ViewModel
                 {
                     ApplicationVM.Instance.LastSelectedDevice = this;
                 }
+                else if (ApplicationVM.Instance.LastSelectedDevice == this)
+                {
+                    ApplicationVM.Instance.LastSelectedDevice = null;
+                }
             }
         }
 
@@ -346,7 +350,7 @@ namespace LEDDisplayManagement.ViewModel
 
         public ManagedGenLockSignalInformation GenLockSignalInformationData { get => Get(new ManagedGenLockSignalInformation()); set => Set(value); }
 
-        public DeviceInfo Parent => DeviceInfoHelper.GetDeviceInfo(IPAddressParent);
+        public DeviceInfo Parent => string.IsNullOrEmpty(IPAddressParent) ? this : DeviceInfoHelper.GetDeviceInfo(IPAddressParent);
 
         public DeviceInfo DeviceInfoSibling => string.IsNullOrEmpty(RedunIPAddress) || RedunIPAddress == "0.0.0.0" || RedunIPAddress == IPAddress ? null : DeviceInfoHelper.GetDeviceInfo(RedunIPAddress);
 

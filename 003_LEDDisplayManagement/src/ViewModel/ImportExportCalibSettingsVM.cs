@@ -2318,8 +2318,8 @@ namespace LEDDisplayManagement.ViewModel
                             else
                             {
                                 // Any other node is passed on as the cabinet group itself. Its
-                                // Parent then serves as the sbox, and its sub-devices as the
-                                // cabinets.
+                                // Parent (a top-level sbox is its own) then serves as the sbox,
+                                // and its sub-devices as the cabinets.
                                 using (var bgworker_ExportBackgroundWorker = new BackgroundWorker())
                                 {
                                     bgworker_ExportBackgroundWorker.DoWork += bgworker_ExportBackgroundWorker_DoWork;
