@@ -13,11 +13,11 @@
  * A controller reports every feature as supported, and a model name, serial number and firmware
  * version derived from its model type and address, the first picture mode of its type's list, and a
  * name of its own when it is connected with none; a connection that asks for as many cabinets as the
- * controller has gets ControllerCabinetCount of the same settings file. Every cabinet is of the CabinetModel of that file: it reports its module
- * layout, module resolution, pitch, physical size and aspect ratio as codes, a pixel width and height
- * of its module columns and rows, the name of the connection it belongs to (its send box or cabinet
- * group), and one record per module (a project number and production date from its serial number
- * and the module id). An edit of a connection leaves its stored records as edited: the controller's
+ * controller has gets ControllerCabinetCount of the same settings file. Every cabinet is of the
+ * CabinetModel of that file: it reports its module layout, module resolution, pitch, physical size
+ * and aspect ratio as codes, a pixel width and height of its module columns and rows, the name of
+ * the connection it belongs to (its send box or cabinet group), and one record per module (a
+ * project number and production date from its serial number and the module id). An edit of a connection leaves its stored records as edited: the controller's
  * name and cabinet count, and a record per cabinet group with its address, name and count; an IG card
  * given with no address is kept as stored, the zero address removes it. Commands that ask a
  * controller to act complete at once and report success; a log or HSM export writes the held
