@@ -87,7 +87,7 @@ namespace HostDiscoveryUtilityCLIWrapper
             {
                 startDiscoveryEvent(this, e);
             }
-            return false;
+            return e.IsStarted;
         }
         
         public void DiscoveryCancelled()
