@@ -244,12 +244,21 @@ namespace LDMSFileUtility
                 this.lastError = string.Format(CultureInfo.InvariantCulture, "ERROR: {0}", e.Message);
                 return 3;
             }
+            finally
+            {
+                if (this.filePackage != null)
+                {
+                    this.filePackage.Close();
+                }
+            }
         }
 
         private bool SaveLdmsDocument()
         {
             //// Create a container of compressed package type.
             this.filePackage = Package.Open(this.fileName, FileMode.Create, FileAccess.ReadWrite);
+            try
+            {
 
             //// Create appsetting part and file.
             Uri partAppSetting = PackUriHelper.CreatePartUri(new Uri(DocumentType.AppSetting.ToString() + "\\" + LDMSConstants.APP_DEF_MF_FILE_APPSETTING, UriKind.Relative));
@@ -306,7 +315,11 @@ namespace LDMSFileUtility
                 }
             }
 
-            this.filePackage.Close();
+            }
+            finally
+            {
+                this.filePackage.Close();
+            }
 
             return true;
         }
@@ -331,6 +344,8 @@ namespace LDMSFileUtility
         private bool LoadLdmsDocument()
         {
             this.filePackage = Package.Open(this.fileName, FileMode.Open, FileAccess.Read);
+            try
+            {
 
             //// Get the manifest part from the package.
             Uri partMf = PackUriHelper.CreatePartUri(new Uri(LDMSConstants.APP_DEF_MF_FILE_MANIFEST, UriKind.Relative));
@@ -376,7 +391,12 @@ namespace LDMSFileUtility
                 }
             }
 
-            this.filePackage.Close();
+            }
+            finally
+            {
+                this.filePackage.Close();
+            }
+
             this.modified = false;
 
             return true;
