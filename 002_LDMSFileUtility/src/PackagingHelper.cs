@@ -106,7 +106,7 @@ namespace LDMSFileUtility
 
             // Add font section.
             XmlElement xeFonts = docStyles.CreateElement("fonts", LDMSConstants.SPREADSHEET_ML);
-            xeFonts.SetAttribute("count", "1");
+            xeFonts.SetAttribute("count", "2");
             xeStyleSheet.AppendChild(xeFonts);
 
             // Add normal font element
@@ -131,7 +131,7 @@ namespace LDMSFileUtility
 
             // Add border section.
             XmlElement xeBorders = docStyles.CreateElement("borders", LDMSConstants.SPREADSHEET_ML);
-            xeFonts.SetAttribute("count", "1");
+            xeBorders.SetAttribute("count", "1");
             xeStyleSheet.AppendChild(xeBorders);
 
             // Add border element

@@ -89,7 +89,12 @@ namespace LEDDisplayManagement.Tests
                     Assert.Equal(new[] { "S. No.", "Category", "Time Stamp", "Device Address", "Data" }, rows[0]);
                     Assert.Equal(new[] { "2", "Info", "2024-01-02 10:05:00", "127.0.0.2", "Power on" }, rows[2]);
 
-                    Assert.Single(book.GetRelationshipsByType(Rel.NamespaceName + "/styles"));
+                    PackagePart styles = package.GetPart(PackUriHelper.ResolvePartUri(book.Uri, book.GetRelationshipsByType(Rel.NamespaceName + "/styles").Single().TargetUri));
+                    XElement styleSheet = XDocument.Load(styles.GetStream()).Root;
+                    foreach (string list in new[] { "fonts", "borders" })
+                    {
+                        Assert.Equal(styleSheet.Element(Sml + list).Elements().Count().ToString(), (string)styleSheet.Element(Sml + list).Attribute("count"));
+                    }
                     Assert.Single(book.GetRelationshipsByType(Rel.NamespaceName + "/sharedStrings"));
                 }
             }
