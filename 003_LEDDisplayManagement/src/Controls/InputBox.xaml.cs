@@ -85,6 +85,7 @@ namespace LEDDisplayManagement.Controls
             set
             {
                 _precision = value;
+                _valueFormatter = "0";
                 if (value > 0)
                 {
                     _valueFormatter += ".";
@@ -289,7 +290,7 @@ namespace LEDDisplayManagement.Controls
         void Validate()
         {
             double val = 0;
-            if (string.IsNullOrEmpty(this.inputText.Text) || !double.TryParse(this.inputText.Text, out val) || val < this.Minimum || val > this.Maximum)
+            if (string.IsNullOrEmpty(this.inputText.Text) || !double.TryParse(this.inputText.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out val) || val < this.Minimum || val > this.Maximum)
             {
 
                 if (val <= this.Minimum)
@@ -307,10 +308,10 @@ namespace LEDDisplayManagement.Controls
             }
             else
             {
-                if ((val - this.Minimum) % this.Steps != 0)
+                if (this.Steps != 0 && ((decimal)val - (decimal)this.Minimum) % (decimal)this.Steps != 0)
                 {
                     // Move the value down to match the closest step available
-                    val -= ((val - this.Minimum) % this.Steps);
+                    val -= (double)(((decimal)val - (decimal)this.Minimum) % (decimal)this.Steps);
                     this.inputText.Text = val.ToString(CultureInfo.InvariantCulture);
                 }
             }
