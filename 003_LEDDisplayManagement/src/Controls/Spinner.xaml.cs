@@ -88,6 +88,7 @@ namespace LEDDisplayManagement.Controls
                     SpinnerText = Minimum.ToString(_valueFormatter, System.Globalization.CultureInfo.InvariantCulture);
                     SpinnerValue = Minimum.ToString(_valueFormatter, System.Globalization.CultureInfo.InvariantCulture);
                 }
+                number = Minimum;
             }
             // Applies the padding to the committed value, which may have come from a binding after
             // construction.
@@ -121,8 +122,19 @@ namespace LEDDisplayManagement.Controls
             // without it each call would add a handler and raise the event again.
             _eventNotificationDelayMilliSecondsTimer.Tick -= eventNotificationDelayMilliSecondsTimer_Tick;
             _eventNotificationDelayMilliSecondsTimer.Tick += eventNotificationDelayMilliSecondsTimer_Tick;
-            _eventNotificationDelayMilliSecondsTimer.Interval = TimeSpan.FromMilliseconds(interval);
+            _eventNotificationDelayMilliSecondsTimer.Interval = TimeSpan.FromMilliseconds(getNotificationDelay(interval));
             _eventNotificationDelayMilliSecondsTimer.Start();
+        }
+
+        /// <summary>
+        /// Uses EventNotificationDelayMilliSeconds when it has been set; otherwise the given
+        /// default interval.
+        /// </summary>
+        private int getNotificationDelay(int defaultInterval)
+        {
+            return DependencyPropertyHelper.GetValueSource(this, EventNotificationDelayMilliSecondsProperty).BaseValueSource == BaseValueSource.Default
+                ? defaultInterval
+                : EventNotificationDelayMilliSeconds;
         }
 
         /// <summary>
@@ -154,7 +166,7 @@ namespace LEDDisplayManagement.Controls
         }
 
         /// <summary>
-        /// The setter only appends decimals to the formatter; Precision 0 leaves "0", which shows
+        /// The setter rebuilds the formatter with that many decimals; Precision 0 leaves "0", which shows
         /// whole numbers.
         /// </summary>
         public int Precision
@@ -163,6 +175,7 @@ namespace LEDDisplayManagement.Controls
             set
             {
                 _precision = value;
+                _valueFormatter = "0";
                 if (value > 0)
                 {
                     _valueFormatter += ".";
@@ -239,8 +252,8 @@ namespace LEDDisplayManagement.Controls
             get { return GetUnformattedValue((string)GetValue(SpinnerValueProperty)); }
             set
             {
-                value = double.Parse(value) < Minimum ? Minimum.ToString() : value;
-                value = double.Parse(value) > Maximum ? Maximum.ToString() : value;
+                value = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture) < Minimum ? Minimum.ToString(System.Globalization.CultureInfo.InvariantCulture) : value;
+                value = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture) > Maximum ? Maximum.ToString(System.Globalization.CultureInfo.InvariantCulture) : value;
                 SetCurrentValue(SpinnerValueProperty, GetFormattedValue(value));
             }
         }
@@ -570,7 +583,7 @@ namespace LEDDisplayManagement.Controls
                     SpinnerText = Maximum.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     spinnerText.CaretIndex = SpinnerText.Length;
                 }
-                else if (!IsIrregularStepAllowed && (number != 3200) && (((number - (Minimum + tagValue)) % Steps) != 0))
+                else if (!IsIrregularStepAllowed && (number != 3200) && ((((decimal)number - ((decimal)Minimum + tagValue)) % (decimal)Steps) != 0))
                 {
                     // If irregular is not allowed & the steps are not matching then restore the last value
                     if (!IsBypassStepsCalculation)
@@ -732,7 +745,7 @@ namespace LEDDisplayManagement.Controls
             DependencyProperty.RegisterAttached("IsBypassStepsCalculation", typeof(bool), typeof(Spinner), new UIPropertyMetadata(false));
 
         public static readonly DependencyProperty Is24HourFormatProperty =
-            DependencyProperty.RegisterAttached("Is24HourFormatAllowed", typeof(bool), typeof(Spinner), new UIPropertyMetadata(false));
+            DependencyProperty.RegisterAttached("Is24HourFormat", typeof(bool), typeof(Spinner), new UIPropertyMetadata(false));
 
         /// <summary>
         /// Maximum and Minimum both default to 0, so until one is set every step and validation
