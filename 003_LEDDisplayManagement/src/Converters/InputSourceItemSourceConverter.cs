@@ -44,7 +44,7 @@ namespace LEDDisplayManagement.Converters
                                 {
                                     UIHelpers.InputSourceDictionaryTizen.Remove(LanguageHelper.GetString(LanguageHelper.CommonStringID.AVOwnedKeyOff));
                                 }
-                                else if (UIHelpers.InputSourceOptionsTizen.Contains(LanguageHelper.GetString(LanguageHelper.CommonStringID.AVOwnedKeyOn)))
+                                if (UIHelpers.InputSourceOptionsTizen.Contains(LanguageHelper.GetString(LanguageHelper.CommonStringID.AVOwnedKeyOn)))
                                 {
                                     UIHelpers.InputSourceDictionaryTizen.Remove(LanguageHelper.GetString(LanguageHelper.CommonStringID.AVOwnedKeyOn));
                                 }
