@@ -46,7 +46,8 @@ namespace LEDDisplayManagement.Dialogs
                     // offline mode, only show cabinet set ID = 2 or the lowest set ID
                     avaiableCabinetGroup = cg.SubDevicesOwnAlive.Where(x => x.SetId.Equals(2) || aliveCabinets.Any(c => c.SetId != 2
                                                                                                                        && c.SetId == aliveCabinets.Min(d => d.SetId)
-                                                                                                                       && c.ZoneId == x.ZoneId)
+                                                                                                                       && c.ZoneId == x.ZoneId
+                                                                                                                       && c.SetId == x.SetId)
                                                                                                                        ).ToList();
                 }
 
