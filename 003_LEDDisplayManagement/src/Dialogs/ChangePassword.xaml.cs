@@ -60,7 +60,12 @@ namespace LEDDisplayManagement.Dialogs
                             var encrytedPwd = ApplicationVM.Instance.SetPassword;
                             db.UpdateAppSettingData("Password", encrytedPwd);
                             Close();
-                        }    
+                        }
+                        else
+                        {
+                            MessageBox.LEDMessageBox.Show(string.Format(System.Globalization.CultureInfo.CurrentCulture, "Password and confirm password do not match."));
+                            SetPwdControlFocus();
+                        }
                     }
                     else if (passwordPattenrtRes == PwdConst.PWD_LENGTH_ERROR)
                     {
