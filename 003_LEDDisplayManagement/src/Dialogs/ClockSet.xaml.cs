@@ -63,6 +63,7 @@ namespace LEDDisplayManagement.Dialogs
             stDate1.Visibility = Visibility.Visible;
             stDate.DisplayDate = DateTime.Today;
             stDate1.IsOpen = true;
+            stDate.SelectedDatesChanged -= new EventHandler<SelectionChangedEventArgs>(stDate_SelectedDatesChanged);
             stDate.SelectedDatesChanged += new EventHandler<SelectionChangedEventArgs>(stDate_SelectedDatesChanged);
         }
 
