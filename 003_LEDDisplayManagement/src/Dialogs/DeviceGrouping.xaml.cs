@@ -112,7 +112,7 @@ namespace LEDDisplayManagement.Dialogs
             {
                 if (!ApplicationVM.Instance.DeviceGroupingVM.OldGroupName.Equals(tbGroupName.Text))
                 {
-                    GroupInfo isGroupExists = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase));
+                    GroupInfo isGroupExists = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase) && x.Name != ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
                     if (isGroupExists != null)
                     {
                         LEDMessageBox.Show(LanguageHelper.GetString("LID_Msg_Group_Exists"));
