@@ -4,8 +4,8 @@
  * values into DataBackUp objects and fills per-zone cabinet counts, and Loaded then widens or
  * narrows columns for the model. Apply_Click checks the addresses, sets isApplyClicked, closes the
  * window and hands names, old addresses and backups to ApplicationVM. EditConnection_Closing runs
- * on every close: it writes connection records through the workflow wrapper and, unless Apply was
- * clicked, restores the snapshots and drops the default groups. Path type and IG resolution
+ * on every close: when Apply was clicked it writes connection records through the workflow wrapper,
+ * and otherwise it restores the snapshots and drops the default groups. Path type and IG resolution
  * handlers change pairing data and row enablement while the dialog is open.
  */
 using LEDDisplayManagement.ViewModel;
@@ -262,8 +262,8 @@ namespace LEDDisplayManagement.Dialogs
         }
 
         /// <summary>
-        /// Runs on every close, Apply included. The connection records are written first. Only when
-        /// Apply was not clicked are the in-memory values restored afterwards.
+        /// Runs on every close, Apply included. The connection records are written only when Apply
+        /// was clicked. Otherwise the in-memory values are restored afterwards.
         /// </summary>
         private void EditConnection_Closing(object sender, CancelEventArgs e)
         {
@@ -273,9 +273,10 @@ namespace LEDDisplayManagement.Dialogs
             var communicationWorkFlow = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
             // Pairs the pre-edit IP and cabinet count with the current name. An empty string is
             // passed as the parent address for the controller itself.
-            communicationWorkFlow.EditConnectionDB(sBoxDataBackUp.IPAddress, deviceInfoSBox.Name, "", sBoxDataBackUp.CabinetCount, deviceInfoSBox.PortIndex, deviceInfoSBox.PINHelper.PIN);
+            if (isApplyClicked)
+                communicationWorkFlow.EditConnectionDB(sBoxDataBackUp.IPAddress, deviceInfoSBox.Name, "", sBoxDataBackUp.CabinetCount, deviceInfoSBox.PortIndex, deviceInfoSBox.PINHelper.PIN);
 
-            if (deviceInfoSBox.IsTizenSBox)
+            if (isApplyClicked && deviceInfoSBox.IsTizenSBox)
             {
                 // Each group record is keyed by the group's old IP, with the controller's current
                 // IP as its parent.
@@ -304,6 +305,7 @@ namespace LEDDisplayManagement.Dialogs
                         deviceInfo.IPAddress = cabinetGroupdataBackUp[i].IPAddress;
                         deviceInfo.IsAutoSetId = cabinetGroupdataBackUp[i].IsAutoSetId;
                         deviceInfo.Name = cabinetGroupdataBackUp[i].Name;
+                        deviceInfo.IGIPAddress = cabinetGroupdataBackUp[i].IGIPAddress;
                     }
                 }
                 // Removes groups still at the default gateway zero IP. This takes out the default
