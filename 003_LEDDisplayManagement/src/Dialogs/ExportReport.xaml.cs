@@ -64,7 +64,9 @@ namespace LEDDisplayManagement.Dialogs
                         List<int> levelList = new List<int>();
 
                         progressBarCount = 0;
+                        completeCreateReport = 0;
                         progressBarPercentage = new ProgressBarPercentage("Creating report... Please wait.", null);
+                        string timestamp = DateTime.Now.ToString(FileConst.FILE_DATESTAMP_FORMAT, CultureInfo.InvariantCulture);
 
                         if (progressBarPercentage != null)
                         {
@@ -82,7 +84,7 @@ namespace LEDDisplayManagement.Dialogs
                                             levelList.Add(child.SBoxAllDevice);
 
                                             path = folderBrowserDialog.SelectedPath + "\\" + FileConst.FOLDER_REPORTS_PREFIX +
-                                                               DateTime.Now.ToString(FileConst.FILE_DATESTAMP_FORMAT, CultureInfo.InvariantCulture) +
+                                                               timestamp +
                                                                "\\" + group.Name + "\\" + child.Name + "_" + child.IPAddress;
 
                                             Directory.CreateDirectory(path);
@@ -120,7 +122,7 @@ namespace LEDDisplayManagement.Dialogs
                                         levelList.Add(device.SBoxAllDevice);
 
                                         string path = folderBrowserDialog.SelectedPath + "\\" + FileConst.FOLDER_REPORTS_PREFIX +
-                                                               DateTime.Now.ToString(FileConst.FILE_DATESTAMP_FORMAT, CultureInfo.InvariantCulture) +
+                                                               timestamp +
                                                                "\\" + device.Name + "_" + device.IPAddress;
 
                                         Directory.CreateDirectory(path);
@@ -179,7 +181,6 @@ namespace LEDDisplayManagement.Dialogs
 
         private void bgworker_ReportProgressBar_DoWork(object sender, DoWorkEventArgs e)
         {
-            completeCreateReport = 0;
             var worker = sender as BackgroundWorker;
             var argument = (int)e.Argument;
             const int maxWaitTime = 1 * 60 * 100;
