@@ -96,7 +96,7 @@ namespace LEDDisplayManagement.Dialogs
 
                 var xmin = pt.X < 0 ? 0 : pt.X;
                 var ymin = pt.Y < 0 ? 0 : pt.Y;
-                var xmax = pt.X > 242 ? 242 : xmin;
+                var xmax = pt.X > 241 ? 241 : xmin;
                 var ymax = pt.Y > 241 ? 241 : ymin;
 
                 ApplicationVM.Instance.GradationCalibrationVM.PickerX = xmax;
@@ -296,8 +296,8 @@ namespace LEDDisplayManagement.Dialogs
             if (e.LeftButton == System.Windows.Input.MouseButtonState.Pressed)
             {
                 Point pt = e.GetPosition(this.cpCanvas);
-                pt.X -= 9;
-                pt.Y -= 9;
+                pt.X -= 4;
+                pt.Y -= 4;
 
                 var xmin = pt.X < 0 ? 0 : pt.X;
                 var ymin = pt.Y < 0 ? 0 : pt.Y;
