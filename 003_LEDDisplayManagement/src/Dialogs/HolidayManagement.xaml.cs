@@ -70,6 +70,12 @@ namespace LEDDisplayManagement.Dialogs
                 this.progressBar.CloseProgress();
                 this.progressBar = null;
             }
+
+            if (e.Error != null)
+            {
+                LEDMessageBox.Show(e.Error.Message);
+                this.Close();
+            }
         }
 
         private void bgworker_LoadHolidays_DoWork(object sender, DoWorkEventArgs e)
