@@ -36,7 +36,7 @@ namespace LEDDisplayManagement.Dialogs
                 {
                     foreach (LSCFirmwareUpdateRowData tableRow in lscFirmwareUpdateVM.FirmwareUpdateCollection)
                     {
-                        if (tableRow.IPAddress == lscFWData.IPAddress || tableRow.RedunIPAddress == lscFWData.IPAddress)
+                        if (!ReferenceEquals(tableRow, lscFWData) && (tableRow.IPAddress == lscFWData.IPAddress || tableRow.RedunIPAddress == lscFWData.IPAddress))
                         {
                             if (tableRow.IsSelectEnabled)
                             {
