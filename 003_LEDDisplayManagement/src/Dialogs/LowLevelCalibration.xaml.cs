@@ -604,11 +604,11 @@ namespace LEDDisplayManagement.Dialogs
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ResetandUpdateUIValues();
-                    previewEnabled[(int)(SelectedModuleID - 1)] = false;
-                    applyEnabled[(int)(SelectedModuleID - 1)] = false;
-                    applyAllEnabled[(int)(SelectedModuleID - 1)] = false;
-                    resetEnabled[(int)(SelectedModuleID - 1)] = false;
-                    resetAllEnabled[(int)(SelectedModuleID - 1)] = false;
+                    Array.Clear(previewEnabled, 0, MODULE_MAX);
+                    Array.Clear(applyEnabled, 0, MODULE_MAX);
+                    Array.Clear(applyAllEnabled, 0, MODULE_MAX);
+                    Array.Clear(resetEnabled, 0, MODULE_MAX);
+                    Array.Clear(resetAllEnabled, 0, MODULE_MAX);
                     btnPreview.IsEnabled = false;
                     btnApply.IsEnabled = false;
                     btnApplyAll.IsEnabled = false;
@@ -622,11 +622,11 @@ namespace LEDDisplayManagement.Dialogs
                 Application.Current.Dispatcher.Invoke(() =>
                 {
                     ResetandUpdateUIValues();
-                    previewEnabled[(int)(SelectedModuleID - 1)] = false;
-                    applyEnabled[(int)(SelectedModuleID - 1)] = false;
-                    applyAllEnabled[(int)(SelectedModuleID - 1)] = false;
-                    resetEnabled[(int)(SelectedModuleID - 1)] = false;
-                    resetAllEnabled[(int)(SelectedModuleID - 1)] = false;
+                    Array.Clear(previewEnabled, 0, MODULE_MAX);
+                    Array.Clear(applyEnabled, 0, MODULE_MAX);
+                    Array.Clear(applyAllEnabled, 0, MODULE_MAX);
+                    Array.Clear(resetEnabled, 0, MODULE_MAX);
+                    Array.Clear(resetAllEnabled, 0, MODULE_MAX);
                     btnPreview.IsEnabled = false;
                     btnApply.IsEnabled = false;
                     btnApplyAll.IsEnabled = false;
@@ -917,7 +917,7 @@ namespace LEDDisplayManagement.Dialogs
                 if (deviceInfoCabinet != null)
                 {
                     if (LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetCalibrationData(ManagedCalibrationSettingCommand.CALIBRATION_PRV_IMPORT_COMMAND,
-                        DeviceInfoHelper.GetDeviceInfoParent(deviceInfoCabinet.IPAddress).IPAddress, deviceInfoCabinet.IPAddress, currentCabinet.ZoneId, deviceInfoCabinet.SetId, moduleRGBValues[i].ToArray()))
+                        DeviceInfoHelper.GetDeviceInfoParent(deviceInfoCabinet.IPAddress).IPAddress, deviceInfoCabinet.IPAddress, deviceInfoCabinet.ZoneId, deviceInfoCabinet.SetId, moduleRGBValues[i].ToArray()))
                     {
                         e.Result = true;
                     }
