@@ -110,6 +110,10 @@ namespace LEDDisplayManagement.Dialogs
                 progressBar.CloseProgress();
                 progressBar = null;
             }
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
         }
 
         private void scrollViewer_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
