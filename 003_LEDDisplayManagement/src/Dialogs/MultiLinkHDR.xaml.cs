@@ -31,6 +31,7 @@ namespace LEDDisplayManagement.Dialogs
             // Check for Maximum number of boxes that can be selected
             if (ApplicationVM.Instance.MultiLinkHDRVM.MultiLinkHDRCollection.Count(x => x.IsSelected == true) > 4)
             {
+                (chkBx.DataContext as MultiLinkHDRRowData).ID = ApplicationVM.Instance.MultiLinkHDRVM.MultiLinkHDRCollection.Count(x => x.IsSelected == true);
                 (chkBx.DataContext as MultiLinkHDRRowData).IsSelected = false;
                 LEDMessageBox.Show("The maximum number of S-Boxes has been selected.");
                 return;
