@@ -57,7 +57,7 @@ namespace LEDDisplayManagement.Dialogs
                 {
                     device = device.SubDevices.FirstOrDefault();
                 }
-                var receiver = device.SubDevices.FirstOrDefault(x => x.ConnectionStatus);
+                var receiver = device?.SubDevices.FirstOrDefault(x => x.ConnectionStatus);
                 if (receiver != null)
                 {
                     LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper wrapper = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
@@ -210,6 +210,10 @@ namespace LEDDisplayManagement.Dialogs
             {
                 progressBar.CloseProgress();
                 progressBar = null;
+            }
+            if (e.Error != null)
+            {
+                System.Windows.MessageBox.Show(e.Error.Message);
             }
         }
 
