@@ -33,6 +33,7 @@ namespace LEDDisplayManagement.Dialogs
                 {
                     bgworker_LoadScreenOffScheduling.DoWork += bgworker_LoadScreenOffScheduling_DoWork;
                     bgworker_LoadScreenOffScheduling.RunWorkerCompleted += bgworker_RunWorkerCompleted;
+                    progressBarCount++;
                     bgworker_LoadScreenOffScheduling.RunWorkerAsync();
                 }
                 progressBar.ShowProgress();
@@ -93,6 +94,7 @@ namespace LEDDisplayManagement.Dialogs
                 {
                     bgworker_ScreenOffScheduling.DoWork += bgworker_ScreenOffScheduling_DoWork;
                     bgworker_ScreenOffScheduling.RunWorkerCompleted += bgworker_RunWorkerCompleted;
+                    progressBarCount++;
                     bgworker_ScreenOffScheduling.RunWorkerAsync(deviceInfo);
                 }
             }
@@ -151,6 +153,9 @@ namespace LEDDisplayManagement.Dialogs
 
         void bgworker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+                ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, string.Empty,
+                                                                  "Screen Off Schedule operation failed: " + e.Error.Message, true, true);
             progressBarCount--;
             if (progressBarCount <= 0)
             {
