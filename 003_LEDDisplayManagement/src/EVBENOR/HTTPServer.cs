@@ -189,7 +189,7 @@ namespace LEDDisplayManagement.EVBENOR
             }
 
             args.Response.StatusCode = StatusCodes.OK_200;
-            switch (path.ToLower(CultureInfo.CurrentCulture))
+            switch (path.ToLower(CultureInfo.InvariantCulture))
             {
                 case "testpage":
                     ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, string.Empty, "Received call to 'TestPage'.", true);
