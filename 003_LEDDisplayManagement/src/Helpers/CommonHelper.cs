@@ -42,7 +42,7 @@ namespace LEDDisplayManagement.Helpers
         public static string FormatStringForMACAddress(this string strMACAddress)
         {
             // 01:2C:33:FF:FF:01
-            if (new Regex("(([0-9A-F]{2}[:-]?){6})").IsMatch(strMACAddress))
+            if (new Regex("^([0-9A-F]{2}[:-]){5}[0-9A-F]{2}$").IsMatch(strMACAddress))
             {
                 return strMACAddress;
             }
@@ -771,7 +771,7 @@ namespace LEDDisplayManagement.Helpers
                 }
                 else if (windowCount > 1)
                 {
-                    if (processesNonVsHost[currentInstanceIndex].Id == Process.GetCurrentProcess().Id && visiblePreviousInstance != -1)
+                    if ((currentInstanceIndex == -1 || processesNonVsHost[currentInstanceIndex].Id == Process.GetCurrentProcess().Id) && visiblePreviousInstance != -1)
                     {
                         ShowAndSetForegroundWindow(processesNonVsHost[visiblePreviousInstance].MainWindowHandle);
                     }
