@@ -10,7 +10,15 @@ namespace LEDDisplayManagement.Helpers
     {
         public static GroupInfo CurrentGroup
         {
-            get { return (from x in ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>() where x.Name == CurrentSBox.GroupName select x).FirstOrDefault(); }
+            get
+            {
+                DeviceInfo sBox = CurrentSBox;
+                if (sBox == null)
+                {
+                    return null;
+                }
+                return (from x in ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>() where x.Name == sBox.GroupName select x).FirstOrDefault();
+            }
         }
 
         public static DeviceInfo CurrentSBox
