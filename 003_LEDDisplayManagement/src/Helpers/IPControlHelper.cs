@@ -82,10 +82,11 @@ namespace LEDDisplayManagement.Helpers
                             //attempt to do Octect assignment
                             if (addish.All(x => x.Length > 0))
                             {
-                                Octet1 = Convert.ToByte(addish[0], CultureInfo.InvariantCulture);
-                                Octet2 = Convert.ToByte(addish[1], CultureInfo.InvariantCulture);
-                                Octet3 = Convert.ToByte(addish[2], CultureInfo.InvariantCulture);
-                                Octet4 = Convert.ToByte(addish[3], CultureInfo.InvariantCulture);
+                                byte[] parsed = addish.Select(x => Convert.ToByte(x, CultureInfo.InvariantCulture)).ToArray();
+                                Octet1 = parsed[0];
+                                Octet2 = parsed[1];
+                                Octet3 = parsed[2];
+                                Octet4 = parsed[3];
                             }
                         }
                     }
