@@ -70,7 +70,7 @@ namespace LEDDisplayManagement.Helpers
                 }
                 catch (Exception exception)
                 {
-                    Log(exception);
+                    Debug.WriteLine(exception);
                 }
             }
         }
