@@ -139,7 +139,7 @@ namespace LEDDisplayManagement.Helpers
         /// <returns>Number of argument in the file</returns>
         public int GetXmlElementCount(string xPath)
         {
-            return xDoc.Elements(xPath).Count();
+            return xDoc.XPathSelectElements(xPath).Count();
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace LEDDisplayManagement.Helpers
                         if (partialPathNode == null)
                         {
                             partialPathNode = xmlDocument.CreateElement(path);
-                            if (attrName != null)
+                            if ((path == nodeName) && (attrName != null))
                             {
                                 XmlAttribute attribute = xmlDocument.CreateAttribute(attrName);
                                 attribute.Value = attrVal;
@@ -203,7 +203,7 @@ namespace LEDDisplayManagement.Helpers
         /// <returns>XML element collection matching input criteria</returns>
         public IEnumerable<XElement> GetXmlElements(string xPath)
         {
-            return xDoc.Elements(xPath);
+            return xDoc.XPathSelectElements(xPath);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace LEDDisplayManagement.Helpers
             string xpathValue = string.Empty;
             if (xDoc != null)
             {
-                xpathValue = xDoc.Descendants("Configurations").Descendants(element).First().Value.ToString();
+                xpathValue = xDoc.Descendants("Configurations").Descendants(element).Select(e => e.Value).FirstOrDefault() ?? string.Empty;
             }
             return xpathValue;
         }
@@ -238,9 +238,8 @@ namespace LEDDisplayManagement.Helpers
                     {
                         parameter.SetElementValue(element, value);
                         xDoc.Save(filePath);
+                        return true;
                     }
-
-                    return true;
                 }
             }
             catch (ArgumentException)
@@ -312,7 +311,7 @@ namespace LEDDisplayManagement.Helpers
         public XmlNode GenerateNodeFromXPath(string xpath)
         {
             XmlDocument doc = new XmlDocument();
-            return GenerateNodeFromXPath(doc, doc, xpath, true);
+            return GenerateNodeFromXPath(doc, doc, xpath, false);
         }
 
         #endregion Public methods
