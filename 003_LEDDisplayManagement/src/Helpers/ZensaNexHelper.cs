@@ -119,9 +119,9 @@ namespace LEDDisplayManagement.Helpers
                     AddNode(xmlWriter, "LSMVersion", ApplicationVM.Instance.SupportVM.CurrentVersion);
                     AddNode(xmlWriter, "LSMStartDateTime", ApplicationVM.Instance.LSMStartDateTime);
                     AddNode(xmlWriter, "OSVersion", Environment.OSVersion.ToString());
-                    AddNode(xmlWriter, "SystemBootDateTime", DateTime.Now.Subtract(TimeSpan.FromMilliseconds(Environment.TickCount)).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture));
+                    AddNode(xmlWriter, "SystemBootDateTime", DateTime.Now.Subtract(TimeSpan.FromMilliseconds(Environment.TickCount64)).ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture));
                     AddNode(xmlWriter, "SystemCurrentDateTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture));
-                    AddNode(xmlWriter, "TimeZoneOffset", TimeZoneInfo.Local.BaseUtcOffset.Hours.ToString(CultureInfo.InvariantCulture));
+                    AddNode(xmlWriter, "TimeZoneOffset", TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalHours.ToString(CultureInfo.InvariantCulture));
                     AddNode(xmlWriter, "TemperatureOutside", string.Empty);
                     AddNode(xmlWriter, "TemperatureInside", string.Empty);
                     AddNode(xmlWriter, "CurrentFreeRAM", GetCurrentFreeRAM());
@@ -252,7 +252,7 @@ namespace LEDDisplayManagement.Helpers
         private static Process GetCurrentProcess()
         {
             Process objCurrent = null;
-            Process[] objProcesses = Process.GetProcessesByName(Process.GetCurrentProcess().ProcessName);
+            Process[] objProcesses = { Process.GetCurrentProcess() };
             if (objProcesses.Length > 0)
             {
                 objCurrent = objProcesses[0];
