@@ -29,6 +29,7 @@ namespace LEDDisplayManagement
   public partial class MainWindow : Window
   {
     private int progressBarCount;
+    private bool dehumidificationStopFailed;
     private Dialogs.ProgressBar progressBar = null;
     private Main evbenorMain = null;
     private static OKMessageBox helpFileMessageBox = null;
@@ -214,7 +215,9 @@ namespace LEDDisplayManagement
       {
         string language = CultureInfo.InstalledUICulture.Name;
 
-        if (language.Equals("zh-CHS", StringComparison.OrdinalIgnoreCase))
+        if (language.Equals("zh-CHS", StringComparison.OrdinalIgnoreCase)
+                || language.Equals("zh-CN", StringComparison.OrdinalIgnoreCase)
+                || language.StartsWith("zh-Hans", StringComparison.OrdinalIgnoreCase))
         {
           language = "zh-SC";
         }
@@ -313,6 +316,7 @@ namespace LEDDisplayManagement
         if (progressBar == null)
         {
           progressBarCount = 0;
+          dehumidificationStopFailed = false;
           progressBar = new Dialogs.ProgressBar(LanguageHelper.GetString(1590), false, null, true);
           if (progressBar != null)
           {
@@ -331,6 +335,10 @@ namespace LEDDisplayManagement
             if (progressBarCount > 0)
             {
               progressBar.ShowProgress();
+            }
+            else
+            {
+              progressBar = null;
             }
           }
         }
@@ -357,6 +365,11 @@ namespace LEDDisplayManagement
 
     private void bgworker_GroupCommands_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
     {
+      if (e.Error != null)
+      {
+        Logger.Log(e.Error);
+        dehumidificationStopFailed = true;
+      }
       progressBarCount--;
       if (progressBarCount == 0)
       {
@@ -365,6 +378,13 @@ namespace LEDDisplayManagement
         {
           progressBar.CloseProgress();
           progressBar = null;
+        }
+        if (dehumidificationStopFailed)
+        {
+          dehumidificationStopFailed = false;
+          var errorMessageBox = new OKMessageBox("Failed to stop dehumidification.", LanguageHelper.GetString(1008),
+                  (s, b) => { }, 227, 429);
+          errorMessageBox.ShowDialog();
         }
       }
     }
