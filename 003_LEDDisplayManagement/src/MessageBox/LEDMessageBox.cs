@@ -120,6 +120,8 @@ namespace LEDDisplayManagement.MessageBox
 
                 isInstanceOpen = true;
 
+                BasePopupWindow placeholder = msgBox;
+
                 switch (messageboxType)
                 {
                     case LEDMessageBoxType.Close:
@@ -151,6 +153,8 @@ namespace LEDDisplayManagement.MessageBox
                             msgBox = new OKMessageBox(message, caption, (sender, b) => { result = b; });
                         break;
                 }
+                placeholder.Close();
+
                 if (setTopmost)
                     msgBox.Topmost = true;
 
@@ -165,7 +169,7 @@ namespace LEDDisplayManagement.MessageBox
             }
             else
             {
-                isInstanceOpen = false;
+                msgBox.Close();
                 return LEDMessageBoxResult.Cancel;
             }
         }
