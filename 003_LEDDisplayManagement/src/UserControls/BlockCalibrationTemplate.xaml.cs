@@ -2195,12 +2195,21 @@ namespace LEDDisplayManagement.UserControls
                 this.spinnerBRHigh.IsEnabled = this.spinnerBGHigh.IsEnabled = true;
         }
 
+        private bool applyNowHighPending;
         private void applyNowHigh()
         {
+            if (backgroundWorkerApplyNowHigh.IsBusy)
+            {
+                applyNowHighPending = true;
+                return;
+            }
             using (BackgroundWorker bgworker_ApplyRGBHigh = new BackgroundWorker())
             {
+                backgroundWorkerApplyNowHigh.DoWork -= bgworker_ApplyRGBHigh_DoWork;
                 backgroundWorkerApplyNowHigh.DoWork += new DoWorkEventHandler(
                     bgworker_ApplyRGBHigh_DoWork);
+                backgroundWorkerApplyNowHigh.RunWorkerCompleted -= bgworker_ApplyNowHigh_RunWorkerCompleted;
+                backgroundWorkerApplyNowHigh.RunWorkerCompleted += bgworker_ApplyNowHigh_RunWorkerCompleted;
                 List<object> arguments = new List<object>
                     {                        
                         int.Parse(this.spinnerRRHigh.SpinnerValue, System.Globalization.CultureInfo.InvariantCulture),
@@ -2218,6 +2227,15 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
+        private void bgworker_ApplyNowHigh_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (applyNowHighPending)
+            {
+                applyNowHighPending = false;
+                applyNowHigh();
+            }
+        }
+
         private void bgworker_ApplyRGBHigh_DoWork1(object sender, DoWorkEventArgs e)
         {
             while (backgroundWorkerApplyNowHigh.IsBusy == true && backgroundWorkerApplyNowLow.IsBusy == true);
@@ -2227,18 +2245,27 @@ namespace LEDDisplayManagement.UserControls
         {
             try
             {
-                if (rValueChangedHigh || gValueChangedHigh || bValueChangedHigh)
+                bool rChanged = false, gChanged = false, bChanged = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    rChanged = rValueChangedHigh;
+                    gChanged = gValueChangedHigh;
+                    bChanged = bValueChangedHigh;
+                    rValueChangedHigh = gValueChangedHigh = bValueChangedHigh = false;
+                }));
+                if (rChanged || gChanged || bChanged)
                 {
                     int[] wrapperArgument = new int[13];
                     List<object> arguments = e.Argument as List<object>;
                     LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper wrapper = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
+                    ManagedBlockID blockID = (ManagedBlockID)arguments[9];
 
-                    if (rValueChangedHigh)
+                    if (rChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 1;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -2253,9 +2280,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockRRHigh = (int)arguments[0];
-                            SelectedBlockRGHigh = (int)arguments[1];
-                            SelectedBlockRBHigh = (int)arguments[2];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockRRHigh = (int)arguments[0];
+                                SelectedBlockRGHigh = (int)arguments[1];
+                                SelectedBlockRBHigh = (int)arguments[2];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -2268,12 +2301,12 @@ namespace LEDDisplayManagement.UserControls
                         }
                     }
 
-                    if (gValueChangedHigh)
+                    if (gChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 1;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -2288,9 +2321,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockGRHigh = (int)arguments[3];
-                            SelectedBlockGGHigh = (int)arguments[4];
-                            SelectedBlockGBHigh = (int)arguments[5];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockGRHigh = (int)arguments[3];
+                                SelectedBlockGGHigh = (int)arguments[4];
+                                SelectedBlockGBHigh = (int)arguments[5];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -2304,12 +2343,12 @@ namespace LEDDisplayManagement.UserControls
 
                     }
 
-                    if (bValueChangedHigh)
+                    if (bChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 1;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -2324,9 +2363,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockBRHigh = (int)arguments[6];
-                            SelectedBlockBGHigh = (int)arguments[7];
-                            SelectedBlockBBHigh = (int)arguments[8];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockBRHigh = (int)arguments[6];
+                                SelectedBlockBGHigh = (int)arguments[7];
+                                SelectedBlockBBHigh = (int)arguments[8];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -2338,14 +2383,6 @@ namespace LEDDisplayManagement.UserControls
                             }));
                         }
                     }
-
-                    //Make UI changes
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
-                    {
-                        rValueChangedHigh = false;
-                        gValueChangedHigh = false;
-                        bValueChangedHigh = false;
-                    }));
                 }
             }
             catch
@@ -3723,12 +3760,21 @@ namespace LEDDisplayManagement.UserControls
                 this.spinnerBRLow.IsEnabled = this.spinnerBGLow.IsEnabled = true;
         }
 
+        private bool applyNowLowPending;
         private void applyNowLow()
         {
+            if (backgroundWorkerApplyNowLow.IsBusy)
+            {
+                applyNowLowPending = true;
+                return;
+            }
             using (BackgroundWorker bgworker_ApplyRGBLow = new BackgroundWorker())
             {
+                backgroundWorkerApplyNowLow.DoWork -= bgworker_ApplyRGBLow_DoWork;
                 backgroundWorkerApplyNowLow.DoWork += new DoWorkEventHandler(
                     bgworker_ApplyRGBLow_DoWork);
+                backgroundWorkerApplyNowLow.RunWorkerCompleted -= bgworker_ApplyNowLow_RunWorkerCompleted;
+                backgroundWorkerApplyNowLow.RunWorkerCompleted += bgworker_ApplyNowLow_RunWorkerCompleted;
                 List<object> arguments = new List<object>
                     {                        
                         int.Parse(this.spinnerRRLow.SpinnerValue, System.Globalization.CultureInfo.InvariantCulture),
@@ -3747,6 +3793,15 @@ namespace LEDDisplayManagement.UserControls
 
         }
 
+        private void bgworker_ApplyNowLow_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (applyNowLowPending)
+            {
+                applyNowLowPending = false;
+                applyNowLow();
+            }
+        }
+
         private void bgworker_ApplyRGBLow_DoWork1(object sender, DoWorkEventArgs e)
         {
             while (backgroundWorkerApplyNowLow.IsBusy == true);
@@ -3756,18 +3811,27 @@ namespace LEDDisplayManagement.UserControls
         {
             try
             {
-                if (rValueChangedLow || gValueChangedLow || bValueChangedLow)
+                bool rChanged = false, gChanged = false, bChanged = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    rChanged = rValueChangedLow;
+                    gChanged = gValueChangedLow;
+                    bChanged = bValueChangedLow;
+                    rValueChangedLow = gValueChangedLow = bValueChangedLow = false;
+                }));
+                if (rChanged || gChanged || bChanged)
                 {
                     int[] wrapperArgument = new int[13];
                     List<object> arguments = e.Argument as List<object>;
                     LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper wrapper = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
+                    ManagedBlockID blockID = (ManagedBlockID)arguments[9];
 
-                    if (rValueChangedLow)
+                    if (rChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 0;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -3782,9 +3846,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockRRLow = (int)arguments[0];
-                            SelectedBlockRGLow = (int)arguments[1];
-                            SelectedBlockRBLow = (int)arguments[2];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockRRLow = (int)arguments[0];
+                                SelectedBlockRGLow = (int)arguments[1];
+                                SelectedBlockRBLow = (int)arguments[2];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -3797,12 +3867,12 @@ namespace LEDDisplayManagement.UserControls
                         }
                     }
 
-                    if (gValueChangedLow)
+                    if (gChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 0;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -3817,9 +3887,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockGRLow = (int)arguments[3];
-                            SelectedBlockGGLow = (int)arguments[4];
-                            SelectedBlockGBLow = (int)arguments[5];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockGRLow = (int)arguments[3];
+                                SelectedBlockGGLow = (int)arguments[4];
+                                SelectedBlockGBLow = (int)arguments[5];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -3833,12 +3909,12 @@ namespace LEDDisplayManagement.UserControls
 
                     }
 
-                    if (bValueChangedLow)
+                    if (bChanged)
                     {
                         wrapperArgument[0] = 1;
                         wrapperArgument[1] = 0;
                         wrapperArgument[2] = (int)SelectedModuleID;
-                        wrapperArgument[3] = (int)SelectedBlockID;
+                        wrapperArgument[3] = (int)blockID;
                         wrapperArgument[4] = (int)arguments[0];
                         wrapperArgument[5] = (int)arguments[1];
                         wrapperArgument[6] = (int)arguments[2];
@@ -3853,9 +3929,15 @@ namespace LEDDisplayManagement.UserControls
                             LEDDisplayManagement.Helpers.DeviceInfoHelper.CurrentSBox.IPAddress, currentCabinet.IPAddress,
                             currentCabinet.ZoneId, currentCabinet.SetId, wrapperArgument))
                         {
-                            SelectedBlockBRLow = (int)arguments[6];
-                            SelectedBlockBGLow = (int)arguments[7];
-                            SelectedBlockBBLow = (int)arguments[8];
+                            System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                            {
+                                ManagedBlockID currentBlockID = SelectedBlockID;
+                                SelectedBlockID = blockID;
+                                SelectedBlockBRLow = (int)arguments[6];
+                                SelectedBlockBGLow = (int)arguments[7];
+                                SelectedBlockBBLow = (int)arguments[8];
+                                SelectedBlockID = currentBlockID;
+                            }));
                         }
                         else
                         {
@@ -3867,14 +3949,6 @@ namespace LEDDisplayManagement.UserControls
                             }));
                         }
                     }
-
-                    //Make UI changes
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
-                    {
-                        rValueChangedLow = false;
-                        gValueChangedLow = false;
-                        bValueChangedLow = false;
-                    }));
                 }
             }
             catch
