@@ -42,6 +42,7 @@ namespace LEDDisplayManagement.UserControls
         private readonly List<DeviceInfo> allCabinets = new List<DeviceInfo>();
 
         BackgroundWorker backgroundWorkerApplyNow = new BackgroundWorker();
+        private bool applyNowPending = false;
 
         #endregion
 
@@ -164,6 +165,17 @@ namespace LEDDisplayManagement.UserControls
                 progressBar.CloseProgress();
                 progressBar = null;
             }
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
+        }
+
+        private static bool RowMatches(List<object> data, int start, Spinner s1, Spinner s2, Spinner s3)
+        {
+            return int.Parse(s1.SpinnerValue, CultureInfo.InvariantCulture) == (int)data[start]
+                && int.Parse(s2.SpinnerValue, CultureInfo.InvariantCulture) == (int)data[start + 1]
+                && int.Parse(s3.SpinnerValue, CultureInfo.InvariantCulture) == (int)data[start + 2];
         }
 
         #endregion
@@ -509,12 +521,28 @@ namespace LEDDisplayManagement.UserControls
             spinnerBR.IsEnabled = spinnerBG.IsEnabled = true;
         }
 
+        private void backgroundWorkerApplyNow_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (applyNowPending)
+            {
+                applyNowPending = false;
+                applyNow();
+            }
+        }
+
         private void applyNow()
         {
+            if (backgroundWorkerApplyNow.IsBusy)
+            {
+                applyNowPending = true;
+                return;
+            }
             using (BackgroundWorker bgworker = new BackgroundWorker())
             {
                 backgroundWorkerApplyNow.DoWork -= new DoWorkEventHandler(bgworker_ApplyWB_DoWork);
                 backgroundWorkerApplyNow.DoWork += new DoWorkEventHandler(bgworker_ApplyWB_DoWork);
+                backgroundWorkerApplyNow.RunWorkerCompleted -= new RunWorkerCompletedEventHandler(backgroundWorkerApplyNow_RunWorkerCompleted);
+                backgroundWorkerApplyNow.RunWorkerCompleted += new RunWorkerCompletedEventHandler(backgroundWorkerApplyNow_RunWorkerCompleted);
 
                 List<object> argsValues = new List<object>
                         {
@@ -656,7 +684,9 @@ namespace LEDDisplayManagement.UserControls
                     }
                     Application.Current.Dispatcher.Invoke(new System.Action(() =>
                     {
-                        rValueChanged = gValueChanged = bValueChanged = false;
+                        if (RowMatches(dataPassed, 0, spinnerRR, spinnerRG, spinnerRB)) rValueChanged = false;
+                        if (RowMatches(dataPassed, 3, spinnerGR, spinnerGG, spinnerGB)) gValueChanged = false;
+                        if (RowMatches(dataPassed, 6, spinnerBR, spinnerBG, spinnerBB)) bValueChanged = false;
                     })
                    , null);
                 }
