@@ -102,7 +102,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void btn_ZoomMinusCG_Click(object sender, RoutedEventArgs e)
         {
-            int zoomFactor = (int)(DeviceInfoHelper.CurrentCabinetGroup.ZoomFactorVP * 100);
+            int zoomFactor = (int)Math.Round(DeviceInfoHelper.CurrentCabinetGroup.ZoomFactorVP * 100);
 
             if (zoomFactor > 100) 
             {
@@ -115,7 +115,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void btn_ZoomPlusCG_Click(object sender, RoutedEventArgs e)
         {
-            int zoomFactor = (int)(DeviceInfoHelper.CurrentCabinetGroup.ZoomFactorVP * 100);
+            int zoomFactor = (int)Math.Round(DeviceInfoHelper.CurrentCabinetGroup.ZoomFactorVP * 100);
 
             if(zoomFactor == 100)
             {
@@ -133,7 +133,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void btn_ZoomMinusSBox_Click(object sender, RoutedEventArgs e)
         {
-            int zoomFactor = (int)(DeviceInfoHelper.CurrentSBox.ZoomFactorVP * 100);
+            int zoomFactor = (int)Math.Round(DeviceInfoHelper.CurrentSBox.ZoomFactorVP * 100);
 
             if (zoomFactor > 100)
             {
@@ -146,7 +146,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void btn_ZoomPlusSBox_Click(object sender, RoutedEventArgs e)
         {
-            int zoomFactor = (int)(DeviceInfoHelper.CurrentSBox.ZoomFactorVP * 100);
+            int zoomFactor = (int)Math.Round(DeviceInfoHelper.CurrentSBox.ZoomFactorVP * 100);
 
             if (zoomFactor == 100)
             {
@@ -246,6 +246,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -271,6 +275,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -296,6 +304,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -321,6 +333,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -346,6 +362,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -372,6 +392,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -397,6 +421,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -422,6 +450,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -448,6 +480,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -473,6 +509,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -499,6 +539,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -524,6 +568,10 @@ namespace LEDDisplayManagement.UserControls
                 int hStart = 0;
                 int vStart = 0;
                 int groupDimension = 0;
+                if (!DeviceInfoHelper.CurrentCabinetGroup.SubDevices.Any(x => x.ConnectionStatus))
+                {
+                    return;
+                }
                 string pitch = DeviceInfoHelper.CurrentCabinetGroup.SubDevices.FirstOrDefault(x => x.ConnectionStatus).Pitch;
                 int cb = UIHelpers.PitchDictionary.FirstOrDefault(x => x.Value == pitch).Key;
 
@@ -1367,6 +1415,10 @@ namespace LEDDisplayManagement.UserControls
 
         private void bgworker_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, DeviceInfoHelper.CurrentCabinetGroup?.IPAddress ?? string.Empty, e.Error.Message, true, true);
+            }
             progressBarCount--;
             if (progressBarCount <= 0)
             {
