@@ -258,6 +258,8 @@ namespace LEDDisplayManagement.UserControls
                 }
 
             }
+            if (deviceInfoSBox == null)
+                return;
             ApplicationVM.Instance.ViewPortVM.EditLayoutParentTab = MainWindowTabs.HomeTab;
             if(deviceInfoSBox.ModelType == ModelType.WithCabinetIP4KOutdoorFascia ||
                 deviceInfoSBox.ModelType == ModelType.WithCabinetIPAllInOne)
@@ -556,6 +558,7 @@ namespace LEDDisplayManagement.UserControls
             int index = (int)list[0];
             DeviceInfo deviceInfoCabinetGroup = list[1] as DeviceInfo;
             int[] cabinetSettingValues = new int[2] { index, 0 };
+            DeviceInfo deviceInfoSBox = null;
 
             ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications,
                                                               deviceInfoCabinetGroup.IPAddress,
@@ -1037,6 +1040,8 @@ namespace LEDDisplayManagement.UserControls
         private void btnPreviewMouseMove_Click(object sender, MouseEventArgs e)
         {
             DeviceInfo deviceInfoSBox = DeviceInfoHelper.GetDeviceInfo(tbSBoxIPAddress.Text);
+            if (deviceInfoSBox == null)
+                return;
             foreach (var device in deviceInfoSBox.SubDevices)
             {
                 if (device.SubDevices.Count > 0 && device.SubDevices[0].SetId == 2)
