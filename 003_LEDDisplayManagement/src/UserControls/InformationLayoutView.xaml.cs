@@ -349,6 +349,7 @@ namespace LEDDisplayManagement.UserControls
                 using (System.ComponentModel.BackgroundWorker bgworker = new System.ComponentModel.BackgroundWorker())
                 {
                     bgworker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgworker_ShowID_DoWork);
+                    bgworker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgworker_ShowID_RunWorkerCompleted);
 
                     bgworker.RunWorkerAsync(true);
                 }
@@ -363,12 +364,21 @@ namespace LEDDisplayManagement.UserControls
                 using (System.ComponentModel.BackgroundWorker bgworker = new System.ComponentModel.BackgroundWorker())
                 {
                     bgworker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.bgworker_ShowID_DoWork);
+                    bgworker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.bgworker_ShowID_RunWorkerCompleted);
 
                     bgworker.RunWorkerAsync(false);
                 }
             }
         }
 
+
+        private void bgworker_ShowID_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
+        }
 
         private void bgworker_ShowID_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
