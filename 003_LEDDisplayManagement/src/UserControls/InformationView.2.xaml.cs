@@ -755,6 +755,10 @@ namespace LEDDisplayManagement.UserControls
         /// <param name="e">The <see cref="RoutedEventArgs" /> instance containing the event data.</param>
         private void button_SunriseSunsetTimes_Click(object sender, RoutedEventArgs e)
         {
+            if (DeviceInfoHelper.CurrentSBox == null)
+            {
+                return;
+            }
             if (string.IsNullOrWhiteSpace(DeviceInfoHelper.CurrentSBox.DimmingLocation))
             {
                 LEDMessageBox.Show("Please set Location first.");
