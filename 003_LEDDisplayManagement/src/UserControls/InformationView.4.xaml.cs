@@ -186,9 +186,8 @@ namespace LEDDisplayManagement.UserControls
                 {
                     ledWorkflowCLIWrapperObj.SetCabinetSetting(ManagedCabinetSettingCommand.eSET_ENGINEERING_PARAMETERS, nodeIP, viewportDevice.IPAddress, viewportDevice.ZoneId, viewportDevice.SetId, args);
                     node.SubDevices.ForEach(x => x.AutoSource = UIHelpers.OnOffDictionary[newValue]);
+                    ledWorkflowCLIWrapperObj.UpdateCabinetAutoSourceDB(-1, -1, nodeIP, Convert.ToBoolean(args[0]));
                 }
-
-                ledWorkflowCLIWrapperObj.UpdateCabinetAutoSourceDB(-1, -1, nodeIP, Convert.ToBoolean(args[0]));
             }
             else
             {
@@ -247,6 +246,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }
@@ -488,6 +491,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }
