@@ -117,9 +117,9 @@ namespace LEDDisplayManagement.UserControls
 			}
 
 			// Work-around for fw issue that resets the Frame Rate Multiplication value to the default value after being set.
-			workFlowCLIWrapper.GetCabinetSetting(ManagedCabinetSettingCommand.FRAME_RATE_MULTIPLICATION, DeviceInfoHelper.CurrentSBox.IPAddress, deviceInfoCabinet.IPAddress, deviceInfoCabinet.ZoneId, 2);
+			workFlowCLIWrapper.GetCabinetSetting(ManagedCabinetSettingCommand.FRAME_RATE_MULTIPLICATION, ipAddress, deviceInfoCabinet.IPAddress, deviceInfoCabinet.ZoneId, deviceInfoCabinet.SetId);
 
-			var cabinetData = workFlowCLIWrapper.GetCabinetData(DeviceInfoHelper.CurrentSBox.IPAddress, deviceInfoCabinet.IPAddress, deviceInfoCabinet.ZoneId, 2);
+			var cabinetData = workFlowCLIWrapper.GetCabinetData(ipAddress, deviceInfoCabinet.IPAddress, deviceInfoCabinet.ZoneId, deviceInfoCabinet.SetId);
 
 			if (cabinetData != null && param[0] != cabinetData.FrameRateMultiplication)
 			{
@@ -364,7 +364,7 @@ namespace LEDDisplayManagement.UserControls
 					{
 						if(subDevice != null)
 						{
-							workFlowCLIWrapper.UpdateCabinetPowerModeDB(subDevice.SetId, deviceInfoCabinet.ZoneId, subDevice.IPAddress, Convert.ToBoolean(param[0]));
+							workFlowCLIWrapper.UpdateCabinetPowerModeDB(subDevice.SetId, subDevice.ZoneId, subDevice.IPAddress, Convert.ToBoolean(param[0]));
 						}
 					}
 				}
