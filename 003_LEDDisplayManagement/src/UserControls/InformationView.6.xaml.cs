@@ -186,6 +186,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
 
             }
@@ -209,7 +213,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo subDevice = dev.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (subDevice != null)
                 {
-                    workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_PWCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer);
+                    if (!workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_PWCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer))
+                    {
+                        ApplicationVM.Instance.MonitorWindowVM.AddLogItem(LogType.Communications, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, newValue == 1 ? "Failed to set Pixel RGB CC On." : "Failed to set Pixel RGB CC Off.", isError: true);
+                        return;
+                    }
 
                     dev.SubDevicesOwnAlive.ForEach(x =>
                     {
@@ -289,6 +297,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
             }
         }
@@ -311,7 +323,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo subDevice = dev.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (subDevice != null)
                 {
-                    workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_BWCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer);
+                    if (!workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_BWCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer))
+                    {
+                        ApplicationVM.Instance.MonitorWindowVM.AddLogItem(LogType.Communications, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, newValue == 1 ? "Failed to set Block RGB CC On." : "Failed to set Block RGB CC Off.", isError: true);
+                        return;
+                    }
 
                     dev.SubDevicesOwnAlive.ForEach(x =>
                     {
@@ -392,6 +408,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
 
             }
@@ -415,7 +435,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo subDevice = dev.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (subDevice != null)
                 {
-                    workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_PMCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer);
+                    if (!workflowCLIWrapper.SetCabinetSetting(ManagedCabinetSettingCommand.MCSC_SET_PMCC, ip, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, buffer))
+                    {
+                        ApplicationVM.Instance.MonitorWindowVM.AddLogItem(LogType.Communications, subDevice.IPAddress, subDevice.ZoneId, subDevice.SetId, newValue == 1 ? "Failed to set Module RGB CC On." : "Failed to set Module RGB CC Off.", isError: true);
+                        return;
+                    }
 
                     dev.SubDevicesOwnAlive.ForEach(x =>
                     {
@@ -495,6 +519,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
 
