@@ -48,10 +48,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo cabinet = selectedDevice.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (cabinet != null)
                 {
-                    ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetRGBCC, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data);
-
-                    selectedDevice.SubDevicesOwnAlive.ForEach(x => x.CabinetRGBCC = Convert.ToBoolean(buttonState));
-                    ledwf.UpdateCabinetCabinetRGBCCDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    if (ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetRGBCC, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data))
+                    {
+                        selectedDevice.SubDevicesOwnAlive.ForEach(x => x.CabinetRGBCC = Convert.ToBoolean(buttonState));
+                        ledwf.UpdateCabinetCabinetRGBCCDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    }
                 }
             }
             else
@@ -147,10 +148,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo cabinet = selectedDevice.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (cabinet != null)
                 {
-                    ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetBlockGradationRGBCC, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data);
-
-                    selectedDevice.SubDevicesOwnAlive.ForEach(x => x.BlockGradationRGBCC = Convert.ToBoolean(buttonState));
-                    ledwf.UpdateCabinetBlockGradationRGBCCDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    if (ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetBlockGradationRGBCC, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data))
+                    {
+                        selectedDevice.SubDevicesOwnAlive.ForEach(x => x.BlockGradationRGBCC = Convert.ToBoolean(buttonState));
+                        ledwf.UpdateCabinetBlockGradationRGBCCDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    }
                 }
             }
             else
@@ -428,6 +430,10 @@ namespace LEDDisplayManagement.UserControls
 
         private void bgworker_GroupCommands_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
             progressBarCount--;
             if (progressBarCount <= 0)
             {
