@@ -25,6 +25,8 @@ namespace LEDDisplayManagement.UserControls
     {
         #region [Button] - HSMDataMigration
 
+        private bool hsmMigrationFailed;
+
         private void button_HSMDataMigration_Click(object sender, RoutedEventArgs e)
         {
             if (progressBar == null)
@@ -34,6 +36,7 @@ namespace LEDDisplayManagement.UserControls
                     if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK && String.IsNullOrWhiteSpace(dialog.SelectedPath) == false)
                     {
                         progressBarCount = 0;
+                        hsmMigrationFailed = false;
                         progressBar = new Dialogs.ProgressBar(LanguageHelper.GetString(LanguageHelper.KEY_INFORMATION_VIEW_MIGRATE_HSM_DATA), false, null, true);
                         if (progressBar != null)
                         {
@@ -61,6 +64,10 @@ namespace LEDDisplayManagement.UserControls
                                     }
                                 }
                             }
+                        }
+                        if (progressBarCount == 0)
+                        {
+                            progressBar = null;
                         }
                     }
                 }
@@ -125,6 +132,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void bgworker_GroupHSMCommands_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            hsmMigrationFailed |= !(bool)e.Result;
             progressBarCount -= 1;
             if (progressBarCount <= 0)
             {
@@ -134,7 +142,7 @@ namespace LEDDisplayManagement.UserControls
                     progressBar.CloseProgress();
                     progressBar = null;
 
-                    if ((bool)e.Result)
+                    if (!hsmMigrationFailed)
                     {
                         LEDMessageBox.Show(LanguageHelper.GetString(LanguageHelper.KEY_DEVICE_INFO_VIEW_DONE_MIGRATING), LEDMessageBoxType.Close);
                     }
@@ -237,6 +245,10 @@ namespace LEDDisplayManagement.UserControls
                             progressBar.ShowProgress();
                         }
                     }
+                }
+                if (progressBarCount == 0)
+                {
+                    progressBar = null;
                 }
             }
         }
@@ -416,15 +428,15 @@ namespace LEDDisplayManagement.UserControls
                 ManagedSBoxData SBoxData = cliWrapper.GetSBoxData(strIPAddress);
                 if (SBoxData != null)
                 {
-                    if (DeviceInfoHelper.CurrentSBox != null)
+                    if (deviceInfoSBox != null)
                     {
-                        DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nSyncMutiplier = SBoxData.genLockSignalInformation.m_nSyncMutiplier;
-                        DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nGLSIVFrequency = SBoxData.genLockSignalInformation.m_nGLSIVFrequency;
+                        deviceInfoSBox.GenLockSignalInformationData.m_nSyncMutiplier = SBoxData.genLockSignalInformation.m_nSyncMutiplier;
+                        deviceInfoSBox.GenLockSignalInformationData.m_nGLSIVFrequency = SBoxData.genLockSignalInformation.m_nGLSIVFrequency;
                     }
                 }
-                if (DeviceInfoHelper.CurrentSBox != null && DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nGLSIVFrequency >= 0)
+                if (deviceInfoSBox.GenLockSignalInformationData.m_nGLSIVFrequency >= 0)
                 {
-                    tempCurrentDisplayFreq = Math.Round((double)(DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nGLSIVFrequency) * UIHelpers.SyncMultiplierDictionary[syncMultiplier], 2);
+                    tempCurrentDisplayFreq = Math.Round((double)(deviceInfoSBox.GenLockSignalInformationData.m_nGLSIVFrequency) * UIHelpers.SyncMultiplierDictionary[syncMultiplier], 2);
                     if (tempCurrentDisplayFreq <= 240000)
                     {
                         deviceInfoSBox.SyncMultiplier = syncMultiplier;
@@ -433,8 +445,8 @@ namespace LEDDisplayManagement.UserControls
                         SBoxData = cliWrapper.GetSBoxData(strIPAddress);
                         if (SBoxData != null)
                         {
-                            DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nSyncMutiplier = SBoxData.genLockSignalInformation.m_nSyncMutiplier;
-                            DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nGLSIVFrequency = SBoxData.genLockSignalInformation.m_nGLSIVFrequency;
+                            deviceInfoSBox.GenLockSignalInformationData.m_nSyncMutiplier = SBoxData.genLockSignalInformation.m_nSyncMutiplier;
+                            deviceInfoSBox.GenLockSignalInformationData.m_nGLSIVFrequency = SBoxData.genLockSignalInformation.m_nGLSIVFrequency;
                         }
                     }
                     else
@@ -444,10 +456,10 @@ namespace LEDDisplayManagement.UserControls
                             LEDMessageBox.Show(LanguageHelper.GetString(LanguageHelper.KEY_PICTURE_VIEW_SYNC_MULTIPLIER_INVALID_WARNING));
                         });
                     }
-                    if (DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nSyncMutiplier >= 0)
+                    if (deviceInfoSBox.GenLockSignalInformationData.m_nSyncMutiplier >= 0)
                     {
-                        string currentSyncMultiplier = "x"+Convert.ToString(DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nSyncMutiplier);
-                        tempCurrentDisplayFreq = Math.Round((double)(DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nSyncMutiplier) * DeviceInfoHelper.CurrentSBox.GenLockSignalInformationData.m_nGLSIVFrequency, 2);
+                        string currentSyncMultiplier = "x"+Convert.ToString(deviceInfoSBox.GenLockSignalInformationData.m_nSyncMutiplier);
+                        tempCurrentDisplayFreq = Math.Round((double)(deviceInfoSBox.GenLockSignalInformationData.m_nSyncMutiplier) * deviceInfoSBox.GenLockSignalInformationData.m_nGLSIVFrequency, 2);
 
                         Application.Current.Dispatcher.Invoke(() =>
                         {
@@ -468,6 +480,10 @@ namespace LEDDisplayManagement.UserControls
 
         private void bgworker_SyncMultiplier_WorkCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (progressBar != null)
+            {
+                return;
+            }
             progressBarCount -= 1;
             if (progressBarCount <= 0)
             {
