@@ -74,7 +74,8 @@ namespace LEDDisplayManagement.UserControls
             deviceInfo.InputSource = selectedItem;
 
             byte[] values = { (byte)UIHelpers.InputSourceDictionaryCombined[deviceInfo.InputSource] };
-            if (ledWorkflowCLIWrapper.SetMonitorSetting(ManagedMonitorSettingCommand.INPUT_SOURCE, deviceInfo.IPAddress, false, values))
+            bool inputSourceChanged = ledWorkflowCLIWrapper.SetMonitorSetting(ManagedMonitorSettingCommand.INPUT_SOURCE, deviceInfo.IPAddress, false, values);
+            if (inputSourceChanged)
             {
                 ledWorkflowCLIWrapper.UpdateSBoxInputSourceDB(deviceInfo.IPAddress, values[0]);
                 ledWorkflowCLIWrapper.UpdateSBoxFreezeDB(deviceInfo.IPAddress, false); // if input source is changed, freeze will be off
@@ -91,7 +92,10 @@ namespace LEDDisplayManagement.UserControls
 
             deviceInfo.ScreenMute = screenMute;
 
-            deviceInfo.Freeze = false; // if input source is changed, freeze will be off
+            if (inputSourceChanged)
+            {
+                deviceInfo.Freeze = false; // if input source is changed, freeze will be off
+            }
 
             ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfo.IPAddress, string.Format(CultureInfo.InvariantCulture, "Input Source change end."), true);
         }
