@@ -192,12 +192,20 @@ namespace LEDDisplayManagement.UserControls
 
 
         BackgroundWorker backgroundWorkerApplyNow = new BackgroundWorker();
+        private bool applyNowPending;
         private void applyNow()
         {
             using (new BackgroundWorker())
             {
+                if (backgroundWorkerApplyNow.IsBusy)
+                {
+                    applyNowPending = true;
+                    return;
+                }
                 backgroundWorkerApplyNow.DoWork -= bgworker_ApplyWB_DoWork;
                 backgroundWorkerApplyNow.DoWork += bgworker_ApplyWB_DoWork;
+                backgroundWorkerApplyNow.RunWorkerCompleted -= bgworker_ApplyNow_RunWorkerCompleted;
+                backgroundWorkerApplyNow.RunWorkerCompleted += bgworker_ApplyNow_RunWorkerCompleted;
 
                 List<object> objects = new List<object>() {
                       int.Parse(spinnerRR.SpinnerValue, CultureInfo.InvariantCulture),
@@ -217,6 +225,14 @@ namespace LEDDisplayManagement.UserControls
                 backgroundWorkerApplyNow.RunWorkerAsync(objects);
             }
 
+        }
+        private void bgworker_ApplyNow_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (applyNowPending)
+            {
+                applyNowPending = false;
+                applyNow();
+            }
         }
         private void btnApply_Click(object sender, System.Windows.RoutedEventArgs e)
         {
@@ -262,7 +278,16 @@ namespace LEDDisplayManagement.UserControls
         {
             try
             {
-                if (rValueChanged || gValueChanged || bValueChanged || ecValueChanged)
+                bool rChanged = false, gChanged = false, bChanged = false, ecChanged = false;
+                System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
+                {
+                    rChanged = rValueChanged;
+                    gChanged = gValueChanged;
+                    bChanged = bValueChanged;
+                    ecChanged = ecValueChanged;
+                    rValueChanged = gValueChanged = bValueChanged = ecValueChanged = false;
+                }));
+                if (rChanged || gChanged || bChanged || ecChanged)
                 {
                         int[] cmdData = new int[5];
                         List<object> objects = e.Argument as List<object>;
@@ -270,7 +295,7 @@ namespace LEDDisplayManagement.UserControls
 
                         LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper led = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
 
-                        if (rValueChanged)
+                        if (rChanged)
                     {
                         cmdData[0] = (int)id;
                         cmdData[1] = (int)0;
@@ -280,9 +305,9 @@ namespace LEDDisplayManagement.UserControls
                         if (led.SetCalibrationData(ManagedCalibrationSettingCommand.SetModuleIndividualRGB, DeviceInfoHelper.GetDeviceInfoParent(currentCabinet.IPAddress).IPAddress,
                                          currentCabinet.IPAddress, currentCabinet.ZoneId, currentCabinet.SetId, cmdData))
                         {
-                            SelectedModuleRR = (int)objects[0];
-                            SelectedModuleRG = (int)objects[1];
-                            SelectedModuleRB = (int)objects[2];
+                            moduleRR[(int)id - 1] = (int)objects[0];
+                            moduleRG[(int)id - 1] = (int)objects[1];
+                            moduleRB[(int)id - 1] = (int)objects[2];
                         }
                         else
                         {
@@ -295,7 +320,7 @@ namespace LEDDisplayManagement.UserControls
 
                         }
                     }
-                    if (gValueChanged)
+                    if (gChanged)
                     {
                         cmdData[0] = (int)id;
                         cmdData[1] = (int)1;
@@ -306,9 +331,9 @@ namespace LEDDisplayManagement.UserControls
                         if (led.SetCalibrationData(ManagedCalibrationSettingCommand.SetModuleIndividualRGB, DeviceInfoHelper.GetDeviceInfoParent(currentCabinet.IPAddress).IPAddress,
                                                  currentCabinet.IPAddress, currentCabinet.ZoneId, currentCabinet.SetId, cmdData))
                         {
-                            SelectedModuleGR = (int)objects[3];
-                            SelectedModuleGG = (int)objects[4];
-                            SelectedModuleGB = (int)objects[5];
+                            moduleGR[(int)id - 1] = (int)objects[3];
+                            moduleGG[(int)id - 1] = (int)objects[4];
+                            moduleGB[(int)id - 1] = (int)objects[5];
                         }
                         else
                         {
@@ -321,7 +346,7 @@ namespace LEDDisplayManagement.UserControls
 
                         }
                     }
-                    if (bValueChanged)
+                    if (bChanged)
                     {
                         cmdData[0] = (int)id;
                         cmdData[1] = (int)2;
@@ -332,9 +357,9 @@ namespace LEDDisplayManagement.UserControls
                         if (led.SetCalibrationData(ManagedCalibrationSettingCommand.SetModuleIndividualRGB, DeviceInfoHelper.GetDeviceInfoParent(currentCabinet.IPAddress).IPAddress,
                                          currentCabinet.IPAddress, currentCabinet.ZoneId, currentCabinet.SetId, cmdData))
                         {
-                            SelectedModuleBR = (int)objects[6];
-                            SelectedModuleBG = (int)objects[7];
-                            SelectedModuleBB = (int)objects[8];
+                            moduleBR[(int)id - 1] = (int)objects[6];
+                            moduleBG[(int)id - 1] = (int)objects[7];
+                            moduleBB[(int)id - 1] = (int)objects[8];
                         }
                         else
                         {
@@ -347,7 +372,7 @@ namespace LEDDisplayManagement.UserControls
 
                         }
                     }
-                    if (ecValueChanged)
+                    if (ecChanged)
                     {
                         cmdData[0] = (int)id;
                         cmdData[1] = (int)objects[9];
@@ -358,10 +383,10 @@ namespace LEDDisplayManagement.UserControls
                         if (led.SetCalibrationData(ManagedCalibrationSettingCommand.SetModuleIndividualEdgeCorrection, DeviceInfoHelper.GetDeviceInfoParent(currentCabinet.IPAddress).IPAddress,
                                        currentCabinet.IPAddress, currentCabinet.ZoneId, currentCabinet.SetId, cmdData))
                         {
-                            SelectedModuleECTop = (int)objects[9];
-                            SelectedModuleECLeft = (int)objects[10];
-                            SelectedModuleECBottom = (int)objects[11];
-                            SelectedModuleECRight = (int)objects[12];
+                            moduleECTop[(int)id - 1] = (int)objects[9];
+                            moduleECLeft[(int)id - 1] = (int)objects[10];
+                            moduleECBottom[(int)id - 1] = (int)objects[11];
+                            moduleECRight[(int)id - 1] = (int)objects[12];
                         }
                         else
                         {
@@ -375,10 +400,6 @@ namespace LEDDisplayManagement.UserControls
 
                         }
                     }
-                    System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
-                    {
-                        rValueChanged = gValueChanged = bValueChanged = ecValueChanged = false;
-                    }));
                 }
             }
             catch
