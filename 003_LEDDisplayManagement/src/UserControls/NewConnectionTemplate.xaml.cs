@@ -214,7 +214,6 @@ namespace LEDDisplayManagement.UserControls
                                     if (result == LEDMessageBoxResult.Cancel)
                                     {
                                         connection.IGResolution = connection.IGResolutionBackup;
-                                        progressBar = null;
                                         continue;
                                     }
                                     else
@@ -233,7 +232,6 @@ namespace LEDDisplayManagement.UserControls
                                     if (result == LEDMessageBoxResult.Cancel)
                                     {
                                         connection.IGResolution = connection.IGResolutionBackup;
-                                        progressBar = null;
                                         continue;
                                     }
                                     else
@@ -261,6 +259,10 @@ namespace LEDDisplayManagement.UserControls
                         if (progressBarCount > 0 && progressBar != null)
                         {
                             progressBar.ShowProgress();
+                        }
+                        else
+                        {
+                            progressBar = null;
                         }
                     }
                 }
@@ -295,6 +297,8 @@ namespace LEDDisplayManagement.UserControls
                 catch (Exception exc)
                 {
                     Logger.Log(exc);
+                    connection.IGResolution = connection.IGResolutionBackup;
+                    connection.IGResolutionHFRChanges = false;
                 }
             }
             ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, connection.IPAddress, string.Format(CultureInfo.InvariantCulture, "Set IG Resolution status from SBox end."), true, false);
@@ -319,6 +323,7 @@ namespace LEDDisplayManagement.UserControls
 
         private void cbIGIP_Checked(object sender, RoutedEventArgs e)
         {
+            var vm = this.DataContext as NewConnectionVM;
 
             var enumerator = ApplicationVM.Instance.NewConnectionList.GetEnumerator();
             while (enumerator.MoveNext())
@@ -330,7 +335,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         connection.IGResolution = 0;
                         LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper LEDWorkflowCLIWrapperInstance = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
-                        connection.PINHelper.PIN = this.sUsePIN.tbPIN.Password;
+                        if (object.ReferenceEquals(connection, vm))
+                        {
+                            connection.PINHelper.PIN = this.sUsePIN.tbPIN.Password;
+                        }
                         var pinStatus = LEDWorkflowCLIWrapperInstance.CheckPINValidToConnectFromSBox(connection.IPAddress, connection.PINHelper.PIN);
                         if (pinStatus > 0)
                         {
@@ -338,7 +346,11 @@ namespace LEDDisplayManagement.UserControls
                             if (resolution >= 0)
                             {
                                 connection.IGResolutionBackup = resolution;
-                                this.cbIGResolution.SelectedIndex = resolution;
+                                connection.IGResolution = resolution;
+                                if (object.ReferenceEquals(connection, vm))
+                                {
+                                    this.cbIGResolution.SelectedIndex = resolution;
+                                }
                             }
                         }
                     }
