@@ -246,7 +246,7 @@ namespace LEDDisplayManagement.UserControls
         /// Each section is read from row 0 of its table, and every value is converted from text
         /// with the invariant culture, so booleans must read "True" or "False" and numbers must be
         /// plain integers. Any exception, such as a missing row or column, a bad format or a
-        /// missing XML node, ends up in the empty catch. Settings assigned before the failure are
+        /// missing XML node, is caught and logged. Settings assigned before the failure are
         /// kept and the later ones are not loaded.
         /// </summary>
         private static void InitializeFromDB()
@@ -315,9 +315,9 @@ namespace LEDDisplayManagement.UserControls
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Logger.Log(ex);
             }
         }
 
