@@ -84,7 +84,7 @@ namespace LEDDisplayManagement.UserControls
             viewportCalDeviceLayout.viewportCanvas_PreviewMouseLeftButtonDown(sender, e, true);
 
             // Update deselect button
-            UpdateDeselectButton(deviceInfoModule.LeftEdgeSelected);
+            UpdateDeselectButton(deviceInfoModule.LeftEdgeSelected || IsAnyEdgeSelected(deviceInfoCabinet));
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace LEDDisplayManagement.UserControls
             viewportCalDeviceLayout.viewportCanvas_PreviewMouseLeftButtonDown(sender, e, false);
 
             // Update deselect button
-            UpdateDeselectButton(deviceInfoModule.TopEdgeSelected);
+            UpdateDeselectButton(deviceInfoModule.TopEdgeSelected || IsAnyEdgeSelected(deviceInfoCabinet));
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace LEDDisplayManagement.UserControls
             viewportCalDeviceLayout.viewportCanvas_PreviewMouseLeftButtonDown(sender, e, true);
 
             // Update deselect button
-            UpdateDeselectButton(deviceInfoModule.RightEdgeSelected);
+            UpdateDeselectButton(deviceInfoModule.RightEdgeSelected || IsAnyEdgeSelected(deviceInfoCabinet));
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace LEDDisplayManagement.UserControls
             viewportCalDeviceLayout.viewportCanvas_PreviewMouseLeftButtonDown(sender, e, false);
 
             // Update deselect button
-            UpdateDeselectButton(deviceInfoModule.BottomEdgeSelected);
+            UpdateDeselectButton(deviceInfoModule.BottomEdgeSelected || IsAnyEdgeSelected(deviceInfoCabinet));
         }
 
         /// <summary>
@@ -298,10 +298,19 @@ namespace LEDDisplayManagement.UserControls
             }
 
             // Line is going to be deselected
-            if (ApplicationVM.Instance.InformationVM.IsMinimumOneEdgeSelected == false && edgeSelected == false)
+            if (edgeSelected == false)
             {
                 ApplicationVM.Instance.InformationVM.IsMinimumOneEdgeSelected = false;
             }
+        }
+
+        /// <summary>
+        /// Check whether any edge in the viewport of the cabinet is selected
+        /// </summary>
+        /// <param name="deviceInfoCabinet">Cabinet in the viewport</param>
+        private static bool IsAnyEdgeSelected(DeviceInfo deviceInfoCabinet)
+        {
+            return ApplicationVM.Instance.ViewPortVM.GetViewport(deviceInfoCabinet.IPAddress).ViewPortDevices.Any(d => d.ModuleInfoCollection.Any(m => m.LeftEdgeSelected || m.TopEdgeSelected || m.RightEdgeSelected || m.BottomEdgeSelected));
         }
     }
 }
