@@ -1,5 +1,6 @@
 using LEDDisplayManagement.ViewModel;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -12,13 +13,26 @@ namespace LEDDisplayManagement.UserControls
     /// </summary>
     public partial class ViewportGradationDeviceLayout : UserControl
     {
+        private readonly List<KeyValuePair<DeviceInfo, PropertyChangedEventHandler>> _deviceHandlers = new List<KeyValuePair<DeviceInfo, PropertyChangedEventHandler>>();
+
         public ViewportGradationDeviceLayout()
         {
             InitializeComponent();
+            Unloaded += (s, e) => DetachDeviceHandlers();
+        }
+
+        private void DetachDeviceHandlers()
+        {
+            foreach (var pair in _deviceHandlers)
+            {
+                pair.Key.PropertyChanged -= pair.Value;
+            }
+            _deviceHandlers.Clear();
         }
 
         private void groupBorder_Loaded(object sender, RoutedEventArgs args)
         {
+            DetachDeviceHandlers();
             if (Cabinets.Items.Count == 0)
             {
                 return;
@@ -29,7 +43,7 @@ namespace LEDDisplayManagement.UserControls
                 if (deviceInfo != null)
                 {
                     // To change the border color of the layout when cabinet bolck was selected
-                    deviceInfo.PropertyChanged += (s, e) =>
+                    PropertyChangedEventHandler handler = (s, e) =>
                     {
                         if (e.PropertyName == "IsHighlighted" && e.GetType() == typeof(bool))
                         {
@@ -52,6 +66,8 @@ namespace LEDDisplayManagement.UserControls
                         });
 
                     };
+                    deviceInfo.PropertyChanged += handler;
+                    _deviceHandlers.Add(new KeyValuePair<DeviceInfo, PropertyChangedEventHandler>(deviceInfo, handler));
                 }
             }
 
