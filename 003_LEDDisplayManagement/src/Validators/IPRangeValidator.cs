@@ -12,6 +12,10 @@ namespace LEDDisplayManagement.Validators
       var isInt = int.TryParse(value.ToString(), out int result);
       if (isInt == true)
       {
+        if (result < 0)
+        {
+          return new ValidationResult(false, "Invalid IP Address.");
+        }
         if (result > 255)
         {
           LEDMessageBox.Show(string.Format(CultureInfo.CurrentCulture, "IP Address maximum value is 255."));
