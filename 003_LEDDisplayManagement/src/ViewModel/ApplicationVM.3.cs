@@ -427,12 +427,13 @@ namespace LEDDisplayManagement.ViewModel
                         {
                             foreach (var deviceSBox in Instance.TreeViewVM.DeviceInfoCollection)
                             {
-                                connection = Instance.NewConnectionList.FirstOrDefault(x => x.IPAddress.Equals(deviceSBox.IPAddress));
+                                var foundConnection = Instance.NewConnectionList.FirstOrDefault(x => x.IPAddress.Equals(deviceSBox.IPAddress));
 
-                                if (connection != null && connection.IsSelected)
+                                if (foundConnection != null && foundConnection.IsSelected)
                                 {
                                     successfulConnectionCount++;
-                                    Instance.NewConnectionList.Remove(connection);
+                                    connection = foundConnection;
+                                    Instance.NewConnectionList.Remove(foundConnection);
                                 }
                             }
                         }
