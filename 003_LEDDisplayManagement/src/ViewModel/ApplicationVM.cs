@@ -88,6 +88,7 @@ namespace LEDDisplayManagement.ViewModel
                                 if (Instance.ProgressBarConnectionVM.CancelTask == true)
                                 {
                                     ledWorkflowCLIWrapper.UnInitializeConnection(connection.IPAddress);
+                                    addConnectionSuccess = false;
                                 }
                             }
                         }
@@ -122,6 +123,7 @@ namespace LEDDisplayManagement.ViewModel
                                 if (Instance.ProgressBarConnectionVM.CancelTask == true)
                                 {
                                     ledWorkflowCLIWrapper.UnInitializeConnection(connection.IPAddress);
+                                    addConnectionSuccess = false;
                                 }
                             }
                         }
@@ -413,6 +415,11 @@ namespace LEDDisplayManagement.ViewModel
                 catch (Exception ex)
                 {
                     Logger.Log(ex);
+                    if (connection != null)
+                    {
+                        connection.Error = ex.Message;
+                        Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, connection.IPAddress, $"Add connection end.");
+                    }
                 }
             }
 
