@@ -64,6 +64,17 @@ namespace LEDDisplayManagement.Tests
         }
 
         [Fact]
+        public void CabinetGroupOnAPortWithoutIGCard_IsExportedWithoutIGVersions()
+        {
+            DeviceInfo sbox = new DeviceInfo { Name = "SB", IPAddress = "10.63.0.5", FirmwareVersion = "T-1010", UseIGIP = true };
+            sbox.SubDevicesIG.Add(new DeviceInfo { PortIndex = 0, FirmwareVersion = "IG-7" });
+
+            Assert.True(new ExportVersionDataVM().ExportVersionDataSync(sbox, new DeviceInfo { PortIndex = 1 }, Folder));
+
+            Assert.Null(Written("LSM_FirmwareVersion_SB_10.63.0.5__").Element("S-Box").Element("IGCardMain"));
+        }
+
+        [Fact]
         public void UsageTime_IsTheSBoxRunTime()
         {
             DeviceInfo sbox = new DeviceInfo { Name = "SB", IPAddress = "10.63.0.4", SOCRunTime = 5321 };

@@ -59,9 +59,12 @@ namespace LEDDisplayManagement.ViewModel
                             if (deviceInfoSBox.UseIGIP && deviceInfoSBox.SubDevicesIG.Count > 0)
                             {
                                 DeviceInfo deviceInfoIGIP = deviceInfoSBox.SubDevicesIG.FirstOrDefault(x => x.PortIndex == deviceInfoCabinetGroup.PortIndex);
-                                AddNode(xmlTextWriter, "IGCardMain", deviceInfoIGIP.FirmwareVersion);
-                                AddNode(xmlTextWriter, "IGCardFPGA", deviceInfoIGIP.FirmwareVersionFPGA);
-                                AddNode(xmlTextWriter, "IGMICOM", deviceInfoIGIP.FirmwareVersionSUBMICOM);
+                                if (deviceInfoIGIP != null)
+                                {
+                                    AddNode(xmlTextWriter, "IGCardMain", deviceInfoIGIP.FirmwareVersion);
+                                    AddNode(xmlTextWriter, "IGCardFPGA", deviceInfoIGIP.FirmwareVersionFPGA);
+                                    AddNode(xmlTextWriter, "IGMICOM", deviceInfoIGIP.FirmwareVersionSUBMICOM);
+                                }
                             }
                             xmlTextWriter.WriteEndElement();
 
