@@ -275,7 +275,7 @@ namespace LEDDisplayManagement.ViewModel
             }
 
             // Compare within Model ( screen of the same size & same type)
-            foreach (IGrouping<string, DeviceInfo> group in DeviceInfoCollection.Where(sbox => sbox.FirmwareVersion.Length > 0).GroupBy(sbox => sbox.FirmwareVersion.Substring(0, sbox.FirmwareVersion.LastIndexOf("-", StringComparison.InvariantCultureIgnoreCase) - 1)))
+            foreach (IGrouping<string, DeviceInfo> group in DeviceInfoCollection.Where(sbox => sbox.FirmwareVersion.Length > 0).GroupBy(sbox => sbox.FirmwareVersion.LastIndexOf("-", StringComparison.InvariantCultureIgnoreCase) > 0 ? sbox.FirmwareVersion.Substring(0, sbox.FirmwareVersion.LastIndexOf("-", StringComparison.InvariantCultureIgnoreCase) - 1) : sbox.FirmwareVersion))
             {
                 string maxSBoxFirmwareVersionMain = getSBoxMaximumFirmwareVersionMain(group);
                 ModelNameSeries maxSBoxModelNameSeriesMain = getSBoxModelNameSeriesMain(group);
