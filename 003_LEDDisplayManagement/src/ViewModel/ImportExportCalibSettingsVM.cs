@@ -1919,16 +1919,16 @@ namespace LEDDisplayManagement.ViewModel
                             }
                             else
                             {
-                                // Moves past the header and the two rows that every module group
+                                // Moves onto the second of the two rows that every module group
                                 // has at minimum. The loop then keeps advancing while the next
-                                // entry holds more than one value, and the bound check stops the
-                                // peek at the last entry.
-                                index += 3;
+                                // entry is a row, not a two-value header, and the bound check
+                                // stops the peek at the last entry.
+                                index += 2;
                                 while (true)
                                 {
                                     if (index < inputDataModuleRGB.Count - 1) // peek next element
                                     {
-                                        if (inputDataModuleRGB[index + 1].Count > 1)
+                                        if (inputDataModuleRGB[index + 1].Count > 2)
                                         {
                                             index++;
                                             continue;
@@ -1997,12 +1997,12 @@ namespace LEDDisplayManagement.ViewModel
                             }
                             else
                             {
-                                index += 3;
+                                index += 2;
                                 while (true)
                                 {
                                     if (index < inputDataModuleRGBPeak.Count - 1) // peek next element
                                     {
-                                        if (inputDataModuleRGBPeak[index + 1].Count > 1)
+                                        if (inputDataModuleRGBPeak[index + 1].Count > 2)
                                         {
                                             index++;
                                             continue;
@@ -2066,12 +2066,12 @@ namespace LEDDisplayManagement.ViewModel
                         }
                         else
                         {
-                            index += 3;
+                            index += 2;
                             while (true)
                             {
                                 if (index < inputDataModuleEdge.Count - 1) // peek next element
                                 {
-                                    if (inputDataModuleEdge[index + 1].Count > 1)
+                                    if (inputDataModuleEdge[index + 1].Count > 2)
                                     {
                                         index++;
                                         continue;
@@ -2333,6 +2333,10 @@ namespace LEDDisplayManagement.ViewModel
                             if (progressBarCount > 0)
                             {
                                 progressBar.ShowProgress();
+                            }
+                            else
+                            {
+                                progressBar = null;
                             }
                         }
                     }
@@ -2609,6 +2613,8 @@ namespace LEDDisplayManagement.ViewModel
                             }
                             else
                             {
+                                writer.Close();
+                                writer = null;
                                 return false;
                             }
                         }
