@@ -413,8 +413,8 @@ namespace LEDDisplayManagement.ViewModel
                         modelData.Add("IF012J,1.2,806.4,453.6,2");
                     }
                     List<string> layoutData = new List<string>();   // Cabinet Information - Layout - Column Data
-                    // Alive panels ordered top to bottom, then left to right; the first one gives
-                    // the X at which the column scan below starts.
+                    // Alive panels ordered top to bottom, then left to right; the column scan
+                    // below starts at the smallest X among them.
                     List<DeviceInfo> deviceInfoList = deviceInfoCabinetGroup.SubDevicesAlive.OrderBy(x => x.YPosition).ThenBy(x => x.XPosition).ToList();
                     if (deviceInfoList.Count() == 0)
                     {
@@ -452,7 +452,7 @@ namespace LEDDisplayManagement.ViewModel
                         }
                     }
 
-                    int start_pos = deviceInfo.XPosition;
+                    int start_pos = deviceInfoListSortByXPosition[0].XPosition;
 
                     // Groups runs of equal X into columns. Example: panels with set IDs 3 and 4 at
                     // X 0 (Y 0 and 100) and set ID 5 at X 100 give cabinetMap {1:2, 2:1} and
@@ -477,6 +477,10 @@ namespace LEDDisplayManagement.ViewModel
                     }
                     // Records the last column, which the loop only counts.
                     cabinetMap.Add(start_group, count);
+                    if (ccount < count)
+                    {
+                        ccount = count;
+                    }
 
 
                     // Allocates ccount slots per column in column-major order: slot j*ccount+i is
