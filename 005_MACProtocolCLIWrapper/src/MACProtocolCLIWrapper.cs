@@ -40,6 +40,7 @@ namespace MACProtocolCLIWrapper
             FirmwareUpdateGUIHelper* firmwareGUIHelper = this.pFirmwareGUIHelper;
             if (firmwareGUIHelper != null)
             {
+                this.pFirmwareGUIHelper = null;
                 Module1.aim(firmwareGUIHelper, 1u);
             }
             // Keeps this object reachable until the native call above has returned.
