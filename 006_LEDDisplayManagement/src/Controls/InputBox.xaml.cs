@@ -277,7 +277,7 @@ namespace LEDDisplayManagement.Controls
         {
             double value = 0d;
 
-            if (!String.IsNullOrEmpty(inputText.Text) && Double.TryParse(inputText.Text, out value) && value >= Minimum && value <= Maximum)
+            if (!String.IsNullOrEmpty(inputText.Text) && Double.TryParse(inputText.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) && value >= Minimum && value <= Maximum)
             {
                 // A Steps of 0 makes the remainder NaN, which is never equal to 0, so value
                 // becomes NaN.
@@ -312,7 +312,7 @@ namespace LEDDisplayManagement.Controls
         {
             double value = 0d;
 
-            if (Double.TryParse(inputText.Text, out value))
+            if (Double.TryParse(inputText.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 if (Math.Round(value, Precision) < Math.Round(Maximum, Precision))
                 {
@@ -349,7 +349,7 @@ namespace LEDDisplayManagement.Controls
         {
             double value = 0d;
 
-            if (Double.TryParse(inputText.Text, out value))
+            if (Double.TryParse(inputText.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 if (Math.Round(value, Precision) > Math.Round(Minimum, Precision))
                 {
