@@ -138,11 +138,11 @@ namespace LEDDisplayManagement.MessageBox
                         });
                         break;
                     case LEDMessageBoxType.YesNo:
-                        if (setStartupLocationManual)
+                        if (setStartupLocationManual && msgBox.Owner != null)
                         {
                             // The box is placed at the owner's top-left corner once it loads, so
-                            // an owner must be set here; only the Show overload that takes a
-                            // Window sets one.
+                            // it is used only when an owner is set; only the Show overload that
+                            // takes a Window sets one.
                             msgBox = new YesNoMessageBox(msgBox.Owner, msgBox.Owner.Left, msgBox.Owner.Top, message, caption, (sender, b) =>
                             {
                                 result = b;
@@ -176,9 +176,8 @@ namespace LEDDisplayManagement.MessageBox
             }
             else
             {
-                // A call made while a box is open shows nothing and returns Cancel; the flag is
-                // cleared here as well.
-                isInstanceOpen = false;
+                // A call made while a box is open shows nothing and returns Cancel; the flag stays
+                // set until the open box closes.
                 return LEDMessageBoxResult.Cancel;
             }
         }
