@@ -76,7 +76,7 @@ namespace LEDDisplayManagement.Controls
         {
             // If the text does not parse, number stays 0 and that is what OldValue and NewValue
             // receive below.
-            if (double.TryParse((SpinnerText), out double number) && number < Minimum)
+            if (double.TryParse((SpinnerText), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number) && number < Minimum)
             {
                 if (IsTwoDigitFormat)
                 {
@@ -296,7 +296,7 @@ namespace LEDDisplayManagement.Controls
         /// </summary>
         private void OnTextChange(object sender, TextChangedEventArgs e)
         {
-            if (!double.TryParse(SpinnerText, out double number))
+            if (!double.TryParse(SpinnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number))
             {
                 if (!string.IsNullOrEmpty(SpinnerText))
                 {
@@ -431,7 +431,7 @@ namespace LEDDisplayManagement.Controls
         /// </summary>
         private void Increment()
         {
-            if (double.TryParse(SpinnerText, out double number))
+            if (double.TryParse(SpinnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number))
             {
                 // Both sides are rounded to Precision, so with Precision 2 and Maximum 10 the text
                 // 9.999 counts as already at the maximum.
@@ -495,7 +495,7 @@ namespace LEDDisplayManagement.Controls
         /// </summary>
         private void Decrement()
         {
-            if (double.TryParse(SpinnerText, out double number))
+            if (double.TryParse(SpinnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number))
             {
                 if (Math.Round(number, Precision) > Math.Round(Minimum, Precision))
                 {
@@ -550,7 +550,7 @@ namespace LEDDisplayManagement.Controls
         /// </summary>
         private void Validate()
         {
-            if (!double.TryParse(SpinnerText, out double number))
+            if (!double.TryParse(SpinnerText, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double number))
             {
                 // If minimum is negative & only a dash was entered
                 // Do nothing. That is allowed.
