@@ -214,7 +214,7 @@ namespace LEDDisplayManagement.Controls
         void InputBox_Loaded(object sender, RoutedEventArgs e)
         {
             double tempVal;
-            if (double.TryParse(this.inputText.Text, out tempVal) && tempVal < this.Minimum)
+            if (double.TryParse(this.inputText.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out tempVal) && tempVal < this.Minimum)
             {
                 if (this.IsTwoDigitFormat)
                 {
