@@ -107,7 +107,7 @@ namespace LEDDisplayManagement.Controls
         private void InputBox_Loaded(object sender, RoutedEventArgs e)
         {
             double value;
-            if ((Double.TryParse(inputText.Text, out value)) && (value < Minimum))
+            if ((Double.TryParse(inputText.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value)) && (value < Minimum))
             {
                 if (this.IsTwoDigitFormat)
                 {
@@ -139,11 +139,11 @@ namespace LEDDisplayManagement.Controls
             {
                 return _precision;
             }
-            // e.g. a value of 2 turns "0" into "0.00". The property only appends, so 0 or a
-            // negative value leaves the format as it is.
+            // e.g. a value of 2 turns the format into "0.00"; 0 or a negative value gives "0".
             set
             {
                 _precision = value;
+                _valueFormatter = "0";
                 if (value > 0)
                 {
                     _valueFormatter += ".";
@@ -279,13 +279,10 @@ namespace LEDDisplayManagement.Controls
 
             if (!String.IsNullOrEmpty(inputText.Text) && Double.TryParse(inputText.Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value) && value >= Minimum && value <= Maximum)
             {
-                // A Steps of 0 makes the remainder NaN, which is never equal to 0, so value
-                // becomes NaN.
-                if (((value - Minimum) % Steps) != 0d)
+                // A Steps of 0 leaves the value as it is.
+                if (Steps != 0d && ((decimal)value - (decimal)Minimum) % (decimal)Steps != 0)
                 {
-                    // Floating-point remainders can leave values like 0.30000000000000004 when
-                    // Steps has a fraction.
-                    value -= (value - Minimum) % Steps;
+                    value -= (double)(((decimal)value - (decimal)Minimum) % (decimal)Steps);
                     inputText.Text = value.ToString(CultureInfo.InvariantCulture);
                 }
             }
