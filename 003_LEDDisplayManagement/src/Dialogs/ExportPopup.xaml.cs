@@ -57,6 +57,7 @@ namespace LEDDisplayManagement.Dialogs
             stDate.Visibility = Visibility.Visible;
             stDate1.Visibility = Visibility.Visible;
             stDate1.IsOpen = true;
+            stDate.SelectedDatesChanged -= stDate_SelectedDatesChanged;
             stDate.SelectedDatesChanged += stDate_SelectedDatesChanged;
         }
 
@@ -90,6 +91,7 @@ namespace LEDDisplayManagement.Dialogs
             endDate.Visibility = Visibility.Visible;
             endDate1.Visibility = Visibility.Visible;
             endDate1.IsOpen = true;
+            endDate.SelectedDatesChanged -= endDate_SelectedDatesChanged;
             endDate.SelectedDatesChanged += endDate_SelectedDatesChanged;
         }
 
