@@ -257,7 +257,7 @@ namespace LEDDisplayManagement.EVBENOR
             }
 
             if (args.Response.Headers.Count == 0)
-                switch (path.ToLower(CultureInfo.CurrentCulture))
+                switch (path.ToLower(CultureInfo.InvariantCulture))
                 {
                     case "xml":
                         args.Response.Headers.Add("Content-Type", "text/xml");
