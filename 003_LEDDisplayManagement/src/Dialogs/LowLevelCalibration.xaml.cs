@@ -514,8 +514,8 @@ namespace LEDDisplayManagement.Dialogs
                     ResetandUpdateUIValues();
                     btnApply.IsEnabled = false;
                     btnApplyAll.IsEnabled = false;
-                    applyEnabled[(int)(SelectedModuleID - 1)] = false;
-                    applyAllEnabled[(int)(SelectedModuleID - 1)] = false;
+                    Array.Clear(applyEnabled, 0, MODULE_MAX);
+                    Array.Clear(applyAllEnabled, 0, MODULE_MAX);
                 });
             }
             else
