@@ -84,6 +84,7 @@ namespace LEDDisplayManagement.MessageBox
                 // rather than the previous answer.
                 result = LEDMessageBoxResult.Cancel;
                 isInstanceOpen = true;
+                BasePopupWindow placeholder = msgBox;
                 switch (messageboxType)
                 {
                     // Unknown types fall through to the OK box. The placeholder passed in is
@@ -157,6 +158,7 @@ namespace LEDDisplayManagement.MessageBox
                         }
                         break;
                 }
+                placeholder.Close();
 
                 if (setTopmost)
                 {
@@ -178,6 +180,7 @@ namespace LEDDisplayManagement.MessageBox
             {
                 // A call made while a box is open shows nothing and returns Cancel; the flag stays
                 // set until the open box closes.
+                msgBox.Close();
                 return LEDMessageBoxResult.Cancel;
             }
         }
