@@ -141,7 +141,7 @@ namespace LEDDisplayManagement.MessageBox
                         msgBox = new ApplyCancelMessageBox(message, caption, (sender, b) => { result = b; });
                         break;
                     case LEDMessageBoxType.YesNo:
-                        if (setStartupLocationManual)
+                        if (setStartupLocationManual && msgBox.Owner != null)
                             msgBox = new YesNoMessageBox(msgBox.Owner, msgBox.Owner.Left, msgBox.Owner.Top, message, caption, (sender, b) => { result = b; });
                         else
                             msgBox = new YesNoMessageBox(message, caption, (sender, b) => { result = b; });
