@@ -315,6 +315,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
             }
         }

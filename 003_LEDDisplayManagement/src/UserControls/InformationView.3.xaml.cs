@@ -563,6 +563,10 @@ namespace LEDDisplayManagement.UserControls
                 {
                     this.progressBar.ShowProgress();
                 }
+                else
+                {
+                    progressBar = null;
+                }
             }
         }
 
@@ -664,6 +668,10 @@ namespace LEDDisplayManagement.UserControls
                     if (this.progressBarCount > 0)
                     {
                         this.progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
 
                 }
@@ -772,6 +780,10 @@ namespace LEDDisplayManagement.UserControls
                     if (this.progressBarCount > 0)
                     {
                         this.progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
 
                 }

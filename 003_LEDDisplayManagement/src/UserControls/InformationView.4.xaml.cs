@@ -41,6 +41,10 @@ namespace LEDDisplayManagement.UserControls
                 {
                     progressBar.ShowProgress();
                 }
+                else
+                {
+                    progressBar = null;
+                }
             }
         }
 
@@ -98,6 +102,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }
@@ -164,6 +172,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }
@@ -337,6 +349,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }

@@ -81,6 +81,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
 			}
 
@@ -189,6 +193,10 @@ namespace LEDDisplayManagement.UserControls
 					if (progressBarCount > 0)
 					{
 						progressBar.ShowProgress();
+					}
+					else
+					{
+					    progressBar = null;
 					}
 				}
 			}
@@ -305,6 +313,10 @@ namespace LEDDisplayManagement.UserControls
                         {
                             progressBar.ShowProgress();
                         }
+                        else
+                        {
+                            progressBar = null;
+                        }
                     }
 
                 }
@@ -414,6 +426,10 @@ namespace LEDDisplayManagement.UserControls
                     if (progressBarCount > 0)
                     {
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
 			}

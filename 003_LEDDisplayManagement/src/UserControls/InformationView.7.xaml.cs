@@ -125,6 +125,7 @@ namespace LEDDisplayManagement.UserControls
                     }
 
                     if (progressBarCount > 0) progressBar.ShowProgress();
+                    else progressBar = null;
                 }
             }
         }
@@ -225,6 +226,7 @@ namespace LEDDisplayManagement.UserControls
                     }
 
                     if (progressBarCount > 0) progressBar.ShowProgress();
+                    else progressBar = null;
                 }
             }
         }

@@ -62,6 +62,10 @@ namespace LEDDisplayManagement.UserControls
                                     {
                                         progressBar.ShowProgress();
                                     }
+                                    else
+                                    {
+                                        progressBar = null;
+                                    }
                                 }
                             }
                         }
@@ -243,6 +247,10 @@ namespace LEDDisplayManagement.UserControls
                         if (progressBarCount > 0)
                         {
                             progressBar.ShowProgress();
+                        }
+                        else
+                        {
+                            progressBar = null;
                         }
                     }
                 }

@@ -56,6 +56,10 @@ namespace LEDDisplayManagement.UserControls
                         //This is a blocking call.
                         progressBar.ShowProgress();
                     }
+                    else
+                    {
+                        progressBar = null;
+                    }
                 }
             }
         }
@@ -463,6 +467,10 @@ namespace LEDDisplayManagement.UserControls
                     {
                         //This is a blocking call. So, the code for the BG worker will run.
                         progressBar.ShowProgress();
+                    }
+                    else
+                    {
+                        progressBar = null;
                     }
                 }
             }
