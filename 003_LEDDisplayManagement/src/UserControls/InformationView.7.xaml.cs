@@ -250,10 +250,11 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfo cabinet = selectedDevice.SubDevicesOwnAlive.FirstOrDefault(x => x.ConnectionStatus == true);
                 if (cabinet != null)
                 {
-                    ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetEdgeCorrection, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data);
-
-                    selectedDevice.SubDevicesOwnAlive.ForEach(x => x.ModuleEC = Convert.ToBoolean(buttonState));
-                    ledwf.UpdateCabinetModuleECDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    if (ledwf.SetCabinetSetting(ManagedCabinetSettingCommand.SetCabinetEdgeCorrection, ipAddress, cabinet.IPAddress, cabinet.ZoneId, cabinet.SetId, data))
+                    {
+                        selectedDevice.SubDevicesOwnAlive.ForEach(x => x.ModuleEC = Convert.ToBoolean(buttonState));
+                        ledwf.UpdateCabinetModuleECDB(-1, -1, ipAddress, Convert.ToBoolean(data[0]));
+                    }
                 }
             }
             else
