@@ -751,6 +751,7 @@ namespace LEDDisplayManagement.UserControls
                 using (BackgroundWorker bgworker = new BackgroundWorker())
                 {
                     bgworker.DoWork += bgworker_ShowID_DoWork;
+                    bgworker.RunWorkerCompleted += bgworker_ShowID_RunWorkerCompleted;
                     bgworker.RunWorkerAsync(true);
                 }
             }
@@ -764,8 +765,17 @@ namespace LEDDisplayManagement.UserControls
                 using (BackgroundWorker bgworker = new BackgroundWorker())
                 {
                     bgworker.DoWork += bgworker_ShowID_DoWork;
+                    bgworker.RunWorkerCompleted += bgworker_ShowID_RunWorkerCompleted;
                     bgworker.RunWorkerAsync(false);
                 }
+            }
+        }
+
+        private void bgworker_ShowID_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
             }
         }
 
