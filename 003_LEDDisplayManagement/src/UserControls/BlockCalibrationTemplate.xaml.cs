@@ -502,6 +502,10 @@ namespace LEDDisplayManagement.UserControls
                 this.progressBar.CloseProgress();
                 this.progressBar = null;
             }
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
         }
 
         #region Selected Cabinet Getter and Setter

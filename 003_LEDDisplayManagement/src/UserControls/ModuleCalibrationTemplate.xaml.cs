@@ -188,6 +188,10 @@ namespace LEDDisplayManagement.UserControls
                 progressBar.CloseProgress();
                 progressBar = null;
             }
+            if (e.Error != null)
+            {
+                MessageBox.LEDMessageBox.Show(e.Error.Message);
+            }
         }
 
 
