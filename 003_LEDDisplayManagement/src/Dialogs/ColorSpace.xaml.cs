@@ -89,9 +89,9 @@ namespace LEDDisplayManagement.Dialogs
             string oldItem = deviceInfoSBox.ColorSpace;
             deviceInfoSBox.ColorSpace = paramList[0] as string;
 
-            var sss = new int[] { (int)UIHelpers.ColorSpaceCombineDictionary[deviceInfoSBox.ColorSpace] };
+            var colorSpaceData = new int[] { (int)UIHelpers.ColorSpaceCombineDictionary[deviceInfoSBox.ColorSpace] };
 
-            if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetPictureSetting(ManagedPictureSettingCommand.ePictureSettingCommand_ColorSpaceOption, deviceInfoSBox.IPAddress, false, sss))
+            if (!LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance().SetPictureSetting(ManagedPictureSettingCommand.ePictureSettingCommand_ColorSpaceOption, deviceInfoSBox.IPAddress, false, colorSpaceData))
             {
                 deviceInfoSBox.ColorSpace = oldItem;
                 ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, deviceInfoSBox.IPAddress, "Failed to change Color Space.", true, true);

@@ -51,10 +51,10 @@ namespace LEDDisplayManagement.Dialogs
                 ApplicationVM.Instance.DeviceGroupingVM.LoadAllSBoxCollection(ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
 
                 ApplicationVM.Instance.DeviceGroupingVM.AllSBoxCollection.ToList().ForEach(x => { x.IsSelectedForGrouping = false; });
-                GroupInfo groupInfoCollection = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
-                if (groupInfoCollection != null)
+                GroupInfo groupInfo = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
+                if (groupInfo != null)
                 {
-                    groupInfoCollection.SubDevices.ToList().ForEach(x => { x.IsSelectedForGrouping = true; });
+                    groupInfo.SubDevices.ToList().ForEach(x => { x.IsSelectedForGrouping = true; });
                 }
             }
         }
@@ -70,10 +70,10 @@ namespace LEDDisplayManagement.Dialogs
 
             if (LEDMessageBox.Show(LanguageHelper.GetString("LID_Msg_Ungroup"), LEDMessageBoxType.YesNo) == LEDMessageBoxResult.Yes)
             {
-                GroupInfo groupInfoCollection = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
-                if (groupInfoCollection != null)
+                GroupInfo groupInfo = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
+                if (groupInfo != null)
                 {
-                    foreach (DeviceInfo device in groupInfoCollection.SubDevices)
+                    foreach (DeviceInfo device in groupInfo.SubDevices)
                     {
                         device.GroupName = string.Empty;
                         device.IsGroupSelected = false;
@@ -82,8 +82,8 @@ namespace LEDDisplayManagement.Dialogs
                         ApplicationVM.Instance.DeviceGroupingVM.SetGroupPlayAsync(device, false, "", "");
                     }
                     ApplicationVM.Instance.TreeViewVM.SelectedNode.IsSelectedInTreeView = true;
-                    ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Remove(groupInfoCollection);
-                    workflow.DeleteGroupDB(groupInfoCollection.Name);
+                    ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Remove(groupInfo);
+                    workflow.DeleteGroupDB(groupInfo.Name);
                 }
                 ApplicationVM.Instance.ViewPortVM.UpdateViewportLabel();
                 ApplicationVM.Instance.TreeViewVM.SyncGroupAndDeviceInfoCollections();
@@ -95,39 +95,39 @@ namespace LEDDisplayManagement.Dialogs
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
             List<DeviceInfo> selectedDevices = ApplicationVM.Instance.DeviceGroupingVM.AllSBoxCollection.Where(x => x.IsSelectedForGrouping == true).ToList();
-            GroupInfo groupInfoCollection = null;
+            GroupInfo groupInfo = null;
             LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper workflow = LEDWorkflowCLIWrapper.LEDWorkflowCLIWrapper.GetInstance();
             if (addDialog)
             {
-                GroupInfo isGroupExists = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase));
-                if (isGroupExists != null)
+                GroupInfo existingGroup = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase));
+                if (existingGroup != null)
                 {
                     LEDMessageBox.Show(LanguageHelper.GetString("LID_Msg_Group_Exists"));
                     return;
                 }
-                groupInfoCollection = new GroupInfo(tbGroupName.Text);
+                groupInfo = new GroupInfo(tbGroupName.Text);
                 workflow.AddGroupDB(tbGroupName.Text);
             }
             else
             {
                 if (!ApplicationVM.Instance.DeviceGroupingVM.OldGroupName.Equals(tbGroupName.Text))
                 {
-                    GroupInfo isGroupExists = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase) && x.Name != ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
-                    if (isGroupExists != null)
+                    GroupInfo existingGroup = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault(x => x.Name.Equals(tbGroupName.Text, StringComparison.CurrentCultureIgnoreCase) && x.Name != ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
+                    if (existingGroup != null)
                     {
                         LEDMessageBox.Show(LanguageHelper.GetString("LID_Msg_Group_Exists"));
                         return;
                     }
                 }
-                groupInfoCollection = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
-                if (groupInfoCollection != null && !ApplicationVM.Instance.DeviceGroupingVM.OldGroupName.Equals(tbGroupName.Text))
+                groupInfo = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<GroupInfo>().FirstOrDefault<GroupInfo>(x => x.Name == ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
+                if (groupInfo != null && !ApplicationVM.Instance.DeviceGroupingVM.OldGroupName.Equals(tbGroupName.Text))
                 {
-                    groupInfoCollection.Name = tbGroupName.Text;
-                    workflow.RenameGroupDB(groupInfoCollection.Name,ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
-                    groupInfoCollection.SubDevices.ToList().ForEach(x => { x.GroupName = groupInfoCollection.Name; });
+                    groupInfo.Name = tbGroupName.Text;
+                    workflow.RenameGroupDB(groupInfo.Name,ApplicationVM.Instance.DeviceGroupingVM.OldGroupName);
+                    groupInfo.SubDevices.ToList().ForEach(x => { x.GroupName = groupInfo.Name; });
                 }
             }
-            if (groupInfoCollection != null)
+            if (groupInfo != null)
             {
                 bool gotMaster = false;
                 DeviceInfo masterDevice = selectedDevices.FirstOrDefault();
@@ -152,12 +152,12 @@ namespace LEDDisplayManagement.Dialogs
 
                 foreach (DeviceInfo device in selectedDevices)
                 {
-                    if (!groupInfoCollection.SubDevices.Contains(device))
+                    if (!groupInfo.SubDevices.Contains(device))
                     {
                         device.IsGroupSelected = false;
-                        device.GroupName = groupInfoCollection.Name;
+                        device.GroupName = groupInfo.Name;
                         ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Remove(device);
-                        groupInfoCollection.SubDevices.Add(device);
+                        groupInfo.SubDevices.Add(device);
                         workflow.UpdateGroupDeviceDB(device.GroupName, device.IPAddress,0);
                         ApplicationVM.Instance.DeviceGroupingVM.SetGroupPlayAsync(device, true, computationIPAddress , token);
                         device.InverseToneMapping = false;
@@ -170,36 +170,36 @@ namespace LEDDisplayManagement.Dialogs
                         ApplicationVM.Instance.ClockSetVM.ApplyGroupSyncClock(device);
                     }
                 }
-                foreach (DeviceInfo device in groupInfoCollection.SubDevices.Where(x => x.IsSelectedForGrouping == false).ToList())
+                foreach (DeviceInfo device in groupInfo.SubDevices.Where(x => x.IsSelectedForGrouping == false).ToList())
                 {
                     device.GroupName = string.Empty;
                     device.IsGroupSelected = false;
                     workflow.UpdateGroupDeviceDB(device.GroupName, device.IPAddress,0);
-                    groupInfoCollection.SubDevices.Remove(device);
+                    groupInfo.SubDevices.Remove(device);
                     ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Add(device);                    
                     ApplicationVM.Instance.DeviceGroupingVM.SetGroupPlayAsync(device, false, "", "");
                 }
 
-                if (!ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Contains(groupInfoCollection))
+                if (!ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Contains(groupInfo))
                 {
                     DeviceInfo measureViewMenuItem = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.OfType<DeviceInfo>().FirstOrDefault();
                     if (measureViewMenuItem != null)
                     {
                         int index = ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.IndexOf(measureViewMenuItem);
-                        ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Insert(index, groupInfoCollection);
+                        ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Insert(index, groupInfo);
                     }
                     else
                     {
-                        ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Add(groupInfoCollection);
+                        ApplicationVM.Instance.TreeViewVM.GroupInfoCollection.Add(groupInfo);
                     }
                 }
                 int layoutIndex = 0;
-                foreach (var subDevice in groupInfoCollection.SubDevices)
+                foreach (var subDevice in groupInfo.SubDevices)
                 {
                     subDevice.LayoutIndex = layoutIndex;
                     layoutIndex++;
                 }
-                groupInfoCollection.SubDevices.ToList().ForEach(x => { x.IsGroupSelected = false; });
+                groupInfo.SubDevices.ToList().ForEach(x => { x.IsGroupSelected = false; });
                 ApplicationVM.Instance.TreeViewVM.SelectedNode.IsSelectedInTreeView = true;
             }
 

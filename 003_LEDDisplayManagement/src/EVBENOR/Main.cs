@@ -6,28 +6,28 @@ namespace LEDDisplayManagement.EVBENOR
     public class Main
     {
 
-        private readonly HTTPServer threadHTTP;
+        private readonly HTTPServer httpServer;
 
         public Main()
         {
-            threadHTTP = new HTTPServer();
+            httpServer = new HTTPServer();
         }
 
         public void StartServerHTTP()
         {
-            if (threadHTTP == null) return;
-            threadHTTP.Start();
+            if (httpServer == null) return;
+            httpServer.Start();
         }
 
         public void StopServerHTTP()
         {
-            if (threadHTTP == null)
+            if (httpServer == null)
                 return;
 
-            threadHTTP.Stop();
+            httpServer.Stop();
         }
 
-        private static string ThreadHTTP_RITesterCommandEvent(HTTPServer.TesterCommands command, object[] obj)
+        private static string HttpServer_RITesterCommandEvent(HTTPServer.TesterCommands command, object[] obj)
         {
             string response;
             switch (command)

@@ -73,16 +73,16 @@ namespace LEDDisplayManagement.Helpers
                     if (!IsIPv6)
                     {
                         //split ip
-                        string[] addish = value.Split('.');
-                        if (addish.Length == 4)
+                        string[] octets = value.Split('.');
+                        if (octets.Length == 4)
                         {
                             //split length==4
 
                             //dont process blank values
                             //attempt to do Octect assignment
-                            if (addish.All(x => x.Length > 0))
+                            if (octets.All(x => x.Length > 0))
                             {
-                                byte[] parsed = addish.Select(x => Convert.ToByte(x, CultureInfo.InvariantCulture)).ToArray();
+                                byte[] parsed = octets.Select(x => Convert.ToByte(x, CultureInfo.InvariantCulture)).ToArray();
                                 Octet1 = parsed[0];
                                 Octet2 = parsed[1];
                                 Octet3 = parsed[2];
