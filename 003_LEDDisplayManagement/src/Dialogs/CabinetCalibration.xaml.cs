@@ -139,7 +139,7 @@ namespace LEDDisplayManagement.Dialogs
                 {
                     using (BackgroundWorker bgworker = new BackgroundWorker())
                     {
-                        bgworker.DoWork += bgworker_ReadCalibrationData2_DoWork;
+                        bgworker.DoWork += bgworker_ReadCalibrationData_DoWork;
                         bgworker.RunWorkerCompleted += bgworker_RunWorkerCompleted;
                         List<object> parameters = new List<object>() { managedModuleId, deviceInfoCabinet, readAllCalibrationData, resetRGBCCOnOff };
                         bgworker.RunWorkerAsync(parameters);
@@ -156,7 +156,7 @@ namespace LEDDisplayManagement.Dialogs
             }
         }
 
-        private void bgworker_ReadCalibrationData2_DoWork(object sender, DoWorkEventArgs e)
+        private void bgworker_ReadCalibrationData_DoWork(object sender, DoWorkEventArgs e)
         {
             List<object> parameters = e.Argument as List<object>;
             ManagedModuleID managedModuleId = (ManagedModuleID)parameters[0];

@@ -878,7 +878,7 @@ namespace LEDDisplayManagement.UserControls
             {
                 using (BackgroundWorker bgworker_ApplyRGBHigh = new BackgroundWorker())
                 {
-                    bgworker_ApplyRGBHigh.DoWork += new DoWorkEventHandler(bgworker_ApplyRGBHigh_DoWork1);
+                    bgworker_ApplyRGBHigh.DoWork += new DoWorkEventHandler(bgworker_WaitForApplyNowHighLow_DoWork);
                     bgworker_ApplyRGBHigh.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgworker_RunWorkerCompleted);
                     //async this current thread
                     List<object> arguments = new List<object>
@@ -2240,7 +2240,7 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
-        private void bgworker_ApplyRGBHigh_DoWork1(object sender, DoWorkEventArgs e)
+        private void bgworker_WaitForApplyNowHighLow_DoWork(object sender, DoWorkEventArgs e)
         {
             while (backgroundWorkerApplyNowHigh.IsBusy == true && backgroundWorkerApplyNowLow.IsBusy == true);
         }
@@ -3806,7 +3806,7 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
-        private void bgworker_ApplyRGBLow_DoWork1(object sender, DoWorkEventArgs e)
+        private void bgworker_WaitForApplyNowLow_DoWork(object sender, DoWorkEventArgs e)
         {
             while (backgroundWorkerApplyNowLow.IsBusy == true);
         }

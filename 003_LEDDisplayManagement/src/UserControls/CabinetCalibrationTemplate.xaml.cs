@@ -568,7 +568,7 @@ namespace LEDDisplayManagement.UserControls
                 {
                     using (BackgroundWorker bgworker = new BackgroundWorker())
                     {
-                        bgworker.DoWork += new DoWorkEventHandler(bgworker_ApplyWB_DoWork1);
+                        bgworker.DoWork += new DoWorkEventHandler(bgworker_WaitForApplyNow_DoWork);
                         bgworker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bgworker_RunWorkerCompleted);
 
                         List<object> argsValues = new List<object>
@@ -591,7 +591,7 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
-        private void bgworker_ApplyWB_DoWork1(object sender, DoWorkEventArgs e)
+        private void bgworker_WaitForApplyNow_DoWork(object sender, DoWorkEventArgs e)
         {
             while (backgroundWorkerApplyNow.IsBusy)
             {

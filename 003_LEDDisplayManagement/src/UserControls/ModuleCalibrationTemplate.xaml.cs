@@ -145,10 +145,10 @@ namespace LEDDisplayManagement.UserControls
 
         private void bgworker_ReadModuleCalibrationECData_DoWork(object sender, DoWorkEventArgs e)
         {
-            ReadModuleCalibrationECData1();
+            ReadModuleCalibrationECDataFromDevice();
         }
 
-        private void ReadModuleCalibrationECData1()
+        private void ReadModuleCalibrationECDataFromDevice()
         {
             try
             {
@@ -246,7 +246,7 @@ namespace LEDDisplayManagement.UserControls
             {
                 using (BackgroundWorker bgworker = new BackgroundWorker())
                 {
-                    bgworker.DoWork += bgworker_ApplyWB_DoWork1;
+                    bgworker.DoWork += bgworker_WaitForApplyNow_DoWork;
 
                     bgworker.RunWorkerCompleted += bgworker_RunWorkerCompleted;
                     List<object> objects = new List<object>() {
@@ -271,7 +271,7 @@ namespace LEDDisplayManagement.UserControls
             }
         }
 
-        private void bgworker_ApplyWB_DoWork1(object sender, DoWorkEventArgs e)
+        private void bgworker_WaitForApplyNow_DoWork(object sender, DoWorkEventArgs e)
         {
             do
             {
