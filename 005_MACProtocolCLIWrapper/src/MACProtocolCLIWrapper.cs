@@ -41,7 +41,7 @@ namespace MACProtocolCLIWrapper
             if (firmwareGUIHelper != null)
             {
                 this.pFirmwareGUIHelper = null;
-                Module1.aim(firmwareGUIHelper, 1u);
+                Module1.DeleteFirmwareUpdateGUIHelper(firmwareGUIHelper, 1u);
             }
             // Keeps this object reachable until the native call above has returned.
             GC.KeepAlive(this);
@@ -146,13 +146,13 @@ namespace msclr
             }
             public class StringMarshaler
             {
-                public static unsafe string marshal_as(std.cb* _from, LinkedList<object> _clean_up_list)
+                public static unsafe string marshal_as(std.@string* _from, LinkedList<object> _clean_up_list)
                 {
-                    string result = Module1.aik(_from);
+                    string result = Module1.StdStringToString(_from);
                     return result;
                 }
             }
-            public unsafe string MarshalToString(std.cb* _from)
+            public unsafe string MarshalToString(std.@string* _from)
             {
                 string result = marshal_context.StringMarshaler.marshal_as(_from, this._clean_up_list);
                 // Keeps the context reachable until the conversion above has returned.

@@ -1,13 +1,14 @@
 /*
  * Stands in for the native helpers of the firmware update wrapper image's module class: the
- * helper's deleting destructor (aim) and the std::string to System.String conversion (aik).
+ * helper's deleting destructor (DeleteFirmwareUpdateGUIHelper) and the std::string to
+ * System.String conversion (StdStringToString).
  */
 using System;
 using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    internal static void aim(FirmwareUpdateGUIHelper* p, uint flags)
+    internal static void DeleteFirmwareUpdateGUIHelper(FirmwareUpdateGUIHelper* p, uint flags)
     {
         if ((flags & 1u) != 0)
         {
@@ -15,7 +16,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static string aik(std.cb* s)
+    internal static string StdStringToString(std.@string* s)
     {
         return Marshal.PtrToStringAnsi((IntPtr)s->data);
     }
