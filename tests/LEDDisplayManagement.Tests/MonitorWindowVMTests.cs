@@ -45,7 +45,7 @@ namespace LEDDisplayManagement.Tests
         [Fact]
         public void LogExport_WritesTheRowsAsASheet()
         {
-            string path = Path.Combine(Path.GetTempPath(), "h9log_" + Guid.NewGuid().ToString("N") + ".xlsx");
+            string path = Path.Combine(Path.GetTempPath(), "ledlog_" + Guid.NewGuid().ToString("N") + ".xlsx");
             try
             {
                 Assert.Null(MonitorWindowVM.SaveLogWorkbook(path, new[]

@@ -12,7 +12,7 @@ namespace LEDDisplayManagement.Tests
     // so each test looks for the one written file anywhere under its own temp folder.
     public class ReportExportTests : IDisposable
     {
-        private readonly string root = Path.Combine(Path.GetTempPath(), "h9exp_" + Guid.NewGuid().ToString("N"));
+        private readonly string root = Path.Combine(Path.GetTempPath(), "ledexp_" + Guid.NewGuid().ToString("N"));
 
         public ReportExportTests()
         {
