@@ -35,7 +35,7 @@ namespace LEDDisplayManagement.Dialogs
                 this.chkBoxSelectAll.IsChecked = true;
 
                 List<DeviceInfo> avaiableCabinetGroup;
-                if (device.PathType == 2 || device.IsPaired)
+                if (device.PathType == PathTypeConst.HYBRID || device.IsPaired)
                 {
                     // if the daisy chain path is device direct path (daisy chain path cannot do offline)
                     avaiableCabinetGroup = cg.SubDevicesAlive.Where(x => x.SetId.Equals(2)).ToList();

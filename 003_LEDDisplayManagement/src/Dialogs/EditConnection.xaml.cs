@@ -695,7 +695,7 @@ namespace LEDDisplayManagement.Dialogs
                         {
                             if (selectionChange.SelectedIndex == 0) //IN
                             {
-                                deviceInfoSBox.SubDevices[2].PathType = 1;
+                                deviceInfoSBox.SubDevices[2].PathType = PathTypeConst.REVERSE;
                                 deviceInfoSBox.SubDevices[0].RedunPortIndex = 2;
                                 deviceInfoSBox.SubDevices[1].RedunPortIndex = 3;
                                 deviceInfoSBox.SubDevices[2].RedunPortIndex = 0;
@@ -710,7 +710,7 @@ namespace LEDDisplayManagement.Dialogs
                             }
                             else //OUT
                             {
-                                deviceInfoSBox.SubDevices[2].PathType = 0;
+                                deviceInfoSBox.SubDevices[2].PathType = PathTypeConst.FORWARD;
                                 deviceInfoSBox.SubDevices[0].RedunPortIndex = 1;
                                 deviceInfoSBox.SubDevices[1].RedunPortIndex = 0;
                                 deviceInfoSBox.SubDevices[2].RedunPortIndex = 3;
@@ -726,7 +726,7 @@ namespace LEDDisplayManagement.Dialogs
                         {
                             if (selectionChange.SelectedIndex == 0) //IN
                             {
-                                deviceInfoSBox.SubDevices[1].PathType = 1;
+                                deviceInfoSBox.SubDevices[1].PathType = PathTypeConst.REVERSE;
                                 deviceInfoSBox.SubDevices[0].RedunPortIndex = 1;
                                 deviceInfoSBox.SubDevices[1].RedunPortIndex = 0;
                                 deviceInfoSBox.SubDevices[2].RedunPortIndex = 3;
@@ -739,7 +739,7 @@ namespace LEDDisplayManagement.Dialogs
                             }
                             else //OUT
                             {
-                                deviceInfoSBox.SubDevices[1].PathType = 0;
+                                deviceInfoSBox.SubDevices[1].PathType = PathTypeConst.FORWARD;
                                 deviceInfoSBox.SubDevices[0].RedunPortIndex = 2;
                                 deviceInfoSBox.SubDevices[1].RedunPortIndex = 3;
                                 deviceInfoSBox.SubDevices[2].RedunPortIndex = 0;
@@ -758,8 +758,8 @@ namespace LEDDisplayManagement.Dialogs
                         if (item != null)
                         {
                             CommonHelper.GetFirstChildOfType<ComboBox>(item).IsEnabled = (Convert.ToBoolean(deviceInfoCabinetGroup.PortIndex % 3) && !cbExisting.IsChecked.Value);
-                            CommonHelper.FindVisualChildren<Spinner>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == 0) && !cbExisting.IsChecked.Value);
-                            CommonHelper.FindVisualChildren<CheckBox>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == 0) && !cbExisting.IsChecked.Value);
+                            CommonHelper.FindVisualChildren<Spinner>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD) && !cbExisting.IsChecked.Value);
+                            CommonHelper.FindVisualChildren<CheckBox>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD) && !cbExisting.IsChecked.Value);
                         }
                         // Raises the change notice after the list writes, so bound controls read
                         // the new flags.
@@ -791,7 +791,7 @@ namespace LEDDisplayManagement.Dialogs
                     {
                         foreach (DeviceInfo deviceInfoCabinetGroup in deviceInfoSBox.SubDevices)
                         {
-                            deviceInfoCabinetGroup.PathType = 0;
+                            deviceInfoCabinetGroup.PathType = PathTypeConst.FORWARD;
                             deviceInfoCabinetGroup.RedunPortIndex = -1;
                             ListViewItem item = myListView.ItemContainerGenerator.ContainerFromIndex(deviceInfoCabinetGroup.PortIndex) as ListViewItem;
                             if (item != null)
@@ -816,7 +816,7 @@ namespace LEDDisplayManagement.Dialogs
                     {
                         foreach (DeviceInfo cg in deviceInfoSBox.SubDevices)
                         {
-                            cg.PathType = 1;
+                            cg.PathType = PathTypeConst.REVERSE;
                             cg.RedunPortIndex = -1;
                             ListViewItem item = myListView.ItemContainerGenerator.ContainerFromIndex(cg.PortIndex) as ListViewItem;
                             if (item != null)
@@ -838,26 +838,26 @@ namespace LEDDisplayManagement.Dialogs
                         // The Custom layout depends on PairingType. With 0, groups 0 and 2 are IN
                         // and 1 and 3 are OUT, paired 0-1 and 2-3. Otherwise groups 0 and 1 are IN
                         // and 2 and 3 are OUT, paired 0-2 and 1-3. Indexes 0 to 3 must exist.
-                        if (deviceInfoSBox.PairingType == 0)
+                        if (deviceInfoSBox.PairingType == PairingTypeConst.FBFB)
                         {
-                            deviceInfoSBox.SubDevices[0].PathType = 0;
+                            deviceInfoSBox.SubDevices[0].PathType = PathTypeConst.FORWARD;
                             deviceInfoSBox.SubDevices[0].RedunPortIndex = 1;
-                            deviceInfoSBox.SubDevices[1].PathType = 1;
+                            deviceInfoSBox.SubDevices[1].PathType = PathTypeConst.REVERSE;
                             deviceInfoSBox.SubDevices[1].RedunPortIndex = 0;
-                            deviceInfoSBox.SubDevices[2].PathType = 0;
+                            deviceInfoSBox.SubDevices[2].PathType = PathTypeConst.FORWARD;
                             deviceInfoSBox.SubDevices[2].RedunPortIndex = 3;
-                            deviceInfoSBox.SubDevices[3].PathType = 1;
+                            deviceInfoSBox.SubDevices[3].PathType = PathTypeConst.REVERSE;
                             deviceInfoSBox.SubDevices[3].RedunPortIndex = 2;
                         }
                         else
                         {
-                            deviceInfoSBox.SubDevices[0].PathType = 0;
+                            deviceInfoSBox.SubDevices[0].PathType = PathTypeConst.FORWARD;
                             deviceInfoSBox.SubDevices[0].RedunPortIndex = 2;
-                            deviceInfoSBox.SubDevices[1].PathType = 0;
+                            deviceInfoSBox.SubDevices[1].PathType = PathTypeConst.FORWARD;
                             deviceInfoSBox.SubDevices[1].RedunPortIndex = 3;
-                            deviceInfoSBox.SubDevices[2].PathType = 1;
+                            deviceInfoSBox.SubDevices[2].PathType = PathTypeConst.REVERSE;
                             deviceInfoSBox.SubDevices[2].RedunPortIndex = 0;
-                            deviceInfoSBox.SubDevices[3].PathType = 1;
+                            deviceInfoSBox.SubDevices[3].PathType = PathTypeConst.REVERSE;
                             deviceInfoSBox.SubDevices[3].RedunPortIndex = 1;
                         }
 
@@ -870,8 +870,8 @@ namespace LEDDisplayManagement.Dialogs
                                 // locked. Ports 1 and 2 give 1 and 2, so their combos are editable
                                 // unless existing settings are kept.
                                 CommonHelper.GetFirstChildOfType<ComboBox>(item).IsEnabled = (Convert.ToBoolean(deviceInfoCabinetGroup.PortIndex % 3) && !cbExisting.IsChecked.Value);
-                                CommonHelper.FindVisualChildren<Spinner>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == 0) && !cbExisting.IsChecked.Value);
-                                CommonHelper.FindVisualChildren<CheckBox>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == 0) && !cbExisting.IsChecked.Value);
+                                CommonHelper.FindVisualChildren<Spinner>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD) && !cbExisting.IsChecked.Value);
+                                CommonHelper.FindVisualChildren<CheckBox>(item).ToList().ForEach(x => x.IsEnabled = (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD) && !cbExisting.IsChecked.Value);
                             }
                             for (int i = 0; i < deviceInfoCabinetGroup.IsAutoSetIdList.Count(); ++i)
                             {

@@ -152,7 +152,7 @@ namespace LEDDisplayManagement.Helpers
             switch (pitch)
             {
                 case 19:
-                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == 2 && deviceInfoSBox.PairingType == 0))
+                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == PathTypeConst.HYBRID && deviceInfoSBox.PairingType == PairingTypeConst.FBFB))
                     {
                         zoneOffset = 240;
                     }
@@ -160,7 +160,7 @@ namespace LEDDisplayManagement.Helpers
                     zoneLeft = (zoneWidth * (zoneId - 1)) + zoneOffset;
                     break;
                 case 20:
-                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == 2 && deviceInfoSBox.PairingType == 0))
+                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == PathTypeConst.HYBRID && deviceInfoSBox.PairingType == PairingTypeConst.FBFB))
                     {
                         zoneOffset = 240;
                     }
@@ -168,7 +168,7 @@ namespace LEDDisplayManagement.Helpers
                     zoneLeft = (zoneWidth * (zoneId - 1)) + zoneOffset;
                     break;
                 case 21:
-                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == 2 && deviceInfoSBox.PairingType == 0))
+                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == PathTypeConst.HYBRID && deviceInfoSBox.PairingType == PairingTypeConst.FBFB))
                     {
                         zoneOffset = 0;
                     }
@@ -176,7 +176,7 @@ namespace LEDDisplayManagement.Helpers
                     zoneLeft = (zoneWidth * (zoneId - 1)) + zoneOffset;
                     break;
                 case 22:
-                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == 2 && deviceInfoSBox.PairingType == 0))
+                    if (deviceInfoCabinetGroup.PortIndex == 0 || deviceInfoCabinetGroup.PortIndex == 2 || (deviceInfoSBox.PathType == PathTypeConst.HYBRID && deviceInfoSBox.PairingType == PairingTypeConst.FBFB))
                     {
                         zoneOffset = 30;
                     }

@@ -876,7 +876,7 @@ namespace LEDDisplayManagement.UserControls
 
                         pillarSelection.ApplyToPillars += (s, args) =>
                         {
-                            if (deviceInfoCabinetGroup.PathType == 0)
+                            if (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                             {
                                 using (BackgroundWorker bgworker = new BackgroundWorker())
                                 {
@@ -887,7 +887,7 @@ namespace LEDDisplayManagement.UserControls
                                     progressBarCount++;
                                 }
                             }
-                            else if (deviceInfoCabinetGroup.PathType == 1)
+                            else if (deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                             {
                                 DeviceInfo deviceInfoCabinetGroupSibling = deviceInfoCabinetGroup.DeviceInfoSibling;
 
@@ -956,7 +956,7 @@ namespace LEDDisplayManagement.UserControls
                         pillarSelection.ApplyToPillars += (s, args) =>
                         {
 
-                            if (deviceInfoCabinetGroup.PathType == 1)
+                            if (deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                             {
                                 using (BackgroundWorker bgworker = new BackgroundWorker())
                                 {
@@ -967,7 +967,7 @@ namespace LEDDisplayManagement.UserControls
                                     progressBarCount++;
                                 }
                             }
-                            else if (deviceInfoCabinetGroup.PathType == 0)
+                            else if (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                             {
                                 DeviceInfo deviceInfoCabinetGroupSibling = deviceInfoCabinetGroup.DeviceInfoSibling;
 
@@ -1045,7 +1045,7 @@ namespace LEDDisplayManagement.UserControls
                 DeviceInfoHelper.CurrentCabinetGroup.DeviceInfoSibling.ViewPortViewMode = 0;
                 DeviceInfoHelper.CurrentCabinetGroup.DeviceInfoSibling.SubDevices.ForEach(x => x.ViewPortViewMode = 0);
             }
-            DeviceInfoHelper.CurrentCabinetGroup.SubDevices.ForEach(x => x.VideoPath = 0);
+            DeviceInfoHelper.CurrentCabinetGroup.SubDevices.ForEach(x => x.VideoPath = VideoPathConst.NOVIDEO);
             ApplicationVM.Instance.MonitorWindowVM.AddLogItem(MonitorWindowVM.LogType.Communications, DeviceInfoHelper.CurrentCabinetGroup.IPAddress, "Hide Video Path end.", true, false);
         }
 
@@ -1161,7 +1161,7 @@ namespace LEDDisplayManagement.UserControls
 
                 Thread.Sleep(30000);
 
-                if(deviceInfoCabinetGroup.PathType == 0)
+                if(deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                 {
                     SupportVM.RefreshAliveStatus(deviceInfoSBox, deviceInfoCabinetGroup, false);
 
@@ -1170,7 +1170,7 @@ namespace LEDDisplayManagement.UserControls
                         SupportVM.RefreshAliveStatus(deviceInfoSBoxSibling, deviceInfoCabinetGroupSibling, false);
                     }
                 }
-                else if(deviceInfoCabinetGroup.PathType == 1)
+                else if(deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                 {
                     if (deviceInfoCabinetGroupSibling != null)
                     {

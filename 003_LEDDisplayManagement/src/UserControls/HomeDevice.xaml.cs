@@ -136,7 +136,7 @@ namespace LEDDisplayManagement.UserControls
                                     }
                                 }
                             }
-                            else if (sbox.ModelNameSeries == ModelNameSeries.eCX4B && sbox.PathType == 2)
+                            else if (sbox.ModelNameSeries == ModelNameSeries.eCX4B && sbox.PathType == PathTypeConst.HYBRID)
                             {
                                 for (int i = 0; i < layoutIndexes.Count(); i++)
                                 {
@@ -149,7 +149,7 @@ namespace LEDDisplayManagement.UserControls
                                     {
                                         int layoutIndex = layoutIndexes[i];
 
-                                        DeviceInfo deviceInfoCabinetGroupAlive = sbox.SubDevices.FirstOrDefault(x => x.PortIndex == layoutIndex && x.PathType == 0);
+                                        DeviceInfo deviceInfoCabinetGroupAlive = sbox.SubDevices.FirstOrDefault(x => x.PortIndex == layoutIndex && x.PathType == PathTypeConst.FORWARD);
                                         if (deviceInfoCabinetGroupAlive != null)
                                         {
                                             deviceInfoCabinetGroupFwd.SubDevices.AddRange(
@@ -384,7 +384,7 @@ namespace LEDDisplayManagement.UserControls
                     {
                         foreach (DeviceInfo deviceInfoCabinetGroup in deviceInfoSBox.SubDevices)
                         {
-                            if (deviceInfoCabinetGroup.PathType == 0)
+                            if (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                             {
                                 using (BackgroundWorker bgworker = new BackgroundWorker())
                                 {
@@ -395,7 +395,7 @@ namespace LEDDisplayManagement.UserControls
                                     progressBarCount++;
                                 }
                             }
-                            else if (deviceInfoCabinetGroup.PathType == 1)
+                            else if (deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                             {
                                 DeviceInfo deviceInfoCabinetGroupSibling = deviceInfoCabinetGroup.DeviceInfoSibling;
                                 if (deviceInfoCabinetGroupSibling != null)
@@ -447,7 +447,7 @@ namespace LEDDisplayManagement.UserControls
                     {
                         foreach (DeviceInfo deviceInfoCabinetGroup in deviceInfoSBox.SubDevices)
                         {
-                            if (deviceInfoCabinetGroup.PathType == 1)
+                            if (deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                             {
                                 using (BackgroundWorker bgworker = new BackgroundWorker())
                                 {
@@ -458,7 +458,7 @@ namespace LEDDisplayManagement.UserControls
                                     progressBarCount++;
                                 }
                             }
-                            else if (deviceInfoCabinetGroup.PathType == 0)
+                            else if (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                             {
                                 DeviceInfo deviceInfoCabinetGroupSibling = deviceInfoCabinetGroup.DeviceInfoSibling;
                                 if (deviceInfoCabinetGroupSibling != null)
@@ -542,7 +542,7 @@ namespace LEDDisplayManagement.UserControls
 
                     deviceInfoCabinetGroup.SubDevices.ForEach(delegate(DeviceInfo x)
                     {
-                        x.VideoPath = 0;
+                        x.VideoPath = VideoPathConst.NOVIDEO;
                     });
                 }
 
@@ -591,13 +591,13 @@ namespace LEDDisplayManagement.UserControls
                 System.Threading.Thread.Sleep(30000);
 
                 // refresh LOD info first
-                if (deviceInfoCabinetGroup.PathType == 0)
+                if (deviceInfoCabinetGroup.PathType == PathTypeConst.FORWARD)
                 {
                     SupportVM.RefreshAliveStatus(deviceInfoSBox, deviceInfoCabinetGroup, false);
                     if (deviceInfoCabinetGroupSibling != null)
                         SupportVM.RefreshAliveStatus(deviceInfoSBoxSibling, deviceInfoCabinetGroupSibling, false);
                 }
-                else if (deviceInfoCabinetGroup.PathType == 1)
+                else if (deviceInfoCabinetGroup.PathType == PathTypeConst.REVERSE)
                 {
                     if (deviceInfoCabinetGroupSibling != null)
                         SupportVM.RefreshAliveStatus(deviceInfoSBoxSibling, deviceInfoCabinetGroupSibling, false);

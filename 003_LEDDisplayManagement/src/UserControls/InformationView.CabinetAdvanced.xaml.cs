@@ -662,7 +662,7 @@ namespace LEDDisplayManagement.UserControls
 					if (!string.IsNullOrWhiteSpace(folder))
 					{
                         // CREATE PROGRESS BAR
-                        progressBar = new ProgressBar(LanguageHelper.GetString(1707), false, null, true);
+                        progressBar = new ProgressBar(LanguageHelper.GetString(LangConst.CABINETLOG_PROG), false, null, true);
 
                         if (progressBar != null)
                         {

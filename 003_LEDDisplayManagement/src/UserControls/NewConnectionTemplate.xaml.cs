@@ -94,7 +94,7 @@ namespace LEDDisplayManagement.UserControls
         {
             ComboBox cb = sender as ComboBox;
             NewConnectionVM vm = this.DataContext as NewConnectionVM;
-            if (cb != null && vm != null && vm.PathType == 2)
+            if (cb != null && vm != null && vm.PathType == PathTypeConst.HYBRID)
             {
                 if (cb.SelectedIndex == 0)
                 {
@@ -132,7 +132,7 @@ namespace LEDDisplayManagement.UserControls
         {
             ComboBox cb = sender as ComboBox;
             NewConnectionVM vm = this.DataContext as NewConnectionVM;
-            if (cb != null && vm != null && vm.PathType == 2)
+            if (cb != null && vm != null && vm.PathType == PathTypeConst.HYBRID)
             {
                 if (cb.SelectedIndex == 0)
                 {

@@ -58,7 +58,7 @@ namespace LEDDisplayManagement.ViewModel
                     {
                         string message = "Progressing. This may take some time.";
 
-                        if (DeviceInfoHelper.CurrentSBox.PathType != 2)
+                        if (DeviceInfoHelper.CurrentSBox.PathType != PathTypeConst.HYBRID)
                         {
                             if (LEDMessageBox.Show(message, LEDMessageBoxType.YesNo) == LEDMessageBoxResult.Yes)
                             {
@@ -193,7 +193,7 @@ namespace LEDDisplayManagement.ViewModel
 
                     if (deviceInfoCabinetGroupCurrent.ModelType == ModelType.WithCabinetIP4KOutdoor || deviceInfoCabinetGroupCurrent.ModelType == ModelType.WithCabinetIP4KOutdoorFascia)
                     {
-                        if (DeviceInfoHelper.CurrentSBox.PathType != 2)
+                        if (DeviceInfoHelper.CurrentSBox.PathType != PathTypeConst.HYBRID)
                         {
                             using (var bgworker = new BackgroundWorker())
                             {
@@ -334,7 +334,7 @@ namespace LEDDisplayManagement.ViewModel
                     {
                         string message = "Progressing. This may take some time.";
 
-                        if (DeviceInfoHelper.CurrentSBox.PathType != 2)
+                        if (DeviceInfoHelper.CurrentSBox.PathType != PathTypeConst.HYBRID)
                         {
                             if (LEDMessageBox.Show(message, LEDMessageBoxType.YesNo) == LEDMessageBoxResult.Yes)
                             {

@@ -257,7 +257,7 @@ namespace LEDDisplayManagement.ViewModel
                         deviceInfoZoneCard.FanError = managedZoneCardData.displayHealthStatus.m_nFanError;
                         deviceInfoZoneCard.AliveIDRange = managedZoneCardData.AliveIDRange;
                         deviceInfoZoneCard.SOCRunTime = managedZoneCardData.SOCRunTime;
-                        if (isSetVideoPath && deviceInfoSBox.PathType == 2)
+                        if (isSetVideoPath && deviceInfoSBox.PathType == PathTypeConst.HYBRID)
                         {
                             deviceInfoZoneCard.SubDevices.ForEach(x => x.AliveStatus = true);
                         }
@@ -348,7 +348,7 @@ namespace LEDDisplayManagement.ViewModel
                         string ditherPatternData = UIHelpers.DitherPatternDictionary.FirstOrDefault(x => x.Value == Convert.ToInt32(cabinetData.bDitherPattern)).Key;
                         int xPositionOld = deviceInfoCabinet.XPosition;
                         int yPositionOld = deviceInfoCabinet.YPosition;
-                        if(!isSetVideoPath || (isSetVideoPath && deviceInfoSBox.PathType == 2))
+                        if(!isSetVideoPath || (isSetVideoPath && deviceInfoSBox.PathType == PathTypeConst.HYBRID))
                         {
                             deviceInfoCabinet.PathType = cabinetData.PathType;
                             deviceInfoCabinet.AliveStatus = cabinetData.AliveStatus;

@@ -167,7 +167,7 @@ namespace LEDDisplayManagement.ViewModel
                             if (connection.ModelType == ModelType.WithCabinetIP4KOutdoor || connection.ModelType == ModelType.WithCabinetIP4KOutdoorFascia)
                             {
                                 /*Fiber only enabling data manager, when IG cable is unplugged*/
-                                if (!result.IsPaired && result.PathType == 1)
+                                if (!result.IsPaired && result.PathType == PathTypeConst.REVERSE)
                                 {
                                     foreach (var item in result.SubDevices)
                                     {
