@@ -148,8 +148,7 @@ namespace msclr
             {
                 public static unsafe string marshal_as(std.@string* _from, LinkedList<object> _clean_up_list)
                 {
-                    string result = Module1.StdStringToString(_from);
-                    return result;
+                    return Module1.StdStringToString(_from);
                 }
             }
             public unsafe string MarshalToString(std.@string* _from)

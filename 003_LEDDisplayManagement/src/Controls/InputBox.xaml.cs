@@ -21,7 +21,7 @@ namespace LEDDisplayManagement.Controls
             "TextWidth", typeof(double), typeof(InputBox), new PropertyMetadata((double)30));
 
         public static readonly DependencyProperty InputBoxMaxLengthProperty = DependencyProperty.Register(
-            "InputBoxMaxLength", typeof(int), typeof(InputBox), new PropertyMetadata((int)10));
+            "InputBoxMaxLength", typeof(int), typeof(InputBox), new PropertyMetadata(10));
 
         public static readonly DependencyProperty StepsProperty = DependencyProperty.Register(
             "Steps", typeof(double), typeof(InputBox), new PropertyMetadata((double)1));

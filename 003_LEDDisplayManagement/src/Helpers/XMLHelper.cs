@@ -272,8 +272,7 @@ namespace LEDDisplayManagement.Helpers
                 return element.Elements(name);
             }
 
-            IEnumerable<XElement> empty = new List<XElement>();
-            return empty;
+            return new List<XElement>();
         }
 
         /// <summary>

@@ -646,7 +646,7 @@ namespace LEDDisplayManagement.UserControls
                             BackgroundWorker bgworkerDirectorModeOnOff = new BackgroundWorker();
                             bgworkerDirectorModeOnOff.DoWork += bgworker_DirectorModeOnOff_DoWork;
                             bgworkerDirectorModeOnOff.RunWorkerCompleted += bgworker_GroupCommands_WorkCompleted;
-                            List<object> argumentList = new List<object>() { (int)1, deviceInfo };
+                            List<object> argumentList = new List<object>() { 1, deviceInfo };
                             bgworkerDirectorModeOnOff.RunWorkerAsync(argumentList);
 
                             this.progressBarCount++;
@@ -657,7 +657,7 @@ namespace LEDDisplayManagement.UserControls
                             BackgroundWorker bgworkerDirectorModeOnOff = new BackgroundWorker();
                             bgworkerDirectorModeOnOff.DoWork += bgworker_DirectorModeOnOff_DoWork;
                             bgworkerDirectorModeOnOff.RunWorkerCompleted += bgworker_GroupCommands_WorkCompleted;
-                            List<object> argumentList = new List<object>() { (int)0, deviceInfo };
+                            List<object> argumentList = new List<object>() { 0, deviceInfo };
                             bgworkerDirectorModeOnOff.RunWorkerAsync(argumentList);
 
                             progressBarCount++;
@@ -759,7 +759,7 @@ namespace LEDDisplayManagement.UserControls
                             BackgroundWorker bgworkerAdaptivePictureModeOnOff = new BackgroundWorker();
                             bgworkerAdaptivePictureModeOnOff.DoWork += bgworker_AdaptivePictureModeOnOff_DoWork;
                             bgworkerAdaptivePictureModeOnOff.RunWorkerCompleted += bgworker_GroupCommands_WorkCompleted;
-                            List<object> argumentList = new List<object>() { (int)1, deviceInfo };
+                            List<object> argumentList = new List<object>() { 1, deviceInfo };
                             bgworkerAdaptivePictureModeOnOff.RunWorkerAsync(argumentList);
 
                             progressBarCount++;
@@ -769,7 +769,7 @@ namespace LEDDisplayManagement.UserControls
                             BackgroundWorker bgworkerAdaptivePictureModeOnOff = new BackgroundWorker();
                             bgworkerAdaptivePictureModeOnOff.DoWork += bgworker_AdaptivePictureModeOnOff_DoWork;
                             bgworkerAdaptivePictureModeOnOff.RunWorkerCompleted += bgworker_GroupCommands_WorkCompleted;
-                            List<object> argumentList = new List<object>() { (int)0, deviceInfo };
+                            List<object> argumentList = new List<object>() { 0, deviceInfo };
                             bgworkerAdaptivePictureModeOnOff.RunWorkerAsync(argumentList);
 
                             progressBarCount++;

@@ -302,7 +302,7 @@ namespace LEDDisplayManagement.UserControls
                         if (rChanged)
                     {
                         cmdData[0] = (int)id;
-                        cmdData[1] = (int)0;
+                        cmdData[1] = 0;
                         cmdData[2] = (int)objects[0];
                         cmdData[3] = (int)objects[1];
                         cmdData[4] = (int)objects[2];
@@ -327,7 +327,7 @@ namespace LEDDisplayManagement.UserControls
                     if (gChanged)
                     {
                         cmdData[0] = (int)id;
-                        cmdData[1] = (int)1;
+                        cmdData[1] = 1;
                         cmdData[2] = (int)objects[3];
                         cmdData[3] = (int)objects[4];
                         cmdData[4] = (int)objects[5];
@@ -353,7 +353,7 @@ namespace LEDDisplayManagement.UserControls
                     if (bChanged)
                     {
                         cmdData[0] = (int)id;
-                        cmdData[1] = (int)2;
+                        cmdData[1] = 2;
                         cmdData[2] = (int)objects[6];
                         cmdData[3] = (int)objects[7];
                         cmdData[4] = (int)objects[8];

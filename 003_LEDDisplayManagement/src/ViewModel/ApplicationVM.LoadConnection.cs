@@ -311,7 +311,7 @@ namespace LEDDisplayManagement.ViewModel
                 {
                     bgworker.DoWork += bgworker_DeleteConnection_DoWork;
                     bgworker.RunWorkerCompleted += bgworker_RunWorkerCompleted;
-                    bgworker.RunWorkerAsync((object)deviceInfoSBox);
+                    bgworker.RunWorkerAsync(deviceInfoSBox);
                 }
 
                 progressBar.ShowProgress();
