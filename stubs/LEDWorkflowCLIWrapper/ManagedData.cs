@@ -1,6 +1,6 @@
 /*
  * Stands in for the managed data classes of the LED workflow wrapper assembly that are not in
- * 004_part: the records the native library fills from controller replies and from the app's
+ * its project folder: the records the native library fills from controller replies and from the app's
  * database (send box, cabinet, health, firmware, signal, connection and calibration data). Fields
  * are the ones the application reads or writes; a new object holds the defaults of a new record.
  * The stand-in keeps copies of the records in its database file (JSON), which reads a connection's
