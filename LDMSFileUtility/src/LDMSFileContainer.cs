@@ -92,7 +92,7 @@ namespace LDMSFileUtility
 
         public bool Modified
         {
-            get { return this.modified == false ? true : this.modified; }
+            get { return this.modified; }
         }
 
         public bool Untitled

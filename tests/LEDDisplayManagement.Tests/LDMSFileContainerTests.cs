@@ -33,6 +33,7 @@ namespace LEDDisplayManagement.Tests
 
                 LDMSFileContainer loaded = new LDMSFileContainer();
                 Assert.True(loaded.LoadDocument(path));
+                Assert.False(loaded.Modified);
 
                 Assert.Equal("Wall Planner", loaded.GetAppSettings.AppName);
                 Assert.Equal("2.5", loaded.GetAppSettings.AppVerId);
