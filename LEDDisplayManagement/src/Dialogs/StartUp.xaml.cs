@@ -18,7 +18,7 @@ namespace LEDDisplayManagement.Dialogs
 
             bool isError = false;
 
-            if (!CommonHelper.CheckForAdminPrivilege())
+            if (CommonHelper.CheckForAdminPrivilege())
             {
                 if (!CommonHelper.EnsureSingleInstance())
                 {

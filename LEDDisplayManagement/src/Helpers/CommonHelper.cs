@@ -676,7 +676,7 @@ namespace LEDDisplayManagement.Helpers
             WindowsIdentity identity = WindowsIdentity.GetCurrent();
             WindowsPrincipal principal = new WindowsPrincipal(identity);
 
-            if (!principal.IsInRole(WindowsBuiltInRole.Administrator))
+            if (principal.IsInRole(WindowsBuiltInRole.Administrator))
             {
                 result = true;
             }
