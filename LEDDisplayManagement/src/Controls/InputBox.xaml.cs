@@ -364,8 +364,13 @@ namespace LEDDisplayManagement.Controls
 
         private void inputText_TextChanged(object sender, TextChangedEventArgs e)
         {
-            Validate();
-            RaiseValueChanged(); 
+            // Text that is empty, not yet a number or still below Minimum is left for LostFocus
+            // to validate, so a value can be typed digit by digit.
+            if (double.TryParse(this.inputText.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out double val) && val >= this.Minimum)
+            {
+                Validate();
+                RaiseValueChanged();
+            }
         }
     }
 }
