@@ -119,7 +119,7 @@ namespace LEDDisplayManagement.Helpers
         public string GetXmlElementValue(string xPath, string attributeName)
         {
             string xPathValue = string.Empty;
-            var node = xDoc.XPathSelectElement(xPath);
+            var node = xDoc?.XPathSelectElement(xPath);
             if (node != null)
             {
                 var attribute = node.Attribute(attributeName);
@@ -139,7 +139,7 @@ namespace LEDDisplayManagement.Helpers
         /// <returns>Number of argument in the file</returns>
         public int GetXmlElementCount(string xPath)
         {
-            return xDoc.XPathSelectElements(xPath).Count();
+            return xDoc?.XPathSelectElements(xPath).Count() ?? 0;
         }
 
         /// <summary>
@@ -203,7 +203,7 @@ namespace LEDDisplayManagement.Helpers
         /// <returns>XML element collection matching input criteria</returns>
         public IEnumerable<XElement> GetXmlElements(string xPath)
         {
-            return xDoc.XPathSelectElements(xPath);
+            return xDoc?.XPathSelectElements(xPath) ?? Enumerable.Empty<XElement>();
         }
 
         /// <summary>
