@@ -139,7 +139,7 @@ namespace LEDDisplayManagement.Helpers
         /// <returns>Number of argument in the file</returns>
         public int GetXmlElementCount(string xPath)
         {
-            return xDoc?.XPathSelectElements(xPath).Count() ?? 0;
+            return GetXmlElements(xPath).Count();
         }
 
         /// <summary>
